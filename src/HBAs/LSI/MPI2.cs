@@ -1,0 +1,66 @@
+using ObsaTec.CustomClasses;
+using ObsaTec.MediaIO;
+
+namespace ObsaTec.HBAs.LSI {
+    public static class MPI2 {        
+        /// <summary>
+        /// A raw IOC status can carry the 0x8000 log-info flag on top of any code. AND it with
+        /// MPI2_IOCSTATUS_MASK before comparing, so 0x8045 &amp; 0x7FFF = 0x0045, which is
+        /// DATA_UNDERRUN. The groups are 0x002x for config, 0x004x for SCSI I/O, 0x006x-0x007x for
+        /// target and 0x009x for SAS SMP. An unmasked value such as 0x8045 prints as a number from
+        /// ToString, not a name.
+        /// </summary>
+        public enum IocStatus {
+            MPI2_IOCSTATUS_MASK = 0x7FFF,
+            MPI2_IOCSTATUS_SUCCESS = 0x0000,
+            MPI2_IOCSTATUS_INVALID_FUNCTION = 0x0001,
+            MPI2_IOCSTATUS_BUSY = 0x0002,
+            MPI2_IOCSTATUS_INVALID_SGL = 0x0003,
+            MPI2_IOCSTATUS_INTERNAL_ERROR = 0x0004,
+            MPI2_IOCSTATUS_INVALID_VPID = 0x0005,
+            MPI2_IOCSTATUS_INSUFFICIENT_RESOURCES = 0x0006,
+            MPI2_IOCSTATUS_INVALID_FIELD = 0x0007,
+            MPI2_IOCSTATUS_INVALID_STATE = 0x0008,
+            MPI2_IOCSTATUS_OP_STATE_NOT_SUPPORTED = 0x0009,
+            MPI2_IOCSTATUS_CONFIG_INVALID_ACTION = 0x0020,
+            MPI2_IOCSTATUS_CONFIG_INVALID_TYPE = 0x0021,
+            MPI2_IOCSTATUS_CONFIG_INVALID_PAGE = 0x0022,
+            MPI2_IOCSTATUS_CONFIG_INVALID_DATA = 0x0023,
+            MPI2_IOCSTATUS_CONFIG_NO_DEFAULTS = 0x0024,
+            MPI2_IOCSTATUS_CONFIG_CANT_COMMIT = 0x0025,
+            MPI2_IOCSTATUS_SCSI_RECOVERED_ERROR = 0x0040,
+            MPI2_IOCSTATUS_SCSI_INVALID_DEVHANDLE = 0x0042,
+            MPI2_IOCSTATUS_SCSI_DEVICE_NOT_THERE = 0x0043,
+            MPI2_IOCSTATUS_SCSI_DATA_OVERRUN = 0x0044,
+            MPI2_IOCSTATUS_SCSI_DATA_UNDERRUN = 0x0045,
+            MPI2_IOCSTATUS_SCSI_IO_DATA_ERROR = 0x0046,
+            MPI2_IOCSTATUS_SCSI_PROTOCOL_ERROR = 0x0047,
+            MPI2_IOCSTATUS_SCSI_TASK_TERMINATED = 0x0048,
+            MPI2_IOCSTATUS_SCSI_RESIDUAL_MISMATCH = 0x0049,
+            MPI2_IOCSTATUS_SCSI_TASK_MGMT_FAILED = 0x004A,
+            MPI2_IOCSTATUS_SCSI_IOC_TERMINATED = 0x004B,
+            MPI2_IOCSTATUS_SCSI_EXT_TERMINATED = 0x004C,
+            MPI2_IOCSTATUS_EEDP_GUARD_ERROR = 0x004D,
+            MPI2_IOCSTATUS_EEDP_REF_TAG_ERROR = 0x004E,
+            MPI2_IOCSTATUS_EEDP_APP_TAG_ERROR = 0x004F,
+            MPI2_IOCSTATUS_TARGET_INVALID_IO_INDEX = 0x0062,
+            MPI2_IOCSTATUS_TARGET_ABORTED = 0x0063,
+            MPI2_IOCSTATUS_TARGET_NO_CONN_RETRYABLE = 0x0064,
+            MPI2_IOCSTATUS_TARGET_NO_CONNECTION = 0x0065,
+            MPI2_IOCSTATUS_TARGET_XFER_COUNT_MISMATCH = 0x006A,
+            MPI2_IOCSTATUS_TARGET_DATA_OFFSET_ERROR = 0x006D,
+            MPI2_IOCSTATUS_TARGET_TOO_MUCH_WRITE_DATA = 0x006E,
+            MPI2_IOCSTATUS_TARGET_IU_TOO_SHORT = 0x006F,
+            MPI2_IOCSTATUS_TARGET_ACK_NAK_TIMEOUT = 0x0070,
+            MPI2_IOCSTATUS_TARGET_NAK_RECEIVED = 0x0071,
+            MPI2_IOCSTATUS_SAS_SMP_REQUEST_FAILED = 0x0090,
+            MPI2_IOCSTATUS_SAS_SMP_DATA_OVERRUN = 0x0091,
+            MPI2_IOCSTATUS_DIAGNOSTIC_RELEASED = 0x00A0,
+            MPI2_IOCSTATUS_RAID_ACCEL_ERROR = 0x00B0,
+            /// <summary>
+            /// This is a flag bit, not a status code; it can be set together with any code above.
+            /// </summary>
+            MPI2_IOCSTATUS_FLAG_LOG_INFO_AVAILABLE = 0x8000
+        };
+    }
+}

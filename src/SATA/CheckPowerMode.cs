@@ -1,0 +1,9 @@
+namespace ObsaTec.SATA
+{
+    /// <summary>
+    /// Declares no members, so it carries no state or behavior.
+    /// </summary>
+    public class CheckPowerMode
+    {
+    }
+}

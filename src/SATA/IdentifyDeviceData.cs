@@ -1,0 +1,9 @@
+namespace ObsaTec.SATA
+{
+    /// <summary>
+    /// Declares no members; identify bytes are held in IdentifyResults.IdentifyData.
+    /// </summary>
+    public class IdentifyDeviceData
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using ObsaTec.AbstractFactory;
+
+namespace ObsaTec.SATA.Security
+{
+	class SecuritySetPassword
+	{
+	}
+}
