@@ -250,6 +250,16 @@ namespace ObsaTec
 
         private void ruPanel_SelectedChanged(object sender, EventArgs e)
         {
+            RollUpPanel panel = (RollUpPanel)sender;
+            TestDevice td = (TestDevice)panel.Tag;
+            if (panel.IsSelected && !SelectedDevices.Contains(td))
+            {
+                SelectedDevices.Add(td);
+            }
+            else if (!panel.IsSelected)
+            {
+                SelectedDevices.Remove(td);
+            }
         }
     }
 }

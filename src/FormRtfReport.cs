@@ -10,9 +10,6 @@ using ObsaTec.Helpers;
 using ObsaTec.Properties;
 using ObsaTec.SAS;
 using ObsaTec.SATA;
-using ObsaTec.ScsiScan;
-using ObsaTec.Serialization;
-using ObsaTec.SPC;
 
 namespace ObsaTec
 {

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 
 using ObsaTec.CustomControls;
 using ObsaTec.SAS;
-using ObsaTec.SAS.Types;
+using static ObsaTec.SAS.Types;
 using ObsaTec.Translation;
 
 namespace ObsaTec.CommandDialogs 

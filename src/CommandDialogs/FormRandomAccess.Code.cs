@@ -4,7 +4,7 @@ using ObsaTec.CustomControls;
 using ObsaTec.Helpers;
 using ObsaTec.MediaIO;
 using ObsaTec.Types;
-using ObsaTec.Types.IoAccess;
+using static ObsaTec.Types.IoAccess;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

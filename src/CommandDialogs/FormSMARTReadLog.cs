@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using ObsaTec.SATA.Logs;
-using CustomAttributes;
+using static ObsaTec.CustomAttributes;
 using System.Reflection;
 
 namespace ObsaTec.CommandDialogs

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ObsaTec.SATA.Logs;
 using System.Reflection;
-using CustomAttributes;
+using static ObsaTec.CustomAttributes;
 using System.IO;
 
 namespace ObsaTec.CommandDialogs

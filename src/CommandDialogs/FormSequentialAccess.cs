@@ -10,7 +10,7 @@ using ObsaTec.CustomClasses;
 using ObsaTec.Helpers;
 using ObsaTec.MediaIO;
 using ObsaTec.Types;
-using ObsaTec.Types.IoAccess;
+using static ObsaTec.Types.IoAccess;
 
 namespace ObsaTec.CommandDialogs
 {

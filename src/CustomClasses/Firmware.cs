@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using ObsaTec.CustomClasses;
-using ObsaTec.Drive;
 using ObsaTec.Types;
 
 namespace ObsaTec.CustomClasses

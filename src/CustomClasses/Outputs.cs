@@ -3,7 +3,7 @@ namespace ObsaTec.CustomClasses
   public static class Outputs
   {
 
-    public static string CommandDurationMessage(double duration)
+    public static string CommandDurationMessage(this double duration)
     {
       // Labels are left-aligned in a 40-character field so the "=" signs line up across messages.
       return string.Format("{0,-40} = {1} sec", 

@@ -38,7 +38,7 @@ namespace ObsaTec.CustomClasses
             }
         }
 
-        public static void ExtractAll(string sourceArchive, string destinationFolder, string password)
+        public static void ExtractAll(string sourceArchive, string destinationFolder, string password = null)
         {
             // A null or empty password opens the archive without one.
             if (String.IsNullOrEmpty(password) == false)
@@ -59,8 +59,8 @@ namespace ObsaTec.CustomClasses
         }
 
         public static void ZipDirectory(string zipFileName, string directoryToZip, string password,
-                                        EventHandler<SevenZip.ProgressEventArgs> progressEvent,
-                                        EventHandler<EventArgs> completedEvent)
+                                        EventHandler<SevenZip.ProgressEventArgs> progressEvent = null,
+                                        EventHandler<EventArgs> completedEvent = null)
         {
             // This check is case-sensitive, so a name ending in ".ZIP" is refused. Both refusals
             // show a message box and return without throwing, so callers get no signal that

@@ -20,6 +20,7 @@ namespace ObsaTec.DiagnosticReport
     using ObsaTec.SATA.SMART;
     using ObsaTec.Translation;
     using ObsaTec.Types;
+    using Types = ObsaTec.Types;
 
     /// <summary>
     /// Runs one full diagnostic collection for a single TestDevice. Each item is retrieved and
@@ -1451,7 +1452,7 @@ namespace ObsaTec.DiagnosticReport
                         // its bytes reversed, and the rest is zero. The write to SMART log E0h
                         // must come before the read of log E1h, and the count is taken from the
                         // first two bytes of E1h after ByteSwap.
-                        db_and_page_number.ToByteArray().Reverse().ToArray().CopyTo(bufferForDefects, 0);
+                        Enumerable.Reverse(db_and_page_number.ToByteArray()).ToArray().CopyTo(bufferForDefects, 0);
 
                         ObsaTec.SATA.SMART.SmartWriteLogParameters param_ObsaTec = new ObsaTec.SATA.SMART.SmartWriteLogParameters()
                         {

@@ -251,7 +251,7 @@ namespace ObsaTec.EventLogs
         /// Runs the external decoder on a saved log and returns its standard output. It throws
         /// TimeoutException if no output appears within 10 seconds, and the caller must handle it.
         /// </summary>
-        public static string Decode(string decoderPath, string eventLogFileName, string productName)
+        public static string Decode(string decoderPath, string eventLogFileName, string productName = null)
         {
             ProcessStartInfo psi = new ProcessStartInfo();
             // The working directory is the decoder's own folder, so files it opens by relative

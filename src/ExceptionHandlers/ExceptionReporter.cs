@@ -113,7 +113,7 @@ namespace ObsaTec.ExceptionHandlers {
         /// <param name="testDevice">The test device for which the exception is being reported.</param>
         /// <param name="logFiles">An array of LogFile objects to write the exception.  Typically these logs are the application log and a test device's log.</param>
         /// <param name="showMessage">True to display a message dialog.</param>
-        public static void Print(Exception exception, TestDevice testDevice, LogFile[] logFiles, bool showMessage) {
+        public static void Print(Exception exception, TestDevice testDevice, LogFile[] logFiles, bool showMessage = false) {
             Print(exception, testDevice, logFiles, showMessage, null);
         }
 
@@ -144,7 +144,7 @@ namespace ObsaTec.ExceptionHandlers {
         /// <param name="testDevice">The test device for which the exception is being reported.</param>
         /// <param name="showMessage">True to display a message dialog.</param>
         /// <remarks>Uses the application log and <see cref="TestDevice.DeviceLog"/> to write to logs.  Uses default message for dialog.</remarks>
-        public static void Print(Exception exception, TestDevice testDevice, bool showMessage) {
+        public static void Print(Exception exception, TestDevice testDevice, bool showMessage = false) {
             // testDevice.DeviceLog is read before any null check, so testDevice must not be null
             // in this overload.
             Print(exception, testDevice, new LogFile[] { Program._ApplicationLog, testDevice.DeviceLog }, showMessage);

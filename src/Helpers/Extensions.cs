@@ -318,7 +318,7 @@ namespace ObsaTec.Helpers
         /// </summary>
         /// <param name="integerValue">integer value as a string</param>
         /// <returns>converted string integer as a fixed byte array</returns>
-        public static byte[] ConvertStringIntToByteArray(string integerValue)
+        public static byte[] ConvertStringIntToByteArray(this string integerValue)
         {
             byte[] convertedBytes = null;
             byte byteValue;
@@ -354,7 +354,7 @@ namespace ObsaTec.Helpers
             // BitConverter yields host byte order; reversing makes the result big-endian, most
             // significant byte first.
             if (BitConverter.IsLittleEndian)
-                convertedBytes = convertedBytes.Reverse().ToArray();
+                convertedBytes = Enumerable.Reverse(convertedBytes).ToArray();
 
             return convertedBytes;
         }

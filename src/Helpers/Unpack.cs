@@ -14,7 +14,7 @@ namespace ObsaTec.Helpers
     {
         #region Unpack Types (14)
 
-        public static UInt16 ToUInt16(Byte[] value, Int32 startIndex)
+        public static UInt16 ToUInt16(this Byte[] value, Int32 startIndex)
         {
             UInt16 num = 0;
             // Uses at most 2 bytes, and when fewer remain only those are read: {0xAB} at index 0
@@ -48,7 +48,7 @@ namespace ObsaTec.Helpers
             }
         }
 
-        public static UInt32 ToUInt32(Byte[] value, Int32 startIndex)
+        public static UInt32 ToUInt32(this Byte[] value, Int32 startIndex)
         {
             UInt32 num = 0;
             // use at most 4 bytes
@@ -257,7 +257,7 @@ namespace ObsaTec.Helpers
         /// the last. Example: {0x0A, 0xFF} with ":" gives "0A:FF", or "FF:0A" reversed. Length 0
         /// gives an empty string.
         /// </summary>
-        public static String ToHex(Byte[] value, Int32 startIndex, Int32 length, String separator, Boolean reverse)
+        public static String ToHex(Byte[] value, Int32 startIndex, Int32 length, String separator, Boolean reverse = false)
         {
             string retVal = string.Empty;
             string sep = string.IsNullOrEmpty(separator) ? string.Empty : separator;

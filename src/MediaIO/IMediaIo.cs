@@ -11,7 +11,7 @@ namespace ObsaTec.MediaIO {
     /// <summary>
     /// The LBA and transfer bounds are held as strings and must be parsed before use.
     /// </summary>
-    public struct RandomAccessParameters {
+    public class RandomAccessParameters {
         public string MinLBA, MaxLBA;
         public string MinXfer, MaxXfer;
         public string AccessType;

@@ -6,10 +6,11 @@ namespace ObsaTec.MediaIO
     using System.Threading;
 
     using ObsaTec.CustomClasses;
+    using ObsaTec.Helpers;
     using ObsaTec.ExceptionHandlers;
     using ObsaTec.SAS;
     using ObsaTec.SATA;
-    using ObsaTec.Types.IoAccess;
+    using static ObsaTec.Types.IoAccess;
     #endregion Using Directives
 
     /// <summary>

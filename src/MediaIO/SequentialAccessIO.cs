@@ -6,7 +6,7 @@ using ObsaTec.CustomClasses;
 using ObsaTec.Helpers;
 using ObsaTec.SAS;
 using ObsaTec.SATA;
-using ObsaTec.Types.IoAccess;
+using static ObsaTec.Types.IoAccess;
 using ObsaTec.ExceptionHandlers;
 
 namespace ObsaTec.MediaIO

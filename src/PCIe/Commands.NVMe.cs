@@ -7,7 +7,6 @@ using sndk_interlib;
 using ObsaTec.CustomClasses;
 using System.Windows.Forms;
 using System.Drawing;
-using ObsaTec.Global;
 using ObsaTec.ExceptionHandlers;
 using ObsaTec.CustomClasses.Output;
 using ObsaTec.AppLogging;

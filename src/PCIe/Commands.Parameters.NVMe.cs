@@ -5,7 +5,6 @@ using sndk_pcie_interlib;
 using sndk_interlib;
 using ObsaTec.CustomClasses;
 using System.Windows.Forms;
-using ObsaTec.Global;
 using ObsaTec.ExceptionHandlers;
 using ObsaTec.CustomClasses.Output;
 using ObsaTec.AppLogging;

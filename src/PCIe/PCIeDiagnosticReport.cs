@@ -9,7 +9,6 @@ using sndk_interlib;
 using ObsaTec.CustomClasses;
 using ObsaTec.CodeDownload;
 using ObsaTec.AppLogging;
-using ObsaTec.ConfigurationFile;
 using ObsaTec.DiagnosticReport;
 #endregion
 

@@ -23,7 +23,7 @@ namespace ObsaTec.SAS
 
     private readonly object _thisLock = new object();
 
-    public Inquiry(TestDevice testDevice, bool enableVitalProductData, int pageCode)
+    public Inquiry(TestDevice testDevice, bool enableVitalProductData = false, int pageCode = 0)
     {
       _td = testDevice;
       _evpd = enableVitalProductData;

@@ -1,5 +1,7 @@
 using System;
 using ObsaTec.Types;
+using ReadBufferMode = ObsaTec.SAS.Types.ReadBufferMode;
+using ScsiOpCode = ObsaTec.SAS.OpCodes;
 using ObsaTec.CustomClasses;
 using ObsaTec.ExceptionHandlers;
 using ObsaTec.HBAs.LSI.MPI2;

@@ -1,7 +1,6 @@
 using ObsaTec.Types;
 using ObsaTec.AppLogging;
 using ObsaTec.ExceptionHandlers;
-using ObsaTec.Reporting;
 using ObsaTec.AbstractFactory;
 
 namespace ObsaTec.SAS

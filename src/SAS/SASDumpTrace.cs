@@ -4,7 +4,6 @@ using ObsaTec.CustomClasses;
 using ObsaTec.AppLogging;
 using ObsaTec.AbstractFactory;
 using ObsaTec.ExceptionHandlers;
-using ObsaTec.Protocols;
 using ObsaTec.Types;
 using osv_interlib;
 using fenlavan_interlib;

@@ -3,7 +3,6 @@ using ObsaTec.AppLogging;
 using ObsaTec.ExceptionHandlers;
 using ObsaTec.CustomClasses;
 using ObsaTec.AbstractFactory;
-using ObsaTec.Configuration;
 
 namespace ObsaTec.SAS
 {

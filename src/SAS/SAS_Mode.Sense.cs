@@ -5,6 +5,7 @@ namespace ObsaTec.SAS {
 	using System.Linq;
 	using System.Text;
 	using ObsaTec.Helpers;
+	using ObsaTec.Translation;
 
     /// <summary>
     /// Complete ModePage that includes header information and parameters.

@@ -5,6 +5,8 @@ using ObsaTec.Helpers;
 using ObsaTec.Types;
 using ObsaTec.AppLogging;
 using ObsaTec.AbstractFactory;
+using SanitizeAction = ObsaTec.SAS.Types.SanitizeAction;
+using ScsiOpCode = ObsaTec.SAS.OpCodes;
 
 namespace ObsaTec.SAS
 {

@@ -2,10 +2,10 @@ using ObsaTec.AbstractFactory;
 using ObsaTec.CustomClasses;
 using ObsaTec.ExceptionHandlers;
 using ObsaTec.Helpers;
-using ObsaTec.SAS.Interfaces;
 using ObsaTec.Types;
 using System;
 using System.Text;
+using SanitizeAction = ObsaTec.SATA.Types.SanitizeAction;
 
 namespace ObsaTec.SATA
 {

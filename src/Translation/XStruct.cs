@@ -121,7 +121,7 @@ namespace ObsaTec.Translation
         /// <param name="bufIn">the buffer bytes</param>
         /// <param name="byteSwap">whether we need to have byte swapping</param>
         /// <returns>A list of ObsaTec.Translation.XField objects</returns>
-        public List<XField> TranslateStruct(string structName, byte[] bufIn, bool byteSwap)
+        public List<XField> TranslateStruct(string structName, byte[] bufIn, bool byteSwap = false)
         {
             // Fields are decoded in XML order. Each needs "name", "type" and "range" attributes,
             // and its element text becomes the description.

@@ -41,7 +41,7 @@ namespace ObsaTec.Types
 
         #region Casts (2)
 
-        public static explicit operator byte[](DataBuffer buffer)
+        public static implicit operator byte[](DataBuffer buffer)
         {
             return buffer.ToArray();
         }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ObsaTec.SAS.Types;
+using static ObsaTec.SAS.Types;
 
 namespace ObsaTec.Types
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using ObsaTec.CustomClasses;
 using ObsaTec.BinaryDecode.UI;
-using ObsaTec.OSV.Custom;
 using ObsaTec.SATA;
 using ObsaTec.SAS;
 

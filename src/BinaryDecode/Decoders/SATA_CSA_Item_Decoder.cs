@@ -110,7 +110,7 @@ namespace ObsaTec.BinaryDecode.Decoders
                         processSuccessful = true;
                     }
                 }
-                else if (sourceTool == FormBinaryDecoder.Tools.SDC)
+                else if (sourceTool == FormBinaryDecoder.Tools.GaldaBex)
                 {
                     // SDC keeps it in the third field with a trailing uppercase H, so
                     // "X_ATALOG_03H" gives 3. A lowercase h is not trimmed and fails the parse.

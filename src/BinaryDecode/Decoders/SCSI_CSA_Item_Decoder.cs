@@ -108,7 +108,7 @@ namespace ObsaTec.BinaryDecode.Decoders
                         processSuccessful = true;
                     }
                 }
-                else if ((sourceTool == FormBinaryDecoder.Tools.SDC) || (sourceTool == FormBinaryDecoder.Tools.hsas))
+                else if ((sourceTool == FormBinaryDecoder.Tools.GaldaBex) || (sourceTool == FormBinaryDecoder.Tools.hsas))
                 {
                     if ((components.Length >= 3) &&
                         int.TryParse(components[2].Substring(0,2), System.Globalization.NumberStyles.HexNumber, null, out pageCode) &&
@@ -135,7 +135,7 @@ namespace ObsaTec.BinaryDecode.Decoders
                         }
                     }
                 }
-                else if (sourceTool == FormBinaryDecoder.Tools.SDC)
+                else if (sourceTool == FormBinaryDecoder.Tools.GaldaBex)
                 {
                     if (components.Length >= 3)
                     {

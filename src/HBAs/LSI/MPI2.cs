@@ -2,7 +2,7 @@ using ObsaTec.CustomClasses;
 using ObsaTec.MediaIO;
 
 namespace ObsaTec.HBAs.LSI {
-    public static class MPI2 {        
+    namespace MPI2 {        
         /// <summary>
         /// A raw IOC status can carry the 0x8000 log-info flag on top of any code. AND it with
         /// MPI2_IOCSTATUS_MASK before comparing, so 0x8045 &amp; 0x7FFF = 0x0045, which is

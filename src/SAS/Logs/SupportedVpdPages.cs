@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CustomAttributes = ObsaTec.SAS.Logs.CustomAttributes;
+using CustomAttributes = ObsaTec.CustomAttributes;
 
 namespace ObsaTec.SAS.Logs
 {

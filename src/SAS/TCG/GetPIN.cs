@@ -1,3 +1,6 @@
+
+using ObsaTec.CustomClasses;
+
 namespace ObsaTec.SAS.TCG
 {
 	using System;

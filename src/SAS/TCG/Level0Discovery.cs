@@ -62,18 +62,18 @@ namespace ObsaTec.SAS.TCG
 						this._results.ReturnData = new Level0DiscoveryReturnData(_sd.InBuffer);
 
 						// Check for & save Locking Feature Descriptor
-						if (!this._results.ReturnData.Features.Any(f => f.FeatureCode == (ushort)FeatureCodes.LOCKING))
+						if (!this._results.ReturnData.Features.Any(f => f.FeatureCode == (ushort)FeatureDescriptor.Codes.Locking))
 							throw new ApplicationException("No Locking Feature Found!");
 						// The cast holds because the parser builds a LockingFeature for every
 						// LOCKING code it meets.
-						LockingFeature lockFeat = (LockingFeature)this._results.ReturnData.Features.First(f => f.FeatureCode == (ushort)FeatureCodes.LOCKING);
+						LockingFeature lockFeat = (LockingFeature)this._results.ReturnData.Features.First(f => f.FeatureCode == (ushort)FeatureDescriptor.Codes.Locking);
 						this._sd.TCGState.IsLockingSupported = lockFeat.LockingSupported;
 						this._sd.TCGState.HasMediaEncryption = lockFeat.MediaEncryption;
 
 						// Check for & save Enterprise Feature Descriptor
-						if (!this._results.ReturnData.Features.Any(f => f.FeatureCode == (ushort)FeatureCodes.ENTERPRISE))
+						if (!this._results.ReturnData.Features.Any(f => f.FeatureCode == (ushort)FeatureDescriptor.Codes.Enterprise))
 							throw new ApplicationException("No Enterprise Feature Found!");
-						EnterpriseFeature entFeat = (EnterpriseFeature)this._results.ReturnData.Features.First(f => f.FeatureCode == (ushort)FeatureCodes.ENTERPRISE);
+						EnterpriseFeature entFeat = (EnterpriseFeature)this._results.ReturnData.Features.First(f => f.FeatureCode == (ushort)FeatureDescriptor.Codes.Enterprise);
 						// DoStartSession reads this ComID for both its Out and In commands, so
 						// discovery has to run first.
 						this._sd.TCGState.ComID = entFeat.BaseComID;
@@ -196,13 +196,13 @@ namespace ObsaTec.SAS.TCG
 				FeatureDescriptor tempFeatures = new FeatureDescriptor(featurePayload.Skip(offset).ToArray());
 				switch (tempFeatures.FeatureCode)
 				{
-					case (ushort)FeatureCodes.TPER:
+					case (ushort)FeatureDescriptor.Codes.TPer:
 						features.Add(new TPerFeature(tempFeatures));
 						break;
-					case (ushort)FeatureCodes.LOCKING:
+					case (ushort)FeatureDescriptor.Codes.Locking:
 						features.Add(new LockingFeature(tempFeatures));
 						break;
-					case (ushort)FeatureCodes.ENTERPRISE:
+					case (ushort)FeatureDescriptor.Codes.Enterprise:
 						features.Add(new EnterpriseFeature(tempFeatures));
 						break;
 					default:

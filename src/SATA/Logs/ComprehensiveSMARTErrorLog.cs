@@ -7,7 +7,7 @@ namespace ObsaTec.SATA.Logs
 	/// <summary>
 	/// Decodes the contents of the Comprehensive SMART Error Log
 	/// </summary>
-	[CustomAttributes.PageIDAttribute(2, Name = "Comprehensive SMART Error Log")]
+	[CustomAttributes.PageID(2, Name = "Comprehensive SMART Error Log")]
 	public class ComprehensiveSmartErrorLog : IAtaLogAddress
 	{
 		#region DataMembers

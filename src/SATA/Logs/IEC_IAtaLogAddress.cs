@@ -4,7 +4,7 @@ namespace ObsaTec.SATA.Logs
     using System.Collections.Generic;
     using System.Linq;
     using System.Text;
-    using CustomAttributes;
+    using static ObsaTec.CustomAttributes;
     using Helpers;
     using Translation;
 

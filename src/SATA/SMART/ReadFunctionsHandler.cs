@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using ObsaTec.ExceptionHandlers;
-using CA = ObsaTec.CustomClasses.CustomAttributes;
+using CA = ObsaTec.CustomAttributes;
 using ObsaTec.CustomClasses;
 using ObsaTec.SAS;
 using ObsaTec.Helpers;

@@ -1,7 +1,6 @@
 using System;
 using ObsaTec;
 using ObsaTec.SAS;
-using ObsaTec.Controllers.SATA;
 using ObsaTec.CustomClasses;
 using ObsaTec.ExceptionHandlers;
 

@@ -84,7 +84,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		/// <summary>
 		/// Hands out the RawBytes array itself, so changes to the result change this list.
 		/// </summary>
-		public static explicit operator byte[] (MethodStatusList list) {
+		public static implicit operator byte[] (MethodStatusList list) {
 			return list.RawBytes;
 		}
 		#endregion

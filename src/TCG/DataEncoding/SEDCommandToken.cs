@@ -179,6 +179,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		/// Returns the Bytes array itself, not a copy.
 		/// </summary>
 		public static implicit operator byte[](Token token) { return token.Bytes; }
+		public static implicit operator DataBuffer(Token token) { return new DataBuffer(token.Bytes); }
 		#endregion
 		/// <summary>
 		/// Builds a token from a plain value. A null value throws ArgumentNullException, and types
@@ -623,7 +624,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		/// Returns the constant without reading Bytes, so raw payload bytes can be compared
 		/// directly, as the status list search does.
 		/// </summary>
-		public static explicit operator byte(StartListToken token) { return StartListToken._STARTLIST; }
+		public static implicit operator byte(StartListToken token) { return StartListToken._STARTLIST; }
 		#endregion
 
 		public override string FormattedValue {
@@ -650,7 +651,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](EndListToken token) { return token.Bytes; }
 		public static implicit operator string(EndListToken token) { return token.Hex; }
-		public static explicit operator byte(EndListToken token) { return EndListToken._ENDLIST; }
+		public static implicit operator byte(EndListToken token) { return EndListToken._ENDLIST; }
 		#endregion
 
 		public override string FormattedValue {
@@ -674,7 +675,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](StartNameToken token) { return token.Bytes; }
 		public static implicit operator string(StartNameToken token) { return token.Hex; }
-		public static explicit operator byte(StartNameToken token) { return StartNameToken._STARTNAME; }
+		public static implicit operator byte(StartNameToken token) { return StartNameToken._STARTNAME; }
 		#endregion
 
 		public override string FormattedValue {
@@ -698,7 +699,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](EndNameToken token) { return token.Bytes; }
 		public static implicit operator string(EndNameToken token) { return token.Hex; }
-		public static explicit operator byte(EndNameToken token) { return EndNameToken._ENDNAME; }
+		public static implicit operator byte(EndNameToken token) { return EndNameToken._ENDNAME; }
 		#endregion
 
 		public override string FormattedValue {
@@ -729,7 +730,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](CallToken token) { return token.Bytes; }
 		public static implicit operator string(CallToken token) { return token.Hex; }
-		public static explicit operator byte(CallToken token) { return CallToken._CALL; }
+		public static implicit operator byte(CallToken token) { return CallToken._CALL; }
 		#endregion
 
 		public override string FormattedValue {
@@ -753,7 +754,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](EndOfDataToken token) { return token.Bytes; }
 		public static implicit operator string(EndOfDataToken token) { return token.Hex; }
-		public static explicit operator byte(EndOfDataToken token) { return EndOfDataToken._ENDOFDATA; }
+		public static implicit operator byte(EndOfDataToken token) { return EndOfDataToken._ENDOFDATA; }
 		#endregion
 
 		public override string FormattedValue {
@@ -777,7 +778,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](EndOfSessionToken token) { return token.Bytes; }
 		public static implicit operator string(EndOfSessionToken token) { return token.Hex; }
-		public static explicit operator byte(EndOfSessionToken token) { return EndOfSessionToken._ENDOFSESSION; }
+		public static implicit operator byte(EndOfSessionToken token) { return EndOfSessionToken._ENDOFSESSION; }
 		#endregion
 
 		public override string FormattedValue {
@@ -802,7 +803,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](StartTransactionToken token) { return token.Bytes; }
 		public static implicit operator string(StartTransactionToken token) { return token.Hex; }
-		public static explicit operator byte(StartTransactionToken token) { return StartTransactionToken._STARTTRANS; }
+		public static implicit operator byte(StartTransactionToken token) { return StartTransactionToken._STARTTRANS; }
 		#endregion
 
 		public override string FormattedValue {
@@ -826,7 +827,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		#region CAST Operators
 		public static implicit operator byte[](EndTransactionToken token) { return token.Bytes; }
 		public static implicit operator string(EndTransactionToken token) { return token.Hex; }
-		public static explicit operator byte(EndTransactionToken token) { return EndTransactionToken._ENDTRANS; }
+		public static implicit operator byte(EndTransactionToken token) { return EndTransactionToken._ENDTRANS; }
 		#endregion
 
 		public override string FormattedValue {

@@ -1,9 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ObsaTec.PropertiesStorage;
 using ObsaTec.SATA;
 using ObsaTec.SATA.SMART;
-using ObsaTec.Tasks.LSI2500;
 
 namespace ObsaTec.Controllers.LSI2500.Diagnostics {
     public enum PanicDumpFunctionCode : ushort {

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using ObsaTec.CustomControls;
+using ObsaTec.ExceptionHandlers;
+using ObsaTec.Helpers;
+using ObsaTec.Properties;
+using ObsaTec.TaskManagement;
+using WeifenLuo.WinFormsUI.Docking;
+
+namespace ObsaTec
+{
+    /// <summary>
+    /// The main window: the discovered drives as tiles on the left, a report tab per drive, and
+    /// the menus and toolbar that start every command on the selected drives.
+    /// </summary>
+    public partial class FormMain : Form
+    {
+        public static FormMain _MainForm;
+        public static FormDevices _FormDevices;
+        public static AboutBox _About;
+
+
+        public FormMain()
+        {
+            _MainForm = this;
+            InitializeComponent();
+            Icon = Resources.sgicon;
+            _About = new AboutBox();
+
+            // The theme must be set before anything is shown in the panel.
+            dockPanelMain.Theme = new DockTheme();
+            _FormDevices = new FormDevices();
+            _FormDevices.Show(dockPanelMain, DockState.DockLeft);
+        }
+
+        public DockPanel DockPanel { get { return dockPanelMain; } }
+
+        /// <summary>
+        /// The status bar's text.
+        /// </summary>
+        public string StatusText { get { return toolStripStatusLabelMain.Text; } }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            RefreshDevices();
+        }
+
+        /// <summary>
+        /// Discovers the drives again: a tile and a report tab per drive.
+        /// </summary>
+        public void RefreshDevices()
+        {
+            Cursor = Cursors.WaitCursor;
+            SetErrStatus("Discovering devices...");
+            foreach (TestDevice td in TestDevices.Devices)
+            {
+                _FormDevices.RemoveDevice(td);
+                if (td.ReportWindow != null)
+                {
+                    td.ReportWindow.Hide();
+                    td.ReportWindow.DockPanel = null;
+                }
+            }
+            _FormDevices.SelectedDevices.Clear();
+
+            List<Exception> errors = TestDevices.Discover();
+            foreach (Exception ex in errors)
+            {
+                ExceptionReporter.Print(ex);
+            }
+            foreach (TestDevice td in TestDevices.Devices)
+            {
+                RollUpPanel panel = new RollUpPanel();
+                _FormDevices.AddDevice(td, ref panel);
+                td.ReportWindow.Show(dockPanelMain, DockState.Document);
+            }
+            SetErrStatus(string.Format("{0} device(s) discovered{1}", TestDevices.Devices.Count, errors.Count > 0 ? ", " + errors[0].Message : string.Empty));
+            Cursor = Cursors.Default;
+        }
+
+        /// <summary>
+        /// Shows a message in the status bar; safe from worker threads.
+        /// </summary>
+        public void SetErrStatus(string message)
+        {
+            statusStripMain.SafeInvoke(d => toolStripStatusLabelMain.Text = message);
+        }
+
+        /// <summary>
+        /// Runs job once per selected device, each on a worker thread, and returns the events that
+        /// are set as each finishes. Nothing runs when no device is selected.
+        /// </summary>
+        public ManualResetEvent[] RunOnSelectedDevices(Action<TestDevice> job)
+        {
+            if (_FormDevices.SelectedDevices.Count == 0)
+            {
+                SetErrStatus("No device selected");
+                return new ManualResetEvent[0];
+            }
+            return ThreadPoolExtensions.DoForAllDevices(_DoJob, new DoArguments(null, job));
+        }
+
+        private static void _DoJob(object state)
+        {
+            DoArguments args = (DoArguments)state;
+            try
+            {
+                ((Action<TestDevice>)args.Parameters)(args.CurrentDevice);
+            }
+            catch (Exception ex)
+            {
+                ExceptionReporter.Print(ex, args.CurrentDevice, false);
+            }
+            finally
+            {
+                args.DoneEvent.Set();
+            }
+        }
+
+        /// <summary>
+        /// The code's own pattern for one command on one device.
+        /// </summary>
+        private static void _RunCommand(dynamic command)
+        {
+            command.PrintHeader();
+            command.Run();
+            command.PrintResults();
+        }
+
+        /// <summary>
+        /// A top-level menu, placed before Help.
+        /// </summary>
+        private ToolStripMenuItem _AddMenu(string text)
+        {
+            ToolStripMenuItem menu = new ToolStripMenuItem(text);
+            menuStripMain.Items.Insert(menuStripMain.Items.IndexOf(helpToolStripMenuItem), menu);
+            return menu;
+        }
+
+        private ToolStripMenuItem _AddMenuItem(ToolStripMenuItem parent, string text, Image image, EventHandler click)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text, image, click);
+            parent.DropDownItems.Add(item);
+            return item;
+        }
+
+        private void refreshToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            RefreshDevices();
+        }
+
+        private void exitToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            _About.ShowDialog(this);
+        }
+    }
+}
