@@ -35,7 +35,22 @@ namespace ObsaTec
             dockPanelMain.Theme = new DockTheme();
             _FormDevices = new FormDevices();
             _FormDevices.Show(dockPanelMain, DockState.DockLeft);
+
+            InitializeSasMenu();
+            InitializeSataMenu();
+            InitializeNVMeMenu();
+            InitializeDeviceMenu();
+            InitializeTestMenu();
+            InitializeToolsMenu();
         }
+
+        // Each part of the main window adds its menu items and toolbar buttons.
+        partial void InitializeSasMenu();
+        partial void InitializeSataMenu();
+        partial void InitializeNVMeMenu();
+        partial void InitializeDeviceMenu();
+        partial void InitializeTestMenu();
+        partial void InitializeToolsMenu();
 
         public DockPanel DockPanel { get { return dockPanelMain; } }
 
@@ -133,12 +148,16 @@ namespace ObsaTec
         }
 
         /// <summary>
-        /// A top-level menu, placed before Help.
+        /// The top-level menu of that name; a new one is placed before Help.
         /// </summary>
-        private ToolStripMenuItem _AddMenu(string text)
+        private ToolStripMenuItem _GetMenu(string text)
         {
-            ToolStripMenuItem menu = new ToolStripMenuItem(text);
-            menuStripMain.Items.Insert(menuStripMain.Items.IndexOf(helpToolStripMenuItem), menu);
+            ToolStripMenuItem menu = menuStripMain.Items.OfType<ToolStripMenuItem>().FirstOrDefault(m => m.Text == text);
+            if (menu == null)
+            {
+                menu = new ToolStripMenuItem(text);
+                menuStripMain.Items.Insert(menuStripMain.Items.IndexOf(helpToolStripMenuItem), menu);
+            }
             return menu;
         }
 
@@ -147,6 +166,13 @@ namespace ObsaTec
             ToolStripMenuItem item = new ToolStripMenuItem(text, image, click);
             parent.DropDownItems.Add(item);
             return item;
+        }
+
+        private ToolStripButton _AddToolButton(string text, Image image, EventHandler click)
+        {
+            ToolStripButton button = new ToolStripButton(text, image, click) { DisplayStyle = ToolStripItemDisplayStyle.Image, ToolTipText = text };
+            toolStripMain.Items.Add(button);
+            return button;
         }
 
         private void refreshToolStripMenuItem_Click(object sender, EventArgs e)
