@@ -27,6 +27,11 @@ namespace GaldaBex.Tests
             {
                 Program._ApplicationLog = new LogFile(Globals._APP_NAME, true);
             }
+            // The tile list is static (one per process); drop the tiles of an earlier test's window.
+            if (FormMain._FormDevices != null)
+            {
+                FormMain._FormDevices.RollUpList.Clear();
+            }
             FormMain form = new FormMain();
             form.Show();
             Pump(() => TestDevices.Devices.Count > 0 || form.StatusText.Contains("discovered"));

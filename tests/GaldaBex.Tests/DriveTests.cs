@@ -1,0 +1,141 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using ObsaTec;
+using ObsaTec.CustomControls;
+using ObsaTec.SAS;
+using ObsaTec.SATA;
+using Xunit;
+
+namespace GaldaBex.Tests
+{
+    /// <summary>
+    /// Discovery, tiles, report tabs and selection, on drive folders made here.
+    /// </summary>
+    public class DriveTests
+    {
+        private static string Hex(byte[] data)
+        {
+            return string.Join(" ", data.Select(b => b.ToString("x2")));
+        }
+
+        private static void Put(byte[] data, int offset, string text, bool ataSwap = false)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                data[offset + (ataSwap ? i ^ 1 : i)] = bytes[i];
+            }
+        }
+
+        private static string Drive(string root, string name, string iface, params (string file, byte[] data)[] files)
+        {
+            string dir = Path.Combine(root, name);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "drive.txt"), "interface=" + iface + "\nblocks=4194304\nblocksize=512\n");
+            foreach (var f in files)
+            {
+                File.WriteAllText(Path.Combine(dir, f.file), Hex(f.data));
+            }
+            return dir;
+        }
+
+        /// <summary>
+        /// One drive of each interface, with its identity in the files the program reads.
+        /// </summary>
+        public static string MakeDrives(string sasSerial, string sataSerial, string nvmeSerial)
+        {
+            string root = TestApp.CopySampleDrives("none");
+            byte[] inquiry = new byte[96];
+            inquiry[4] = 91;
+            Put(inquiry, 8, "TESTVEND");
+            Put(inquiry, 16, "TESTSASMODEL    ");
+            Put(inquiry, 32, "A100");
+            byte[] serial = new byte[4 + sasSerial.Length];
+            serial[1] = 0x80;
+            serial[3] = (byte)sasSerial.Length;
+            Put(serial, 4, sasSerial);
+            Drive(root, "a", "SAS", ("12.hex", inquiry), ("120180.hex", serial));
+
+            byte[] identify = new byte[512];
+            Put(identify, 20, sataSerial.PadRight(20), true);
+            Put(identify, 46, "B200    ", true);
+            Put(identify, 54, "TESTSATAMODEL".PadRight(40), true);
+            identify[202] = 0x40;                       // 48-bit sector count 4194304
+            Drive(root, "b", "SATA", ("ec.hex", identify));
+
+            byte[] controller = new byte[4096];
+            Put(controller, 4, nvmeSerial.PadRight(20));
+            Put(controller, 24, "TESTNVMEMODEL".PadRight(40));
+            Put(controller, 64, "C300    ");
+            byte[] ns = new byte[4096];
+            ns[2] = 0x40;                               // NSZE 4194304
+            ns[128 + 2] = 9;                            // LBA format 0: 512-byte blocks
+            Drive(root, "c", "NVMe", ("identify_ctrl.hex", controller), ("identify_ns.hex", ns));
+            return root;
+        }
+
+        [Fact]
+        public void DiscoveryShowsEachDriveAsItsClassWithTileAndReportTab()
+        {
+            FormMain form = TestApp.Start(MakeDrives("SASSERIAL01", "SATASERIAL02", "NVMESERIAL03"));
+            try
+            {
+                Assert.Equal(3, TestDevices.Devices.Count);
+                TestDevice sas = TestDevices.Devices[0], sata = TestDevices.Devices[1], nvme = TestDevices.Devices[2];
+                Assert.IsType<SasDevice>(sas);
+                Assert.Equal(("SASSERIAL01", "A100", "TESTSASMODEL"), (sas.SerialNumber, sas.FirmwareVersion, sas.PartNumber.ActualPartNumber));
+                Assert.IsType<SataDevice>(sata);
+                Assert.Equal(("SATASERIAL02", "B200", "TESTSATAMODEL"), (sata.SerialNumber, sata.FirmwareVersion, sata.PartNumber.ActualPartNumber));
+                Assert.Equal(typeof(TestDevice), nvme.GetType());
+                Assert.Equal(("NVMESERIAL03", "C300", "TESTNVMEMODEL"), (nvme.SerialNumber, nvme.FirmwareVersion, nvme.PartNumber.ActualPartNumber));
+                Assert.All(TestDevices.Devices, td => Assert.Equal("2 GB", (string)td.LogicalCapacity));
+
+                Assert.Equal(new[] { "NVMESERIAL03", "SASSERIAL01", "SATASERIAL02" }, FormMain._FormDevices.RollUpList.Select(p => p.Title).OrderBy(t => t));
+                Assert.Equal("SASSERIAL01", sas.ReportWindow.TabText);
+                Assert.Same(form.DockPanel, sas.ReportWindow.DockPanel);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ADriveThatAnswersNoIdentityIsLeftOutAndTheErrorShown()
+        {
+            string root = MakeDrives("S1", "S2", "S3");
+            File.Delete(Path.Combine(root, "a", "12.hex"));
+            FormMain form = TestApp.Start(root);
+            try
+            {
+                Assert.Equal(new[] { "S2", "S3" }, TestDevices.Devices.Select(d => d.SerialNumber));
+                Assert.Contains("Inquiry failed", form.StatusText);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ClickingTilesSelectsAndDeselectsTheirDrives()
+        {
+            FormMain form = TestApp.Start(MakeDrives("S1", "S2", "S3"));
+            try
+            {
+                RollUpPanel first = FormMain._FormDevices.RollUpList.Single(p => p.Title == "S1");
+                RollUpPanel second = FormMain._FormDevices.RollUpList.Single(p => p.Title == "S3");
+                first.SelectIt();
+                second.SelectIt();
+                Assert.Equal(new[] { "S1", "S3" }, FormMain._FormDevices.SelectedDevices.Select(d => d.SerialNumber));
+                first.DeselectIt();
+                Assert.Equal(new[] { "S3" }, FormMain._FormDevices.SelectedDevices.Select(d => d.SerialNumber));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+    }
+}
