@@ -14,7 +14,7 @@ namespace ObsaTec.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute(@"")]
+        [global::System.Configuration.DefaultSettingValueAttribute(@".")]
         public string HsasPath {
             get {
                 return ((string)(this["HsasPath"]));
@@ -26,7 +26,7 @@ namespace ObsaTec.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute(@"")]
+        [global::System.Configuration.DefaultSettingValueAttribute(@".")]
         public string HsataPath {
             get {
                 return ((string)(this["HsataPath"]));
@@ -38,7 +38,7 @@ namespace ObsaTec.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute(@"")]
+        [global::System.Configuration.DefaultSettingValueAttribute(@".")]
         public string PythonPath {
             get {
                 return ((string)(this["PythonPath"]));
