@@ -1,0 +1,96 @@
+using System.Configuration;
+using System.Linq;
+using System.Windows.Forms;
+using ObsaTec;
+using ObsaTec.PythonHandlers;
+using Xunit;
+
+namespace GaldaBex.Tests
+{
+    public class HsasTests
+    {
+        [Fact]
+        public void OpeningHsasListsSasDriveFromScan()
+        {
+            Setting("HsasPath", ".");
+            FormMain main = TestApp.Start(TestApp.CopySampleDrives());
+            try
+            {
+                FormHsas hsas = Open(main, "HSAS");
+
+                ComboBox select = DecoderTests.Field<ComboBox>(hsas, "comboBoxSelect");
+                Assert.Equal(new[] { "Select device...", "ID:01 [SAS] [S1A2] [262144] [OBS2041A0001] OBSATEC OBLBA1X1128M2X01" },
+                    select.Items.Cast<object>().Select(i => i.ToString()));
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void CommandOutputLandsInSelectedDriveReport()
+        {
+            Setting("HsasPath", ".");
+            FormMain main = TestApp.Start(TestApp.CopySampleDrives());
+            try
+            {
+                FormHsas hsas = Open(main, "HSAS");
+                ComboBox select = DecoderTests.Field<ComboBox>(hsas, "comboBoxSelect");
+                select.SelectedIndex = 1;
+                typeof(FormHsas).GetMethod("comboBoxSelect_SelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(hsas, new object[] { select, System.EventArgs.Empty });
+                DecoderTests.Field<TextBox>(hsas, "textBoxCommand").Text = "show identity";
+                DecoderTests.Field<Button>(hsas, "buttonRun").PerformClick();
+
+                TestDevice sas = TestDevices.Devices.Single(d => d.SerialNumber == "OBS2041A0001");
+                string report = DecoderTests.Field<RichTextBox>(sas.ReportWindow, "rtfReportControl1").Text;
+                Assert.Contains("[HSAS]\nSelected ID:01", report);
+                Assert.Contains("[HSAS]\nModel:         OBSATEC OBLBA1X1128M2X01\nSerial number: OBS2041A0001", report);
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void UndefinedPathSaysSoInStatusBar()
+        {
+            Setting("HsasPath", ".");
+            Setting("HsataPath", "");
+            FormMain main = TestApp.Start(TestApp.CopySampleDrives("1-sata"));
+            try
+            {
+                Assert.Null(Open(main, "HSATA"));
+                Assert.Equal("HSATA path undefined!  Please set path to HSATA in Tools->Options.", main.StatusText);
+            }
+            finally
+            {
+                Setting("HsataPath", ".");
+                main.Close();
+            }
+        }
+
+        /// <summary>
+        /// Sets a path as Tools -> Options does (the suite's user settings may hold other values).
+        /// </summary>
+        private static void Setting(string name, string value)
+        {
+            ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(FormMain).Assembly
+                .GetType("ObsaTec.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings[name] = value;
+        }
+
+        /// <summary>
+        /// Clicks the Tools entry and returns the console it shows, or null.
+        /// </summary>
+        private static FormHsas Open(FormMain main, string entry)
+        {
+            ToolStripMenuItem tools = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(m => m.Text == "Tools");
+            tools.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == entry).PerformClick();
+            TestApp.Pump(() => false, 200);
+            return main.DockPanel.Contents.OfType<FormHsas>().FirstOrDefault(f => f.Text == entry);
+        }
+    }
+}
