@@ -86,11 +86,11 @@ def main(interface, tool):
     command = " ".join(words).lower()
     if command in ("", "help"):
         print("%s: commands for %s drives" % (tool, interface))
-        print("  help            this text")
-        print("  scan            list the %s drives" % interface)
-        print("  select <id>     select the drive with this ID for the commands below")
-        print("  show identity   model, serial number and firmware of the selected drive")
-        print("  show capacity   blocks and block size of the selected drive")
+        print("  help           this text")
+        print("  scan           list the drives")
+        print("  select <id>    pick a drive")
+        print("  show identity  model, serial, firmware")
+        print("  show capacity  blocks, block size")
         return 0
     if command == "scan":
         for drive in drives:
