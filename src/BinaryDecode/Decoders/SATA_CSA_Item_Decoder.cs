@@ -89,8 +89,8 @@ namespace ObsaTec.BinaryDecode.Decoders
         }
 
         /// <summary>
-        /// Reads the hex page code from the underscore-separated name. Only SCLI and SDC names are
-        /// understood; any other tool returns false.
+        /// Reads the hex page code from the underscore-separated name. Only SCLI and GaldaBex names
+        /// are understood; any other tool returns false.
         /// </summary>
         public bool getPageCode(string fileName, FormBinaryDecoder.Tools sourceTool, out int pageCode)
         {
@@ -112,7 +112,7 @@ namespace ObsaTec.BinaryDecode.Decoders
                 }
                 else if (sourceTool == FormBinaryDecoder.Tools.GaldaBex)
                 {
-                    // SDC keeps it in the third field with a trailing uppercase H, so
+                    // GaldaBex keeps it in the third field with a trailing uppercase H, so
                     // "X_ATALOG_03H" gives 3. A lowercase h is not trimmed and fails the parse.
                     if ((components.Length >= 3) &&
                         int.TryParse(components[2].TrimEnd('H'), System.Globalization.NumberStyles.HexNumber, null,
