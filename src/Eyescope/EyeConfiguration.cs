@@ -8,7 +8,6 @@ using System.Xml.XPath;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using sndk_interlib;
-using ObsaTec.Utility;
 using System.Runtime.Serialization.Json;
 using System.Linq;
 

@@ -2,7 +2,6 @@ using OSVInterLib;
 using ObsaTec.CustomClasses;
 using ObsaTec.Eyescope;
 using ObsaTec.Helpers;
-using ObsaTec.HiddenFeatures;
 using sndk_interlib;
 using System;
 using System.Collections.Concurrent;
@@ -67,8 +66,6 @@ namespace ObsaTec.Eyescope
         #region Enum
 
         private delegate void SimpleDelegate();
-
-        private delegate void PrintDelegate(Generateeye t);
 
         #endregion Enum
 

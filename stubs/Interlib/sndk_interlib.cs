@@ -21,6 +21,8 @@
 //                      out buffer (zero padded); byte port*12 is the link-rate code of HBA port
 //                      `port` (10 = 6G, 9 = 3G, 8 = 1.5G, else 12G).
 //   unlocked           written by sendDiagCommand(VENDOR_UNIQUE_UNLOCK).
+//   eye_port<N>.csv    the eye that port N measures, answered through the eye-measurement
+//                      registers (sendDiagCommand READ_REGISTER / WRITE_REGISTER, see below).
 //   password.txt       securityUnlock: lines user=... and master=...; a wrong password gives
 //                      status -5.
 //   sanitize.out       written by sanitize: the erase mode (and for the SATA security erase,
@@ -34,6 +36,28 @@
 // errorlog.txt, fwslots.txt, eventlog.hex and coredump.hex into the report folder, one message
 // per file (FAILED, "not supported", for a file the drive lacks).
 //
+// Eye-measurement registers (what the program's ReadRegister / WriteRegister reach)
+//   sendDiagCommand(INTERLIB_SNDK_DIAG_READ_REGISTER / _WRITE_REGISTER): data in = port (4 bytes)
+//   and register ID (4 bytes), little endian, then for a write the value (its low 16 bits); a
+//   read's data out is the 16-bit value. The registers are volatile drive state: kept in memory
+//   per drive folder and port, 0 at first; a write stores the value, a read returns it, except:
+//     0xCE circuit control  reads with bit 13 (ready) set.
+//     0xD2 control 1        reads with EOM_STATUS_MEAS_DONE set. Bits 0..9: the phase.
+//     0xD0 control 0        bits 0..5 the voltage, bits 6..7 the eye sign. Writing it with
+//                           EOM_VALID set takes a measurement at that phase, voltage and sign.
+//     0xD6/0xD8, 0xDA/0xDC  error and sample counters (high / low 16 bits) of the last
+//                           measurement: 2^24 samples and the errors the eye file gives.
+//   eye_port<N>.csv is in the eye scope's own CSV format (the files it saves can be used as is):
+//   a header line (skipped), then one line per grid row of comma-separated error counts per 2^24
+//   samples (the BER in Q24 that the eye scope shows); blank lines are skipped. Row r is the
+//   voltage the program captures in row r: rows 0..14 voltages 15..1 with the eye signs 3 and 1,
+//   rows 15..30 voltages 0..15 with the signs 2 and 0 (voltage 0 is always row 15). Column c is
+//   phase 288 + c (c = 0..63): 320, the middle of the program's phase scan, is column 32. At
+//   lower link rates (pcie_status.hex) the program steps 2, 4 or 8 phases per column. A cell
+//   outside the file is a closed eye: every sample an error. The program centres its capture
+//   where the eye in row 15 opens and closes, so a file whose row 15 is open (below 16777) for
+//   columns 8..56 only comes back unshifted. No eye file for the port: the measurement gives -3.
+//
 // Statuses: 0 success; -1 no drive has the port handle; -2 file error; -3 the drive folder has no
 // file for the request ("not supported by drive"); -4 invalid parameter; -5 wrong password.
 // osv_interlib_api.getErrorString turns them into text.
@@ -45,6 +69,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Interlib;
+using OSVInterWrapWrapper;
 
 namespace sndk_interlib
 {
@@ -87,7 +112,9 @@ namespace sndk_interlib
     {
         INTERLIB_SNDK_DIAG_PCIE_GET_STATUS,
         SNDK_DIAG_TAG_EVENT_LOG,
-        VENDOR_UNIQUE_UNLOCK
+        VENDOR_UNIQUE_UNLOCK,
+        INTERLIB_SNDK_DIAG_READ_REGISTER,
+        INTERLIB_SNDK_DIAG_WRITE_REGISTER
     }
 
     /// <summary>
@@ -428,6 +455,12 @@ namespace sndk_interlib
                     case INTERLIB_SNDK_DIAG_CTRL_CODE.VENDOR_UNIQUE_UNLOCK:
                         File.WriteAllText(drive.PathOf("unlocked"), DateTime.Now.ToString("s") + Environment.NewLine);
                         return InterlibStatus.Success;
+                    case INTERLIB_SNDK_DIAG_CTRL_CODE.INTERLIB_SNDK_DIAG_READ_REGISTER:
+                        BitConverter.GetBytes(EyeRegisters.Of(drive, BitConverter.ToInt32(input, 0)).Read(BitConverter.ToInt32(input, 4))).CopyTo(output, 0);
+                        return InterlibStatus.Success;
+                    case INTERLIB_SNDK_DIAG_CTRL_CODE.INTERLIB_SNDK_DIAG_WRITE_REGISTER:
+                        EyeRegisters.Of(drive, BitConverter.ToInt32(input, 0)).Write(BitConverter.ToInt32(input, 4), BitConverter.ToUInt16(input, 8));
+                        return InterlibStatus.Success;
                     default:
                         return InterlibStatus.InvalidParameter;
                 }
@@ -645,6 +678,110 @@ namespace sndk_interlib
                 feature.Alias = fields[4];
             }
             return feature;
+        }
+    }
+
+    /// <summary>
+    /// The eye-measurement registers of one port of a drive (see the file header).
+    /// </summary>
+    internal sealed class EyeRegisters
+    {
+        private const int _CIRCUIT_CONTROL = 0xCE;
+        private const int _CONTROL0 = 0xD0;
+        private const int _CONTROL1 = 0xD2;
+        private const ushort _CIRCUIT_READY = 0x2000;
+        private const uint _SAMPLES = 1u << EOM.EOM_Sample_Count_Bits;
+        /// <summary>
+        /// The phase of column 0 of the eye file.
+        /// </summary>
+        private const int _FIRST_PHASE = EOM.Total_Phase * EOM.EOM_PI_SET_FULL_STEP / 2 - EOM.Total_Phase;
+
+        private static readonly Dictionary<string, EyeRegisters> _ports = new Dictionary<string, EyeRegisters>();
+
+        private readonly Dictionary<int, ushort> _values = new Dictionary<int, ushort>();
+        private readonly SimulatedDrive _drive;
+        private readonly string _eyeFile;
+        private uint _errors;
+        private uint _samples;
+
+        private EyeRegisters(SimulatedDrive drive, int port)
+        {
+            _drive = drive;
+            _eyeFile = "eye_port" + port + ".csv";
+        }
+
+        public static EyeRegisters Of(SimulatedDrive drive, int port)
+        {
+            string key = drive.Folder + "|" + port;
+            lock (_ports)
+            {
+                EyeRegisters registers;
+                if (!_ports.TryGetValue(key, out registers))
+                {
+                    registers = new EyeRegisters(drive, port);
+                    _ports[key] = registers;
+                }
+                return registers;
+            }
+        }
+
+        public ushort Read(int register)
+        {
+            switch (register)
+            {
+                case _CIRCUIT_CONTROL:
+                    return (ushort)(_Value(register) | _CIRCUIT_READY);
+                case _CONTROL1:
+                    return (ushort)(_Value(register) | EOM.EOM_STATUS_MEAS_DONE);
+                case 0xD6:
+                    return (ushort)(_errors >> 16);
+                case 0xD8:
+                    return (ushort)_errors;
+                case 0xDA:
+                    return (ushort)(_samples >> 16);
+                case 0xDC:
+                    return (ushort)_samples;
+                default:
+                    return _Value(register);
+            }
+        }
+
+        public void Write(int register, ushort value)
+        {
+            _values[register] = value;
+            if (register == _CONTROL0 && (value & EOM.EOM_VALID) != 0)
+            {
+                _Measure(value & EOM.EOM_SE_MASK, (value >> 6) & EOM.EOM_UA_RE_MASK, _Value(_CONTROL1) & EOM.EOM_PI_SET_MASK);
+            }
+        }
+
+        private ushort _Value(int register)
+        {
+            ushort value;
+            _values.TryGetValue(register, out value);
+            return value;
+        }
+
+        /// <summary>
+        /// The counters for a phase, voltage and eye sign, from the eye file's cell.
+        /// </summary>
+        private void _Measure(int voltage, int sign, int phase)
+        {
+            int upperRows = (EOM.EOM_Vol_Max - 1) / EOM.EOM_Vol_Step;
+            int row = ((sign & 1) != 0 && voltage > 0) ? (EOM.EOM_Vol_Max - 1 - voltage) / EOM.EOM_Vol_Step : upperRows + voltage / EOM.EOM_Vol_Step;
+            int column = phase - _FIRST_PHASE;
+            string[] lines = File.ReadAllLines(_drive.PathOf(_eyeFile)).Where(line => line.Trim().Length > 0).ToArray();
+
+            _samples = _SAMPLES;
+            _errors = _SAMPLES;
+            if (row + 1 < lines.Length && column >= 0 && column < 2 * EOM.Total_Phase)
+            {
+                string[] cells = lines[row + 1].Split(',');
+                if (column < cells.Length && cells[column].Trim().Length > 0)
+                {
+                    _errors = uint.Parse(cells[column].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+                }
+            }
         }
     }
 }
