@@ -39,7 +39,7 @@ namespace ObsaTec.Eyescope
             foreach (KeyValuePair<TestDevice, EyeConfiguration.config> pair in configurations)
             {
                 CheckBox deviceBox = new CheckBox { Text = pair.Key.SerialNumber + "  " + pair.Key.ProductName, Checked = true, AutoSize = true };
-                EyeConfiguration eyeConfiguration = new EyeConfiguration { Size = new Size(195, 100) };
+                EyeConfiguration eyeConfiguration = new EyeConfiguration { Size = new Size(215, 100) };
                 eyeConfiguration.InitializeConfig(pair.Value);
                 // As in the eye scope window: a PCIe device has one port.
                 if (pair.Key.DevInterface == INTERLIB_SNDK_DEVICE_INTERFACE.INTERLIB_SNDK_PCIE_INTERFACE)
