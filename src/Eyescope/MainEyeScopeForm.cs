@@ -67,6 +67,8 @@ namespace ObsaTec.Eyescope
 
         private delegate void SimpleDelegate();
 
+        private delegate void PrintDelegate(Generateeye t);
+
         #endregion Enum
 
         #region Delegate
