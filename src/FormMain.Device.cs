@@ -19,7 +19,7 @@ namespace ObsaTec
             {
                 if (td.BusInterface == DeviceInterface.PCIE)
                 {
-                    _RunCommand(new PCIeDiagnosticReport(new DiagnosticReportArgs { td = td }));
+                    _RunCommand(new PCIeDiagnosticReport(new DiagnosticReportArgs { td = td, diag = new AppLogging.DiagnosticReportFile(td.SerialNumber) }));
                 }
                 else
                 {

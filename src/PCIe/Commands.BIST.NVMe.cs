@@ -17,9 +17,11 @@ namespace ObsaTec.PCIe
     {
         DiagnosticReportFile _diag;
         uint _fileSize;
+        MarkEventLogArgs _args;
         public MarkEventLog(MarkEventLogArgs args)
         {
             _results.Device = args.td;
+            _args = args;
         }
 
         public MarkEventLogResults Results
@@ -49,6 +51,13 @@ namespace ObsaTec.PCIe
                 try
                 {
                     var api = new sndk_interlib.sndk_interlib_api();
+                    // The text goes at the start of a zeroed 512-byte buffer, as DeviceEventLog
+                    // marks the log.
+                    byte[] outbuffer = new byte[0];
+                    byte[] inbuffer = new byte[512];
+                    System.Text.Encoding.UTF8.GetBytes(_args.text).CopyTo(inbuffer, 0);
+                    _results.Status = api.sendDiagCommand(int.Parse(_results.Device.PortHandle), INTERLIB_SNDK_DIAG_CTRL_CODE.SNDK_DIAG_TAG_EVENT_LOG,
+                        (uint)inbuffer.Length, ref inbuffer, (uint)outbuffer.Length, ref outbuffer);
                 }
                 catch (Exception exc)
                 {
