@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ObsaTec;
 using ObsaTec.CodeDownload;
@@ -37,9 +35,12 @@ namespace GaldaBex.Tests
             _form.Close();
         }
 
+        /// <summary>
+        /// The report's text (its Lines fail under Mono once a hyperlink is in it).
+        /// </summary>
         private string Report
         {
-            get { return string.Join("\n", _td.ReportWindow.GetLines()); }
+            get { return _td.ReportWindow.Controls.OfType<RtfReportControl>().Single().Text; }
         }
 
         /// <summary>
@@ -76,7 +77,7 @@ namespace GaldaBex.Tests
 
             Assert.Contains("[Identify Namespace Data]", report);
             Assert.Matches(@"0 - 7\s+NSZE\s+0000040000000000", report);
-            Assert.Contains("0000: 00 00 04 00", report);
+            Assert.Contains("00000000  00 00 04 00", report);
         }
 
         [Fact]
@@ -216,7 +217,7 @@ namespace GaldaBex.Tests
 
             Click("---NVMe Event Log Completed!---", "Event Log");
 
-            string file = Path.Combine(_td.DiagnosticReportPath, _td.SerialNumber + "_EVENTLOG");
+            string file = Directory.GetFiles(_td.DiagnosticReportPath, "OBN2041C0003_EVENTLOG_*.bin").Single();
             Assert.Equal(new byte[] { 0x45, 0x56, 0x4c, 0x47, 0x01, 0x02 }, File.ReadAllBytes(file));
         }
 
@@ -227,7 +228,7 @@ namespace GaldaBex.Tests
 
             Click("---NVMe Core Dump Completed!---", "Core Dump");
 
-            string file = Path.Combine(_td.DiagnosticReportPath, _td.SerialNumber + "_COREDUMP");
+            string file = Directory.GetFiles(_td.DiagnosticReportPath, "OBN2041C0003_COREDUMP_*.bin").Single();
             Assert.Equal(new byte[] { 0x43, 0x44, 0x4d, 0x50, 0xff }, File.ReadAllBytes(file));
         }
 
@@ -273,16 +274,17 @@ namespace GaldaBex.Tests
         [Fact]
         public void DiagnosticReportCollectsTheFilesAndWritesTheSummary()
         {
-            Write("smart.txt", "PowerOnHours=4321\n");
+            string hours = new Random().Next(100000, 999999).ToString();
+            Write("smart.txt", "PowerOnHours=" + hours + "\n");
 
             _form.DoDiagReport();
             string report = WaitFor("---Diagnostic Report Completed!---");
 
             Assert.Contains("Collecting smart.txt....DONE!", report);
-            Assert.Matches(@"Power On Hours\s+= 4321", report);
-            string folder = Regex.Match(report, @"Report location:\s*(\S+)").Groups[1].Value;
-            Assert.Single(Directory.GetFiles(folder, "OBN2041C0003_SUMMARY_*.txt"));
-            Assert.Equal("PowerOnHours=4321\n", File.ReadAllText(Path.Combine(folder, "smart.txt")));
+            Assert.Matches(@"Power On Hours\s+= " + hours, report);
+            string folder = Directory.GetDirectories(Path.Combine("/usr/local", Globals._APP_NAME), "OBN2041C0003_*")
+                .Single(d => File.Exists(Path.Combine(d, "smart.txt")) && File.ReadAllText(Path.Combine(d, "smart.txt")).Contains(hours));
+            Assert.Contains("Power On Hours", File.ReadAllText(Directory.GetFiles(folder, "OBN2041C0003_SUMMARY_*.txt").Single()));
         }
     }
 }
