@@ -40,7 +40,8 @@ namespace ObsaTec
 
             _AddMenuItem(menu, "Get Features", null, (s, e) => RunOnSelectedDevices(td => _RunCommand(new GetFeatures(new GetFeaturesArgs { td = td }))));
             ToolStripMenuItem setFeatures = _AddMenuItem(menu, "Set Features", Resources.SetFeatures_20x20, null);
-            foreach (INTERLIB_SNDK_PAGE_CONTROL_TYPE pageControl in Enum.GetValues(typeof(INTERLIB_SNDK_PAGE_CONTROL_TYPE)))
+            // Set Features sets the current value, or saves it too; defaults can't be set.
+            foreach (INTERLIB_SNDK_PAGE_CONTROL_TYPE pageControl in new[] { INTERLIB_SNDK_PAGE_CONTROL_TYPE.CURRENT, INTERLIB_SNDK_PAGE_CONTROL_TYPE.SAVED })
             {
                 _AddMenuItem(setFeatures, pageControl + "...", null, (s, e) => _NVMeSetFeaturesPrompt(pageControl));
             }
