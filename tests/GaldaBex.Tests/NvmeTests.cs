@@ -205,6 +205,7 @@ namespace GaldaBex.Tests
 
             TestApp.Wait(_form.DoNVMeDownload(image, NVMeDownloadCodeMode.DOWNLOAD_AND_REPLACE_AND_ACTIVATE_IMMEDIATELY, 4096));
 
+            Assert.Contains("Updating......40%...81%...100%", Report);
             Assert.Matches(@"Updated Device Firmware Rev\s+= N2C0A1B2", Report);
             Assert.Equal(File.ReadAllBytes(image), File.ReadAllBytes(Path.Combine(_drive, "firmware.bin")));
             Assert.Equal("N2C0A1B2", FormMain._FormDevices.Controls.OfType<RollUpPanel>().Single().Firmware);
