@@ -16,6 +16,13 @@ namespace ObsaTec.SAS.TCG
 	/// </remarks>
 	public sealed class SecurityProtocol
 	{
+		// Declared before the tokens: each token registers itself in them as it is created.
+		private static readonly Dictionary<string, SecurityProtocol> keyInstance =
+			new Dictionary<string, SecurityProtocol>();
+
+		private static readonly Dictionary<byte, SecurityProtocol> valInstance =
+			new Dictionary<byte, SecurityProtocol>();
+
 		public static readonly SecurityProtocol SECURITY_PROTOCOL_INFORMATION = new SecurityProtocol(0x00, "Security protocol information");
 		public static readonly SecurityProtocol SECURITY_PROTOCOL_TCG01 = new SecurityProtocol(0x01, "Defined by TCG");
 		/// <summary>
@@ -91,12 +98,6 @@ namespace ObsaTec.SAS.TCG
 		{
 			return _name;
 		}
-
-		private static readonly Dictionary<string, SecurityProtocol> keyInstance =
-			new Dictionary<string, SecurityProtocol>();
-
-		private static readonly Dictionary<byte, SecurityProtocol> valInstance =
-			new Dictionary<byte, SecurityProtocol>();
 
 		private readonly string _name;
 		private readonly byte _value;

@@ -9,6 +9,13 @@ namespace ObsaTec.SAS.TCG
 	/// </summary>
 	public sealed class SecurityProtocolSpecific
 	{
+		// Declared before the tokens: each token registers itself in them as it is created.
+		private static readonly Dictionary<string, SecurityProtocolSpecific> keyInstance =
+			new Dictionary<string, SecurityProtocolSpecific>();
+
+		private static readonly Dictionary<ushort, SecurityProtocolSpecific> valInstance =
+			new Dictionary<ushort, SecurityProtocolSpecific>();
+
 		#region Definitions
 		public static readonly SecurityProtocolSpecific SUPPORTED_SECURITY_PROTOCOLS = new SecurityProtocolSpecific((byte)0x00, "Supported security protocol list", SecurityProtocol.SECURITY_PROTOCOL_INFORMATION);
 		public static readonly SecurityProtocolSpecific CERTIFICATE_DATA = new SecurityProtocolSpecific((byte)0x01, "Certificate data", SecurityProtocol.SECURITY_PROTOCOL_INFORMATION);
@@ -67,12 +74,6 @@ namespace ObsaTec.SAS.TCG
 		{
 			return _name;
 		}
-
-		private static readonly Dictionary<string, SecurityProtocolSpecific> keyInstance =
-			new Dictionary<string, SecurityProtocolSpecific>();
-
-		private static readonly Dictionary<ushort, SecurityProtocolSpecific> valInstance =
-			new Dictionary<ushort, SecurityProtocolSpecific>();
 
 		private readonly string _name;
 		private readonly ushort _value;

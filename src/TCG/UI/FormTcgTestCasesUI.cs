@@ -338,7 +338,16 @@ namespace ObsaTec.TCG.UI
             // Reached only if every field passed. An early return skips the run, but parameters
             // set before the failing field keep their new values.
             var tcg = new ExecuteTcgTestCase(_td, _selTestCase);
-            tcg.Go();
+            try
+            {
+                tcg.Go();
+            }
+            catch (Exception ex)
+            {
+                // A case that stops with an exception (a SATA drive, a step that failed) shows it
+                // in the drive's report, as each TCG command does with its own errors.
+                ObsaTec.ExceptionHandlers.ExceptionReporter.Print(ex, _td);
+            }
         }
 
         private void FormTcgTestCasesUI_SizeChanged(object sender, EventArgs e)
