@@ -85,7 +85,7 @@ namespace ObsaTec.TCG.UI
 
             this.ResumeLayout(true);
             // The extra 55 pixels below the group box leave room for the Run and Close buttons.
-            this.gradientPanel1.Height = this.groupBox1.Height + 55;
+            this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, this.groupBox1.Height + 55);
             this.Refresh();
 
             this.buttonOk.Enabled = true;
@@ -447,7 +447,7 @@ namespace ObsaTec.TCG.UI
             this.AcceptButton = this.buttonOk;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.AutoSize = true;
+            this.AutoSize = false;
             this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.CancelButton = this.buttonCancel;
             this.ClientSize = new System.Drawing.Size(306, 118);
