@@ -85,7 +85,7 @@ namespace ObsaTec.TCG.UI
 
             this.ResumeLayout(true);
             // The extra 55 pixels below the group box leave room for the Run and Close buttons.
-            this.gradientPanel1.Height = this.groupBox1.Height + 55;
+            this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, this.groupBox1.Height + 55);
             this.Refresh();
 
             this.buttonOk.Enabled = true;
@@ -338,7 +338,16 @@ namespace ObsaTec.TCG.UI
             // Reached only if every field passed. An early return skips the run, but parameters
             // set before the failing field keep their new values.
             var tcg = new ExecuteTcgTestCase(_td, _selTestCase);
-            tcg.Go();
+            try
+            {
+                tcg.Go();
+            }
+            catch (Exception ex)
+            {
+                // A case that stops with an exception (a SATA drive, a step that failed) shows it
+                // in the drive's report, as each TCG command does with its own errors.
+                ObsaTec.ExceptionHandlers.ExceptionReporter.Print(ex, _td);
+            }
         }
 
         private void FormTcgTestCasesUI_SizeChanged(object sender, EventArgs e)
@@ -438,7 +447,7 @@ namespace ObsaTec.TCG.UI
             this.AcceptButton = this.buttonOk;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.AutoSize = true;
+            this.AutoSize = false;
             this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.CancelButton = this.buttonCancel;
             this.ClientSize = new System.Drawing.Size(306, 118);
