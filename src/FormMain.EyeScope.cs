@@ -13,15 +13,6 @@ namespace ObsaTec
     /// </summary>
     public partial class FormMain
     {
-        // merged: declared in FormMain.Tcg.cs
-        partial void InitializeEyeScopeMenu();
-
-        // merged: declared in FormMain.Tcg.cs
-        partial void InitializeTestMenu()
-        {
-            InitializeEyeScopeMenu();
-        }
-
         partial void InitializeEyeScopeMenu()
         {
             _AddMenuItem(_GetMenu("Test"), "Eye Diagram...", Resources.GenerateEye, eyeDiagramToolStripMenuItem_Click);
