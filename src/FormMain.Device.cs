@@ -1,21 +1,77 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using ObsaTec.AppLogging;
+using ObsaTec.CodeDownload;
+using ObsaTec.CommandBuilder;
+using ObsaTec.CommandDialogs;
+using ObsaTec.CustomControls;
+using ObsaTec.EventLogs;
+using ObsaTec.Lockouts;
+using ObsaTec.MediaIO;
+using ObsaTec.Options;
 using ObsaTec.PCIe;
+using ObsaTec.Properties;
 using ObsaTec.Types;
 
 namespace ObsaTec
 {
     /// <summary>
-    /// The commands of the main window that work on a drive of any interface.
+    /// The commands of the main window that work on a drive of any interface, and the Tools menu.
     /// </summary>
     public partial class FormMain
     {
-        public void DoDownload()
+        // The Tools items of the binary decoder and of the HSAS/HSATA consoles.
+        partial void InitializeDecoderMenu();
+        partial void InitializeHsasMenu();
+
+        partial void InitializeDeviceMenu()
         {
-            SetErrStatus("Firmware download is not joined yet");
+            ToolStripMenuItem menu = _GetMenu("Device");
+            _AddMenuItem(menu, "Diagnostic Report", Resources.DiagnosticsReport_20x20, (s, e) => DoDiagReport());
+            _AddMenuItem(menu, "Open Diagnostic Reports Folder", null, (s, e) => DiagnosticReport.DiagnosticReport.OpenDiagnosticFolder(this));
+            _AddMenuItem(menu, "Update Firmware...", Resources.UpdateFW_20x20, (s, e) => DoDownload());
+            menu.DropDownItems.Add(new ToolStripSeparator());
+            _AddMenuItem(menu, "Event Log", Resources.EventLog_20x20, (s, e) => RunOnSelectedDevices(td => _RunCommand(new DeviceEventLog(td))));
+            _AddMenuItem(menu, "Core Dump", Resources.CoreDump_20x20, (s, e) => RunOnSelectedDevices(td => _RunCommand(new DeviceCoreDump(td))));
+            _AddMenuItem(menu, "Mark Event Log...", Resources.MarkEventLog_20x20, markEventLogToolStripMenuItem_Click);
+            menu.DropDownItems.Add(new ToolStripSeparator());
+            _AddMenuItem(menu, "Command Builder...", Resources.CommandBuilder_20x20, commandBuilderToolStripMenuItem_Click);
+            _AddMenuItem(menu, "Random Access...", Resources.ReadWrite_20x20, randomAccessToolStripMenuItem_Click);
+            _AddMenuItem(menu, "Sequential Access...", Resources.ReadWrite_20x20, sequentialAccessToolStripMenuItem_Click);
+            menu.DropDownItems.Add(new ToolStripSeparator());
+            _AddMenuItem(menu, "Lock Out Selected Devices", Resources.Lock_20x20, lockoutToolStripMenuItem_Click);
+            _AddMenuItem(menu, "Clear Lockouts", Resources.Unlock_20x20, (s, e) => DeviceLockouts.ClearLockouts());
+
+            _AddToolButton("Diagnostic Report", Resources.DiagnosticsReport_20x20, (s, e) => DoDiagReport());
+            _AddToolButton("Update Firmware", Resources.UpdateFW_20x20, (s, e) => DoDownload());
+            _AddToolButton("Command Builder", Resources.CommandBuilder_20x20, commandBuilderToolStripMenuItem_Click);
         }
 
-        public void DoDiagReport()
+        partial void InitializeToolsMenu()
         {
-            RunOnSelectedDevices(td =>
+            ToolStripMenuItem menu = _GetMenu("Tools");
+            _AddMenuItem(menu, "Options...", null, (s, e) => { using (FormOptions options = new FormOptions()) { options.ShowDialog(this); } });
+            _AddMenuItem(menu, "View Log Files...", null, (s, e) => LogFile.OpenLogFile(this));
+            InitializeDecoderMenu();
+            InitializeHsasMenu();
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (!e.Cancel)
+            {
+                new FormClosingMessage().Show(this);
+                Application.DoEvents();
+            }
+        }
+
+        public ManualResetEvent[] DoDiagReport()
+        {
+            return RunOnSelectedDevices(td =>
             {
                 if (td.BusInterface == DeviceInterface.PCIE)
                 {
@@ -48,6 +104,184 @@ namespace ObsaTec
                     _RunCommand(new ReadSMARTData(new ReadSMARTDataArgs { td = td }));
                 }
             });
+        }
+
+        /// <summary>
+        /// Asks for the image file, the transfer mode of the first selected drive's interface and
+        /// the transfer length, then updates the selected drives.
+        /// </summary>
+        public void DoDownload()
+        {
+            if (_FormDevices.SelectedDevices.Count == 0)
+            {
+                SetErrStatus("No device selected");
+                return;
+            }
+            DeviceInterface bus = _FormDevices.SelectedDevices[0].BusInterface;
+            Mode[] modes = bus == DeviceInterface.PCIE ? NVMeDownloadCodeMode.Modes : bus == DeviceInterface.SATA ? (Mode[])AtaDownloadCodeMode.Modes : ScsiDownloadCodeMode.Modes;
+
+            TextBox file = new TextBox { Width = 300 };
+            Button browse = new Button { Text = "Browse..." };
+            browse.Click += (s, e) =>
+            {
+                using (OpenFileDialog dialog = new OpenFileDialog { Title = "Select the firmware image...", Filter = "All files (*.*)|*.*", CheckFileExists = true })
+                {
+                    if (dialog.ShowDialog(this) == DialogResult.OK)
+                    {
+                        file.Text = dialog.FileName;
+                    }
+                }
+            };
+            ComboBox mode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 380, DisplayMember = "Name" };
+            mode.Items.AddRange(modes);
+            mode.SelectedIndex = 0;
+            // SAS sends bytes per WRITE BUFFER, SATA 512-byte sectors per DOWNLOAD MICROCODE.
+            NumericUpDown length = new NumericUpDown { Maximum = 0xFFFFFF, Minimum = 1, Width = 100, Value = bus == DeviceInterface.SATA ? 64 : 32768 };
+
+            if (_ShowDevicePrompt("Update Firmware", new Control[] { new Label { Text = "Firmware image", AutoSize = true }, file, browse,
+                new Label { Text = "Transfer mode", AutoSize = true }, mode,
+                new Label { Text = bus == DeviceInterface.SATA ? "Sectors per transfer" : "Bytes per transfer", AutoSize = true }, length }) != DialogResult.OK)
+            {
+                return;
+            }
+
+            if (bus == DeviceInterface.PCIE)
+            {
+                // TODO(lead): call the nvme part's download once merged: DoNVMeDownload(file.Text, (NVMeDownloadCodeMode)mode.SelectedItem, (int)length.Value);
+                return;
+            }
+            DownloadFirmware(file.Text, (Mode)mode.SelectedItem, (int)length.Value);
+        }
+
+        /// <summary>
+        /// Sends the image to the selected SAS and SATA drives and reads back their firmware
+        /// revision.
+        /// </summary>
+        public ManualResetEvent[] DownloadFirmware(string filePath, Mode mode, int transferLength)
+        {
+            return RunOnSelectedDevices(td => _RunCommand(new DownloadCode(td, new CodeDownloadParameters { FilePath = filePath, Mode = mode, TransferLength = transferLength })));
+        }
+
+        private void markEventLogToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            TextBox text = new TextBox { Width = 200, MaxLength = DeviceEventLog._MAX_MESSAGE_LENGTH };
+            if (_ShowDevicePrompt("Mark Event Log", new Control[] { new Label { Text = "Tag text", AutoSize = true }, text }) == DialogResult.OK)
+            {
+                MarkEventLog(text.Text);
+            }
+        }
+
+        public ManualResetEvent[] MarkEventLog(string text)
+        {
+            return RunOnSelectedDevices(td => DeviceEventLog.MarkLog(td, text));
+        }
+
+        private void commandBuilderToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FormCommandBuilder builder = new FormCommandBuilder())
+            {
+                if (builder.ShowDialog(this) == DialogResult.OK)
+                {
+                    RunDeviceCommand(new DeviceCommandParameters { Command = builder.CommandRequest, DataOutBuffer = builder.DataOut, DataInLength = builder.DataInLength, CommandSet = builder.CommandSet });
+                }
+            }
+        }
+
+        public ManualResetEvent[] RunDeviceCommand(DeviceCommandParameters parameters)
+        {
+            return RunOnSelectedDevices(td => _RunCommand(new DeviceCommand(td, parameters)));
+        }
+
+        private void randomAccessToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (_FormDevices.SelectedDevices.Count == 0)
+            {
+                SetErrStatus("No device selected");
+                return;
+            }
+            using (FormRandomAccess dialog = new FormRandomAccess(_FormDevices.SelectedDevices[0].BusInterface))
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    RunRandomAccess(dialog.Parameters);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The progress dots print on a thread of their own while Run works.
+        /// </summary>
+        public ManualResetEvent[] RunRandomAccess(RandomAccessParameters parameters)
+        {
+            return RunOnSelectedDevices(td =>
+            {
+                RandomAccessIO io = new RandomAccessIO(td, parameters);
+                io.PrintHeader();
+                new Thread(io.PrintProgress) { IsBackground = true }.Start();
+                io.Run();
+                io.PrintResults();
+            });
+        }
+
+        private void sequentialAccessToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (_FormDevices.SelectedDevices.Count == 0)
+            {
+                SetErrStatus("No device selected");
+                return;
+            }
+            using (FormSequentialAccess dialog = new FormSequentialAccess(_FormDevices.SelectedDevices[0].BusInterface))
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    RunSequentialAccess(dialog.Parameters);
+                }
+            }
+        }
+
+        public ManualResetEvent[] RunSequentialAccess(SequentialAccessParameters parameters)
+        {
+            return RunOnSelectedDevices(td =>
+            {
+                SequentialAccessIO io = new SequentialAccessIO(td, parameters);
+                io.PrintHeader();
+                new Thread(io.PrintProgress) { IsBackground = true }.Start();
+                io.Run();
+                io.PrintResults();
+            });
+        }
+
+        /// <summary>
+        /// A locked-out device leaves the selection, so its tile is deselected too.
+        /// </summary>
+        private void lockoutToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DeviceLockouts.Lockout(_FormDevices.SelectedDevices.ToArray());
+            foreach (RollUpPanel panel in _FormDevices.RollUpList.Where(p => p.IsSelected && !_FormDevices.SelectedDevices.Contains((TestDevice)p.Tag)))
+            {
+                panel.DeselectIt();
+            }
+        }
+
+        /// <summary>
+        /// A small OK/Cancel dialog holding the given controls, one row each after its label.
+        /// </summary>
+        private DialogResult _ShowDevicePrompt(string title, Control[] controls)
+        {
+            using (Form prompt = new Form { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink })
+            {
+                FlowLayoutPanel panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(8) };
+                panel.Controls.AddRange(controls);
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+                FlowLayoutPanel buttons = new FlowLayoutPanel { AutoSize = true };
+                buttons.Controls.AddRange(new Control[] { ok, cancel });
+                panel.Controls.Add(buttons);
+                prompt.Controls.Add(panel);
+                prompt.AcceptButton = ok;
+                prompt.CancelButton = cancel;
+                return prompt.ShowDialog(this);
+            }
         }
     }
 }

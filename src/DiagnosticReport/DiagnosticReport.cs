@@ -801,7 +801,7 @@ namespace ObsaTec.DiagnosticReport
                                     this._results.Duration += this._td.CommandDuration;
                                     // The argument order gives {serial}_{Binaries.ATA_LOG}_AAh;
                                     // log 0xA0 ends in "_A0h".
-                                    string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, Types.Binaries.ATA_LOG);
+                                    string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, (string)Types.Binaries.ATA_LOG);
 
                                     using (BinaryFile binary = new BinaryFile(outputFile, this._diag.ReportPath))
                                     {
@@ -897,7 +897,7 @@ namespace ObsaTec.DiagnosticReport
                             else
                             {
                                 this._results.Duration += this._td.CommandDuration;
-                                string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, Types.Binaries.ATA_LOG);
+                                string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, (string)Types.Binaries.ATA_LOG);
 
                                 using (BinaryFile binary = new BinaryFile(outputFile, this._diag.ReportPath))
                                 {
@@ -977,7 +977,7 @@ namespace ObsaTec.DiagnosticReport
                                 else
                                 {
                                     this._results.Duration += this._td.CommandDuration;
-                                    string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, Types.Binaries.ATA_SMART_LOG);
+                                    string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, (string)Types.Binaries.ATA_SMART_LOG);
 
                                     using (BinaryFile binary = new BinaryFile(outputFile, this._diag.ReportPath))
                                     {
@@ -1059,7 +1059,7 @@ namespace ObsaTec.DiagnosticReport
                             else
                             {
                                 this._results.Duration += this._td.CommandDuration;
-                                string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, Types.Binaries.ATA_SMART_LOG);
+                                string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, logParams.LogAddress, (string)Types.Binaries.ATA_SMART_LOG);
 
                                 using (BinaryFile binary = new BinaryFile(outputFile, this._diag.ReportPath))
                                 {
@@ -1142,7 +1142,7 @@ namespace ObsaTec.DiagnosticReport
                             else
                             {
                                 this._results.Duration += this._td.CommandDuration;
-                                string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, sVpdPages.Directory[ii], Types.Binaries.SCSI_VPD);
+                                string outputFile = string.Format("{0}_{2}_{1:X2}h", this._td.SerialNumber, sVpdPages.Directory[ii], (string)Types.Binaries.SCSI_VPD);
 
                                 using (BinaryFile binary = new BinaryFile(outputFile.ToString(), this._diag.ReportPath))
                                 {
@@ -1254,7 +1254,7 @@ namespace ObsaTec.DiagnosticReport
                                         "_{2}_{0:X2}h_{1:X2}h",
                                         dir[i].PageCode,
                                         dir[i].SubpageCode,
-                                        Types.Binaries.SCSI_MODE),
+                                        (string)Types.Binaries.SCSI_MODE),
                                         this._diag.ReportPath))
                                 {
                                     // Only GetDataLength(0, 2) bytes of InBuffer are written, not
@@ -1368,7 +1368,7 @@ namespace ObsaTec.DiagnosticReport
                                                 "_{2}_{0:X2}{1:X2}h",
                                                 pageCode,
                                                 subPageCode,
-                                                Types.Binaries.SCSI_LOG),
+                                                (string)Types.Binaries.SCSI_LOG),
                                                 this._diag.ReportPath))
                                             {
                                                 // Only GetDataLength(2, 2) bytes of InBuffer are
