@@ -132,7 +132,8 @@ namespace ObsaTec
                     }
                 }
             };
-            ComboBox mode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 380, DisplayMember = "Name" };
+            ComboBox mode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 380 };
+            mode.Format += (s, e) => e.Value = ((Mode)e.ListItem).Name;
             mode.Items.AddRange(modes);
             mode.SelectedIndex = 0;
             // SAS sends bytes per WRITE BUFFER, SATA 512-byte sectors per DOWNLOAD MICROCODE.

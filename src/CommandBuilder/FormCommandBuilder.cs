@@ -207,8 +207,9 @@ namespace ObsaTec.CommandBuilder
         /// </summary>
         private void ConfigureCommandUI()
         {   
-            // DisplayMember is "Value", so this is the format's name rather than its size key.
-            string format = this.listBoxCommandFormat.GetItemText(this.listBoxCommandFormat.SelectedItem);
+            // DisplayMember is "Value", so this is the format's name rather than its size key. Mono's
+            // GetItemText throws on no selection, so it is read only once a format is selected.
+            string format = this.listBoxCommandFormat.SelectedItem == null ? string.Empty : this.listBoxCommandFormat.GetItemText(this.listBoxCommandFormat.SelectedItem);
 
             // Nothing is rebuilt until all three lists have a selection, and the old boxes stay in
             // place until then.
@@ -525,7 +526,8 @@ namespace ObsaTec.CommandBuilder
 
                 // Binding selects the first name and raises SelectedIndexChanged, which loads the
                 // formats and directions for it.
-                this.listBoxCmdSets.DataSource = new BindingSource(cmdSets, null);                
+                // A list, not the query itself: Mono's BindingSource resets the enumerator it is given.
+                this.listBoxCmdSets.DataSource = new BindingSource(cmdSets.ToList(), null);                
             }
             catch (ArgumentException)
             {
