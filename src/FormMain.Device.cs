@@ -75,7 +75,7 @@ namespace ObsaTec
             {
                 if (td.BusInterface == DeviceInterface.PCIE)
                 {
-                    _RunCommand(new PCIeDiagnosticReport(new DiagnosticReportArgs { td = td }));
+                    _RunCommand(new PCIeDiagnosticReport(new DiagnosticReportArgs { td = td, diag = new DiagnosticReportFile(td.SerialNumber) }));
                 }
                 else
                 {
