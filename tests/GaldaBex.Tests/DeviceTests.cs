@@ -114,7 +114,7 @@ namespace GaldaBex.Tests
             string bin = Path.Combine(Path.GetTempPath(), "galdabex-bin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(bin);
             File.WriteAllText(Path.Combine(bin, "explorer"), "#!/bin/sh\necho \"$1\" > \"$(dirname \"$0\")/opened\"\n");
-            new System.Diagnostics.Process { StartInfo = { FileName = "chmod", Arguments = "+x " + Path.Combine(bin, "explorer"), UseShellExecute = false } }.Start().ToString();
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "explorer")).WaitForExit();
             string path = Environment.GetEnvironmentVariable("PATH");
             string folder;
             FormMain form = _StartOn("0-sas", out folder);
