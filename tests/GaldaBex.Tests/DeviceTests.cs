@@ -222,6 +222,24 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void MarkEventLogOnAnLsiControllerGivesTheCodesMessage()
+        {
+            string folder;
+            FormMain form = _StartOn("1-sata", out folder);
+            try
+            {
+                TestApp.Wait(form.MarkEventLog("tag"));
+
+                Assert.Contains("Event Log marking not supported on this device.", _Report());
+                Assert.False(File.Exists(Path.Combine(folder, "eventlog_tags.txt")));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void CommandBuilderCdbReturnsTheDataInHex()
         {
             string folder;
