@@ -10,10 +10,6 @@ namespace ObsaTec
     /// </summary>
     public partial class FormMain
     {
-        partial void InitializeDecoderMenu(); // merged: declared in FormMain.Device.cs
-        partial void InitializeHsasMenu(); // merged: declared in FormMain.Device.cs
-        partial void InitializeToolsMenu() { InitializeDecoderMenu(); InitializeHsasMenu(); } // merged: declared in FormMain.Device.cs
-
         /// <summary>
         /// One console per tool; closing it only hides it, so it is shown again as it was.
         /// </summary>
