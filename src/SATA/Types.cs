@@ -11,6 +11,12 @@ namespace ObsaTec.SATA
         /// </summary>
         public sealed class SanitizeAction : ObsaTec.Types.ISanitizeAction
         {
+            private static readonly Dictionary<string, SanitizeAction> keyInstance
+                = new Dictionary<string, SanitizeAction>();
+
+            private static readonly Dictionary<ushort, SanitizeAction> valInstance
+                = new Dictionary<ushort, SanitizeAction>();
+
             public static readonly SanitizeAction OVERWRITE = new SanitizeAction(0x0014, "Perform a sanitize overwrite operation.");
             public static readonly SanitizeAction BLOCK_ERASE = new SanitizeAction(0x0012, "Perform a sanitize block erase operation.");
             public static readonly SanitizeAction CRYPTO_ERASE = new SanitizeAction(0x0011, "Perform a sanitize cryptographic erase operation.");
@@ -70,12 +76,6 @@ namespace ObsaTec.SATA
             public static implicit operator int(SanitizeAction code) { return (int)code._value; }
             public static implicit operator ushort(SanitizeAction code) { return code._value; }
             public static implicit operator string(SanitizeAction code) { return code._name; }
-
-            private static readonly Dictionary<string, SanitizeAction> keyInstance
-                = new Dictionary<string, SanitizeAction>();
-
-            private static readonly Dictionary<ushort, SanitizeAction> valInstance
-                = new Dictionary<ushort, SanitizeAction>();
         }
 
         /// <summary>
@@ -84,6 +84,12 @@ namespace ObsaTec.SATA
         /// </summary>
         public sealed class NominalFormFactor
         {
+            private static readonly Dictionary<string, NominalFormFactor> keyInstance
+                = new Dictionary<string, NominalFormFactor>();
+
+            private static readonly Dictionary<byte, NominalFormFactor> valInstance
+                = new Dictionary<byte, NominalFormFactor>();
+
             public static readonly NominalFormFactor NOT_REPORTED = new NominalFormFactor(0x00, "Nominal form factor is not reported");
             public static readonly NominalFormFactor FF525 = new NominalFormFactor(0x01, "5.25 inch");
             public static readonly NominalFormFactor FF350 = new NominalFormFactor(0x02, "3.5 inch");
@@ -127,12 +133,6 @@ namespace ObsaTec.SATA
             public static implicit operator int(NominalFormFactor code) { return (int)code._value; }
             public static implicit operator byte(NominalFormFactor code) { return code._value; }
             public static implicit operator string(NominalFormFactor code) { return code._name; }
-
-            private static readonly Dictionary<string, NominalFormFactor> keyInstance
-                = new Dictionary<string, NominalFormFactor>();
-
-            private static readonly Dictionary<byte, NominalFormFactor> valInstance
-                = new Dictionary<byte, NominalFormFactor>();
         }
 
     }

@@ -13,6 +13,9 @@ namespace ObsaTec.Controllers.LSI2500
     /// </summary>
     public sealed class SsdEventCode
     {
+        private static readonly Dictionary<string, SsdEventCode> keyInstance = new Dictionary<string, SsdEventCode>();
+        private static readonly Dictionary<byte, SsdEventCode> valInstance = new Dictionary<byte, SsdEventCode>();
+
         public static readonly SsdEventCode RESERVED = new SsdEventCode(0, "Reserved");
         public static readonly SsdEventCode ERASE_ERROR_EVENTS = new SsdEventCode(1, "Error Events on Erase operation");
         public static readonly SsdEventCode PROGRAM_ERROR_EVENTS = new SsdEventCode(2, "Error Events on Program operation");
@@ -31,9 +34,6 @@ namespace ObsaTec.Controllers.LSI2500
         public static readonly SsdEventCode SUCCESSFUL_HARDENING_ON_PFAIL = new SsdEventCode(15, "Successful Data Hardening on PFAIL Assertion");
         public static readonly SsdEventCode QUIET_REBOOT = new SsdEventCode(16, "Quiet Reboot");
         public static readonly SsdEventCode VU_TIMESTAMP = new SsdEventCode(0xE0, "Vendor-Unique Timestamp");
-
-        private static readonly Dictionary<string, SsdEventCode> keyInstance = new Dictionary<string, SsdEventCode>();
-        private static readonly Dictionary<byte, SsdEventCode> valInstance = new Dictionary<byte, SsdEventCode>();
 
         private readonly string _name;
         private readonly byte _value;

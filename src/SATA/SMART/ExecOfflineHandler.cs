@@ -30,6 +30,12 @@ namespace ObsaTec.SATA.SMART
         /// </summary>
         public sealed class Subcommands
         {
+            private static readonly System.Collections.Generic.Dictionary<string, Subcommands> keyInstance
+                = new System.Collections.Generic.Dictionary<string, Subcommands>();
+
+            private static readonly System.Collections.Generic.Dictionary<int, Subcommands> valInstance
+                = new System.Collections.Generic.Dictionary<int, Subcommands>();
+
             public static readonly Subcommands OFFLINE = new Subcommands(0, "Execute SMART off-line routine in off-line mode");
             public static readonly Subcommands OFFLINE_SHORT_SELFTEST = new Subcommands(1, "Execute SMART Short self-test routine in off-line mode");
             public static readonly Subcommands OFFLINE_EXT_SELFTEST = new Subcommands(2, "Execute SMART Extended self-test routine in off-line mode");
@@ -82,12 +88,6 @@ namespace ObsaTec.SATA.SMART
             {
                 return subcmd._value;
             }
-
-            private static readonly System.Collections.Generic.Dictionary<string, Subcommands> keyInstance
-                = new System.Collections.Generic.Dictionary<string, Subcommands>();
-
-            private static readonly System.Collections.Generic.Dictionary<int, Subcommands> valInstance
-                = new System.Collections.Generic.Dictionary<int, Subcommands>();
         }
 
         public ExecuteOfflineImmediate(TestDevice testDevice, Subcommands subcommand)
