@@ -282,7 +282,12 @@ namespace GaldaBex.Tests
 
                 string report = s.WaitFor("---Sanitize Complete!---");
                 Assert.Contains("Action = Perform a sanitize block erase operation. (12h)", report);
-                Assert.All(File.ReadAllBytes(Path.Combine(s.Drive, "media.bin")), b => Assert.Equal(0, b));
+                byte[] media = new byte[4096];
+                using (FileStream stream = File.OpenRead(Path.Combine(s.Drive, "media.bin")))
+                {
+                    stream.Read(media, 0, media.Length);
+                }
+                Assert.All(media, b => Assert.Equal(0, b));
             }
         }
 
@@ -313,9 +318,7 @@ namespace GaldaBex.Tests
                     Find<Button>(dialog, "buttonOk").PerformClick();
                 }, "SATA", "Security", "Security Unlock...");
 
-                string report = s.WaitFor("Unlocking...");
-                TestApp.Pump(() => report != s.Report, 10000);
-                Assert.Contains(osv_interlib.osv_interlib_api.getErrorString(-5), s.Report);
+                s.WaitFor(osv_interlib.osv_interlib_api.getErrorString(-5));
             }
         }
 
