@@ -90,17 +90,13 @@ namespace ObsaTec
             }
             _AddMenuItem(security, "Security Unlock...", Resources.Unlock_20x20, _SecurityUnlockClick);
             _AddMenuItem(sata, "Vendor Unique Unlock", Resources.Unlock_20x20, (s, e) => RunOnSelectedDevices(td => _RunCommand(new SATAVendorUniqueUnlock(td))));
-
-            // Added once every part has made its menus, so the Test menu keeps its place and
-            // its own entries come first.
-            Load += (s, e) => _InitializePanicLogMenu();
         }
 
         /// <summary>
         /// The drive controller's panic log commands: GetSnapshot's own text sends the user to
         /// Test->Panic Log->Extract.
         /// </summary>
-        private void _InitializePanicLogMenu()
+        partial void InitializePanicLogMenu()
         {
             ToolStripMenuItem panicLog = _AddMenuItem(_GetMenu("Test"), "Panic Log", null, null);
             ToolStripMenuItem extract = _AddMenuItem(panicLog, "Extract", null, null);
