@@ -29,6 +29,11 @@
  *   Numbered replay: if <prefix>.1.hex exists, the n-th call (counted per drive folder and
  *   prefix, in memory) takes <prefix>.<n>.hex; when those run out, <prefix>.hex if it
  *   exists, else the last numbered file.
+ *   Refusals (SCSI): <prefix>.sense (or <prefix>.<n>.sense in a numbered replay) in place of
+ *   the .hex file holds sense data (hex bytes, e.g. 70 00 05 00 00 00 00 0a 00 00 00 00 24
+ *   00): the drive answers CHECK CONDITION with it in the status buffer. Non-data and
+ *   data-out commands (media access aside) look for one too (key as above, any prefix
+ *   length) and otherwise run as below.
  *   No file: SCSI CHECK CONDITION, ILLEGAL REQUEST 05h/20h/00h; ATA ABORT (51h/04h).
  *   Non-data commands succeed. Data-out commands succeed and their data is written to
  *   <key>.out in the folder (SCSI: 4 key bytes, ATA: 3 key bytes); WRITE BUFFER (3Bh) and
@@ -290,40 +295,47 @@ static void hex_of(const uint8_t *key, int len, char *out)
     out[2 * len] = '\0';
 }
 
-static int answer_exists(const char *dir, const char *prefix)
+/* The answer file <dir>/<name>.hex, else <name>.sense, into path; 0 when neither exists. */
+static int answer_path(const char *dir, const char *name, char *path, size_t n)
 {
-    char path[PATH_MAX];
-    snprintf(path, sizeof path, "%s/%s.hex", dir, prefix);
+    snprintf(path, n, "%s/%s.hex", dir, name);
     if (is_file(path))
         return 1;
-    snprintf(path, sizeof path, "%s/%s.1.hex", dir, prefix);
+    snprintf(path, n, "%s/%s.sense", dir, name);
     return is_file(path);
+}
+
+static int answer_exists(const char *dir, const char *prefix)
+{
+    char path[PATH_MAX], name[PATH_MAX];
+    snprintf(name, sizeof name, "%s.1", prefix);
+    return answer_path(dir, prefix, path, sizeof path) || answer_path(dir, name, path, sizeof path);
 }
 
 /* Chooses the file for this call of prefix (numbered replay), into path. */
 static void pick_file(const drive_t *d, const char *prefix, char *path, size_t n)
 {
-    char numbered[PATH_MAX];
-    snprintf(numbered, sizeof numbered, "%s/%s.1.hex", d->dir, prefix);
-    if (!is_file(numbered)) {
-        snprintf(path, n, "%s/%s.hex", d->dir, prefix);
+    char name[PATH_MAX];
+    snprintf(name, sizeof name, "%s.1", prefix);
+    if (!answer_path(d->dir, name, path, n)) {
+        answer_path(d->dir, prefix, path, n);
         return;
     }
     unsigned call = next_call(d->dir, prefix);
-    snprintf(path, n, "%s/%s.%u.hex", d->dir, prefix, call);
-    if (is_file(path))
+    snprintf(name, sizeof name, "%s.%u", prefix, call);
+    if (answer_path(d->dir, name, path, n))
         return;
-    snprintf(path, n, "%s/%s.hex", d->dir, prefix);
-    if (is_file(path))
+    if (answer_path(d->dir, prefix, path, n))
         return;
     unsigned last = 1;
     for (;;) {
-        snprintf(numbered, sizeof numbered, "%s/%s.%u.hex", d->dir, prefix, last + 1);
-        if (!is_file(numbered))
+        snprintf(name, sizeof name, "%s.%u", prefix, last + 1);
+        if (!answer_path(d->dir, name, path, n))
             break;
         last++;
     }
-    snprintf(path, n, "%s/%s.%u.hex", d->dir, prefix, last);
+    snprintf(name, sizeof name, "%s.%u", prefix, last);
+    answer_path(d->dir, name, path, n);
 }
 
 static int hexval(int c)
@@ -429,7 +441,8 @@ static int load_hex(const char *path, uint8_t **data, size_t *len)
 }
 
 /* Looks up the answer for key (longest prefix of at least minlen bytes).
- * 1: found, data loaded (caller frees); 0: no file; <0: error. */
+ * 1: found, data loaded (caller frees); 2: a .sense answer, its sense data loaded; 0: no file;
+ * <0: error. */
 static int find_answer(const drive_t *d, const uint8_t *key, int keylen, int minlen, uint8_t **data, size_t *len)
 {
     char prefix[2 * 16 + 1];
@@ -442,7 +455,8 @@ static int find_answer(const drive_t *d, const uint8_t *key, int keylen, int min
         char path[PATH_MAX];
         pick_file(d, prefix, path, sizeof path);
         int rc = load_hex(path, data, len);
-        return rc == ST_OK ? 1 : rc;
+        size_t plen = strlen(path);
+        return rc != ST_OK ? rc : plen > 6 && strcmp(path + plen - 6, ".sense") == 0 ? 2 : 1;
     }
     return 0;
 }
@@ -710,6 +724,18 @@ static void mode_to_6(uint8_t *data, size_t *len)
 
 /* ------------------------------------------------------------------ SCSI */
 
+/* A .sense answer for the key refuses a command: its sense data into status. */
+static int scsi_refused(const drive_t *d, const uint8_t *c, int keylen, uint8_t *status)
+{
+    uint8_t *data = NULL;
+    size_t len = 0;
+    int found = find_answer(d, c, keylen, 1, &data, &len);
+    if (found == 2 && status != NULL)
+        memcpy(status, data, len < STATUS_LEN ? len : STATUS_LEN);
+    free(data);
+    return found == 2;
+}
+
 static int scsi_exec(const drive_t *d, const uint8_t *cdb, int cdbLen, int dataIn, const uint8_t *bufOut, int outLen,
                      uint8_t *bufIn, int inLen, uint8_t *status)
 {
@@ -762,6 +788,9 @@ static int scsi_exec(const drive_t *d, const uint8_t *cdb, int cdbLen, int dataI
         return scsi_media_result(rc, status);
     }
 
+    if ((!dataIn || inLen <= 0) && scsi_refused(d, c, keylen, status))
+        return ST_CHECK;
+
     /* Data-out */
     if (!dataIn && outLen > 0) {
         uint8_t key[4] = {0};
@@ -812,6 +841,12 @@ static int scsi_exec(const drive_t *d, const uint8_t *cdb, int cdbLen, int dataI
         found = find_answer(d, alt, 4, 3, &data, &len);
     }
 
+    if (found == 2) {
+        if (status != NULL)
+            memcpy(status, data, len < STATUS_LEN ? len : STATUS_LEN);
+        free(data);
+        return ST_CHECK;
+    }
     if (found == 0) {
         if (op == 0x03) { /* REQUEST SENSE: no sense */
             uint8_t sense[18] = {0};
