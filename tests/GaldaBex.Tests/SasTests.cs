@@ -76,6 +76,14 @@ namespace GaldaBex.Tests
             return _WaitReport(done);
         }
 
+        /// <summary>
+        /// What a click on the tile's button does (the buttons are private to the tile).
+        /// </summary>
+        private void _ClickTile(string handler)
+        {
+            typeof(RollUpPanel).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_tile, new object[] { _tile, EventArgs.Empty });
+        }
+
         private static T _Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -85,7 +93,7 @@ namespace GaldaBex.Tests
         public void InquiryTileButtonDecodesStandardDataAndRefreshesTile()
         {
             _Start(d => File.WriteAllText(Path.Combine(d, "12.hex"), File.ReadAllText(Path.Combine(d, "12.hex")).Replace("53 31 41 32 4f 42", "53 32 42 33 4f 42")));
-            _form.DoInquiry(false);
+            _ClickTile("buttonInquiry_Click");
             string report = _WaitReport("Inquiry Complete");
             Assert.Contains("VendorIdentification                OBSATEC", report);
             Assert.Contains("ProductRevisionLevel                S2B3", report);
@@ -253,9 +261,10 @@ namespace GaldaBex.Tests
         public void SmartButtonReadsInformationalExceptionsPage()
         {
             _Start(d => File.WriteAllText(Path.Combine(d, "4d006f.hex"), "2f 00 00 08 00 00 03 04 5d 00 2a 46"));
-            _form.DoSmartReadAttributes();
+            _ClickTile("buttonSmart_Click");
             string report = _WaitReport("SMART Read Data Complete");
             Assert.Contains("[SMART Read Data]", report);
+            Assert.Matches(@"InformationalExceptionsGeneral\s+5Dh\s+00h\s+42", report);
             Assert.Contains("---SMART Read Data Complete!---", report);
         }
 
