@@ -54,17 +54,10 @@ namespace ObsaTec.SAS
         public override string ToString()
         {
             string text = string.Format("Sense Key={0}h ASC={1}h ASCQ={2}h FRU={3}h", SK, ASC, ASCQ, FRU);
-            try
+            string name = new XSense(Resources.scsisensecodes).GetDescriptiveName(SK + ASC + ASCQ);
+            if (!string.IsNullOrEmpty(name))
             {
-                string name = new XSense(Resources.scsisensecodes).GetDescriptiveName(SK + ASC + ASCQ);
-                if (!string.IsNullOrEmpty(name))
-                {
-                    text += " (" + name + ")";
-                }
-            }
-            catch (Exception)
-            {
-                // No description table: the codes alone are shown.
+                text += " (" + name + ")";
             }
             return text;
         }
