@@ -23,14 +23,14 @@ namespace GaldaBex.Tests
         private string _drive;
 
         /// <summary>
-        /// Starts the program on a copy of the sample SAS drive, selected; edit(folder) changes
-        /// the drive's files first.
+        /// Starts the program on a copy of the sample SAS drive, selected; edit changes the
+        /// drive's files first.
         /// </summary>
-        private void _Start(Action<string> edit = null)
+        private void _Start(Action edit = null)
         {
             string drives = TestApp.CopySampleDrives("0-sas");
             _drive = Path.Combine(drives, "0-sas");
-            edit?.Invoke(_drive);
+            edit?.Invoke();
             _form = TestApp.Start(drives);
             _tile = FormMain._FormDevices.RollUpList.Last();
             _tile.SelectIt();
@@ -42,9 +42,9 @@ namespace GaldaBex.Tests
             _form?.Close();
         }
 
-        private void _Write(string file, string hex)
+        private void _Write(string file, string text)
         {
-            File.WriteAllText(Path.Combine(_drive, file), hex);
+            File.WriteAllText(Path.Combine(_drive, file), text);
         }
 
         private string _Report()
@@ -92,7 +92,7 @@ namespace GaldaBex.Tests
         [Fact]
         public void InquiryTileButtonDecodesStandardDataAndRefreshesTile()
         {
-            _Start(d => File.WriteAllText(Path.Combine(d, "12.hex"), File.ReadAllText(Path.Combine(d, "12.hex")).Replace("53 31 41 32 4f 42", "53 32 42 33 4f 42")));
+            _Start(() => _Write("12.hex", File.ReadAllText(Path.Combine(_drive, "12.hex")).Replace("53 31 41 32 4f 42", "53 32 42 33 4f 42")));
             _ClickTile("buttonInquiry_Click");
             string report = _WaitReport("Inquiry Complete");
             Assert.Contains("VendorIdentification                OBSATEC", report);
@@ -115,7 +115,7 @@ namespace GaldaBex.Tests
         {
             _Start();
             string before = _tile.Capacity;
-            File.WriteAllText(Path.Combine(_drive, "drive.txt"), "interface=SAS\nblocks=1048576\nblocksize=4096\n");
+            _Write("drive.txt", "interface=SAS\nblocks=1048576\nblocksize=4096\n");
             string report = _Click("Read Capacity16 Complete", "Read Capacity (16)");
             Assert.Contains("Max LBA                                  = 1048575 (0xFFFFF)", report);
             Assert.Contains("Sector Size (Block Length)               = 4096B", report);
@@ -160,7 +160,7 @@ namespace GaldaBex.Tests
         [Fact]
         public void LogSenseDecodesChosenPage()
         {
-            _Start(d => File.WriteAllText(Path.Combine(d, "4d004d.hex"), "0d 00 00 0c 00 00 03 02 00 29 00 01 03 02 00 46"));
+            _Start(() => _Write("4d004d.hex", "0d 00 00 0c 00 00 03 02 00 29 00 01 03 02 00 46"));
             string report = _Click("Log Sense Complete", "Log Sense", "0Dh/00h");
             Assert.Contains("TemperatureLogPage", report);
             Assert.Matches(@"Temperature\s+41", report);
@@ -179,7 +179,7 @@ namespace GaldaBex.Tests
         [Fact]
         public void ReadBufferShowsData()
         {
-            _Start(d => File.WriteAllText(Path.Combine(d, "3c02.hex"), "00 00 08 00 a1 a2 a3 a4 a5 a6 a7 a8"));
+            _Start(() => _Write("3c02.hex", "00 00 08 00 a1 a2 a3 a4 a5 a6 a7 a8"));
             string report = _Click("Read Buffer Complete", "Read Buffer", "02h");
             Assert.Contains("Mode = Data. (02h)", report);
             Assert.Contains("00000000  00 00 08 00", report);
@@ -188,10 +188,10 @@ namespace GaldaBex.Tests
         [Fact]
         public void FormatChangesSectorSizeAndReportsProgress()
         {
-            _Start(d =>
+            _Start(() =>
             {
-                File.WriteAllText(Path.Combine(d, "03.1.hex"), "70 00 02 00 00 00 00 0a 00 00 00 00 04 04 00 80 80 00");
-                File.WriteAllText(Path.Combine(d, "03.hex"), "70 00 00 00 00 00 00 0a");
+                _Write("03.1.hex", "70 00 02 00 00 00 00 0a 00 00 00 00 04 04 00 80 80 00");
+                _Write("03.hex", "70 00 00 00 00 00 00 0a");
             });
             TestApp.Wait(_form.DoFormat(4096, false));
             string report = _WaitReport("Format Complete");
@@ -206,10 +206,10 @@ namespace GaldaBex.Tests
         [Fact]
         public void SelfTestFromMenuReportsProgress()
         {
-            _Start(d =>
+            _Start(() =>
             {
-                File.WriteAllText(Path.Combine(d, "03.1.hex"), "70 00 02 00 00 00 00 0a 00 00 00 00 04 09 00 80 40 00");
-                File.WriteAllText(Path.Combine(d, "03.hex"), "70 00 00 00 00 00 00 0a");
+                _Write("03.1.hex", "70 00 02 00 00 00 00 0a 00 00 00 00 04 09 00 80 40 00");
+                _Write("03.hex", "70 00 00 00 00 00 00 0a");
             });
             string report = _Click("Self-Test Complete", "Self-Test", "Background Short");
             Assert.Contains("Mode=001b (Background Short Self-Test)", report);
@@ -236,10 +236,10 @@ namespace GaldaBex.Tests
         [Fact]
         public void VendorUniqueUnlockReadsBufferUntilDriveStops()
         {
-            _Start(d =>
+            _Start(() =>
             {
-                File.WriteAllText(Path.Combine(d, "3c01.1.hex"), "03 11 22 33");
-                File.Move(Path.Combine(d, "3c01.sense"), Path.Combine(d, "3c01.2.sense"));
+                _Write("3c01.1.hex", "03 11 22 33");
+                File.Move(Path.Combine(_drive, "3c01.sense"), Path.Combine(_drive, "3c01.2.sense"));
             });
             string report = _Click("Vendor-Unique Unlock Complete", "Vendor-Unique Unlock");
             Assert.Contains("00000000  03 11 22 33", report);
@@ -260,7 +260,7 @@ namespace GaldaBex.Tests
         [Fact]
         public void SmartButtonReadsInformationalExceptionsPage()
         {
-            _Start(d => File.WriteAllText(Path.Combine(d, "4d006f.hex"), "2f 00 00 08 00 00 03 04 5d 00 2a 46"));
+            _Start(() => _Write("4d006f.hex", "2f 00 00 08 00 00 03 04 5d 00 2a 46"));
             _ClickTile("buttonSmart_Click");
             string report = _WaitReport("SMART Read Data Complete");
             Assert.Contains("[SMART Read Data]", report);
@@ -271,7 +271,7 @@ namespace GaldaBex.Tests
         [Fact]
         public void RefusedCommandShowsSenseDataError()
         {
-            _Start(d => File.WriteAllText(Path.Combine(d, "04.sense"), "70 00 05 00 00 00 00 0a 00 00 00 00 24 00"));
+            _Start(() => _Write("04.sense", "70 00 05 00 00 00 00 0a 00 00 00 00 24 00"));
             TestApp.Wait(_form.DoFormat(512, false));
             string report = _WaitReport("Format Complete");
             Assert.Contains("[Error]", report);
