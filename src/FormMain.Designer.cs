@@ -113,6 +113,7 @@ namespace ObsaTec
             // dockPanelMain
             // 
             this.dockPanelMain.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dockPanelMain.DockLeftPortion = 600D;
             this.dockPanelMain.DocumentStyle = WeifenLuo.WinFormsUI.Docking.DocumentStyle.DockingSdi;
             this.dockPanelMain.Name = "dockPanelMain";
             this.dockPanelMain.TabIndex = 2;
@@ -121,7 +122,7 @@ namespace ObsaTec
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1024, 768);
+            this.ClientSize = new System.Drawing.Size(1280, 800);
             this.Controls.Add(this.dockPanelMain);
             this.Controls.Add(this.statusStripMain);
             this.Controls.Add(this.toolStripMain);

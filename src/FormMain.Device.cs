@@ -131,7 +131,7 @@ namespace ObsaTec
                     }
                 }
             };
-            ComboBox mode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 380 };
+            ComboBox mode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 380, FormattingEnabled = true };
             mode.Format += (s, e) => e.Value = ((Mode)e.ListItem).Name;
             mode.Items.AddRange(modes);
             mode.SelectedIndex = 0;
