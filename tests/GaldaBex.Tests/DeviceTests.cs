@@ -192,7 +192,7 @@ namespace GaldaBex.Tests
                 TestApp.Pump(() => _Report().Contains("---Core Dump Complete!---"));
 
                 string[] files = Directory.GetFiles(_Device.DiagnosticReportPath);
-                Assert.Equal(_Hex(Path.Combine(folder, "eventlog.hex")), File.ReadAllBytes(files.Single(f => Path.GetFileName(f).StartsWith("OBT2041B0002_EVENTLOG_"))));
+                Assert.Equal(_Hex(Path.Combine(folder, "eventlog.hex")), File.ReadAllBytes(files.Where(f => Path.GetFileName(f).StartsWith("OBT2041B0002_EVENTLOG_")).OrderBy(File.GetLastWriteTimeUtc).Last()));
                 Assert.Contains(files, f => Path.GetFileName(f).StartsWith("OBT2041B0002_COREDUMP_"));
             }
             finally
