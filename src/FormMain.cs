@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using ObsaTec.CustomControls;
 using ObsaTec.ExceptionHandlers;
 using ObsaTec.Helpers;
+using ObsaTec.OSV.Custom;
 using ObsaTec.Properties;
 using ObsaTec.TaskManagement;
 using WeifenLuo.WinFormsUI.Docking;
@@ -22,6 +23,8 @@ namespace ObsaTec
         public static FormMain _MainForm;
         public static FormDevices _FormDevices;
         public static AboutBox _About;
+
+        public delegate void DriveSelectionChanged(OSVDevice device, bool selected);
 
 
         public FormMain()

@@ -1,7 +1,6 @@
 using osv_interlib;
 using ObsaTec;
 using ObsaTec.CustomClasses;
-using ObsaTec.Helper;
 using ObsaTec.Lockouts;
 using ObsaTec.OSV.Custom;
 using ObsaTec.OSV.Data;

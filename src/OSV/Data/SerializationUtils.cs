@@ -11,7 +11,7 @@ namespace ObsaTec.OSV.Data
         /// <summary>
         /// Returns the XML as a string decoded with UTF-16, the same encoding the writer used.
         /// </summary>
-        public static string Serialize<T>(T item, Type[] knownTypes)
+        public static string Serialize<T>(T item, Type[] knownTypes = null)
         {
             MemoryStream ms = new MemoryStream();
 
@@ -31,7 +31,7 @@ namespace ObsaTec.OSV.Data
             return null;
         }
 
-        public static T DeserializeFromPath<T>(string filePath, Type[] knownTypes)
+        public static T DeserializeFromPath<T>(string filePath, Type[] knownTypes = null)
         {
             // ReadAllText picks the encoding from a byte order mark and falls back to UTF-8.
             string stringToDeSerialize = File.ReadAllText(filePath);

@@ -294,7 +294,7 @@ namespace ObsaTec.OSV.FDF
         /// filters copy every file; otherwise a file is copied only if its full name ends with one
         /// of the filters, compared case-sensitively.
         /// </summary>
-        internal static void CopyAllFiles(string source, string target, string[] filters)
+        internal static void CopyAllFiles(string source, string target, params string[] filters)
         {
             string[] diSource = Directory.GetDirectories(source);
 

@@ -77,7 +77,7 @@ namespace ObsaTec.OSV.FDF
             FDFRootNode = fdfTree1.AddRootNode(PathUtils.FDFPath, fdfRootText);
             // The test configuration root exists only in management mode; in selection mode it
             // stays null.
-            if (Mode == FDFManagerMode.FDFManagement)
+            if (Mode == FDFManagerMode.Manage)
                 TestConfigRootNode = fdfTree1.AddRootNode(PathUtils.TestConfigsPath, testConfigsRootText);
         }
         /// <summary>
