@@ -20,6 +20,8 @@ namespace ObsaTec.OSV
             // This is set before any pane is shown, so the report document is added under the
             // single-document style.
             DocumentStyle = DocumentStyle.DockingSdi;
+            // The theme must be set before anything is shown in the panel.
+            Theme = new CustomControls.DockTheme();
             InitializeControls();
         }
 
