@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ObsaTec;
+using ObsaTec.Lockouts;
+using ObsaTec.OSV;
+using ObsaTec.OSV.Custom;
+using ObsaTec.OSV.Data;
+using ObsaTec.OSV.TestExecution;
+using osv_interlib;
+using Xunit;
+
+namespace GaldaBex.Tests
+{
+    public class OsvTests
+    {
+        private const BindingFlags _ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        [Fact]
+        public void RunOfBuiltInSequenceOnTwoDrivesCompletesWithReportsAndResults()
+        {
+            string drives = TestApp.CopySampleDrives("0-sas", "1-sata");
+            File.WriteAllText(Path.Combine(drives, "1-sata", "osv_fail.txt"), "Format corrupt\n");
+            FormMain form = TestApp.Start(drives);
+            string config = InstallConfig("Field Test");
+            try
+            {
+                OSVDevice[] devices = ChooseDevices(TestDevices.Devices.Count);
+                form.RunOsv(devices);
+                TestApp.Pump(() => form.StatusText == "OSV test run completed", 60000);
+                TestApp.Pump(() => false, 500);
+
+                Assert.Equal("OSV test run completed", form.StatusText);
+                foreach (OSVDevice device in devices)
+                {
+                    string report = ReportText(form, device);
+                    Assert.Contains("Test Sequence [Field Test], Test Mode [IT_MODE_REPAIR]Started", report);
+                    Assert.Contains("Exported results are stored in following locations.", report);
+                    string csv = File.ReadAllText(Directory.GetFiles(device.DriveDataPath, "ExecutionResult_*.csv").Single());
+                    Assert.Contains(device.TestDevice.isSata() ? "Format corrupt,Failed,-7" : "Format corrupt,Passed,0", csv);
+                    Assert.True(File.Exists(device.DriveDataPath + ".zip"));
+                    Assert.Equal(device.TestDevice.isSata() ? "Test Failed" : "Test Completed", DriveTile(form, device).PartNumber);
+                }
+                Assert.Contains("Test case failed", ReportText(form, devices.Single(d => d.TestDevice.isSata())));
+            }
+            finally
+            {
+                File.Delete(config);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void StopDuringRunCancelsTheRemainingTestCases()
+        {
+            FormMain form = TestApp.Start(TestApp.CopySampleDrives("0-sas"));
+            string config = InstallConfig("Field Test");
+            try
+            {
+                OSVDevice device = ChooseDevices(1).Single();
+                form.RunOsv(new[] { device });
+                TestApp.Pump(() => ReportText(form, device).Contains("Started"));
+                MenuItem(form, "Stop").PerformClick();
+                TestApp.Pump(() => form.StatusText == "OSV test run completed");
+                TestApp.Pump(() => false, 500);
+
+                Assert.Contains("Cancelled", ReportText(form, device));
+                Assert.Equal("Test Cancelled", DriveTile(form, device).PartNumber);
+                Assert.Contains(",Cancelled,-6", File.ReadAllText(Directory.GetFiles(device.DriveDataPath, "ExecutionResult_*.csv").Single()));
+            }
+            finally
+            {
+                File.Delete(config);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void SavedSequenceLoadsBackWithTheTemplateTestModes()
+        {
+            interlib_test_sequence template = TestSequenceSerializer.GetOptimusTemplateTestSequence();
+            Assert.All(Cases(template), tc => Assert.NotEqual(0u, tc.testMode));
+
+            // Saved as a version-2 file without modes: loading recomputes them from the test codes.
+            interlib_test_sequence saved = TestSequenceSerializer.GetOptimusTemplateTestSequence();
+            saved.name = "Old Modes";
+            saved.def_version = 2;
+            Cases(saved).ForEach(tc => tc.testMode = 0);
+            string file = Path.Combine(TestConfigurationProvider.Instance.TestConfigurationsPath, "Old Modes.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, TestSequenceSerializer.ToXML(saved));
+            try
+            {
+                TestConfigurationProvider.Instance.InitializeSequenceList();
+                interlib_test_sequence loaded = TestConfigurationProvider.Instance.AllTestSequences["Old Modes"];
+                Assert.Equal(Cases(template).Select(Describe), Cases(loaded).Select(Describe));
+                Assert.Equal(template.partNumbers, loaded.partNumbers);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void LockedOutDriveAndDriveWithoutFdfAreRefused()
+        {
+            FormMain form = TestApp.Start(TestApp.CopySampleDrives("0-sas", "1-sata"));
+            string config = InstallConfig("Field Test");
+            FormAddDevices addDevices = null;
+            try
+            {
+                TestDevice sas = TestDevices.Devices.Single(td => !td.isSata());
+                DeviceLockouts.Lockout(new[] { sas });
+                addDevices = new FormAddDevices(new TestExecutionSession("s1"));
+                addDevices.Show();
+                TestApp.Pump(() => false, 300);
+                DataGridView grid = Field<DataGridView>(addDevices, "dataGridView1");
+                Assert.Equal(new[] { TestDevices.Devices.Single(td => td.isSata()).SerialNumber }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
+
+                Field<Button>(addDevices, "btnOK").PerformClick();
+                Assert.Equal("Select atleast one device for test execution!!!", Field<ErrorProvider>(addDevices, "errorProvider1").GetError(grid));
+
+                // A mode that is neither rework nor repair needs the firmware definition files.
+                grid.Rows[0].Cells["clmnMode"].Value = Interlib_TestModeCode.INTERLIB_TM_REPORT_LENGTH.ToString();
+                string message = CloseNextMessageBox(() => grid.Rows[0].Cells[0].Value = true);
+                Assert.StartsWith("Firmware definition files are missing for selected drive", message);
+                Assert.False((bool)grid.Rows[0].Cells[0].Value);
+            }
+            finally
+            {
+                DeviceLockouts.ClearLockouts();
+                File.Delete(config);
+                if (addDevices != null)
+                {
+                    addDevices.Close();
+                }
+                form.Close();
+            }
+        }
+
+        /// <summary>
+        /// The Optimus template under a name of its own, for the part numbers of the discovered
+        /// drives, saved where the test configurations are loaded from.
+        /// </summary>
+        private static string InstallConfig(string name)
+        {
+            interlib_test_sequence ts = TestSequenceSerializer.GetOptimusTemplateTestSequence();
+            ts.name = name;
+            ts.def_version = TestSequenceSerializer.TestSequenceDefinitionVersion3;
+            ts.partNumbers.Clear();
+            ts.partNumbers.AddRange(TestDevices.Devices.Select(td => td.PartNumber.ActualPartNumber));
+            string file = Path.Combine(TestConfigurationProvider.Instance.TestConfigurationsPath, name + ".xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, TestSequenceSerializer.ToXML(ts));
+            TestConfigurationProvider.Instance.InitializeSequenceList();
+            return file;
+        }
+
+        /// <summary>
+        /// Ticks the first count drives in the device selection, as the user does, and takes OK.
+        /// </summary>
+        private static OSVDevice[] ChooseDevices(int count)
+        {
+            using (FormAddDevices addDevices = new FormAddDevices(new TestExecutionSession(Guid.NewGuid().ToString("N"))))
+            {
+                addDevices.Show();
+                TestApp.Pump(() => false, 300);
+                DataGridView grid = Field<DataGridView>(addDevices, "dataGridView1");
+                for (int i = 0; i < count; i++)
+                {
+                    grid.Rows[i].Cells[0].Value = true;
+                }
+                // The templates update the firmware; none is picked, so the form asks to skip it.
+                CloseNextMessageBox(() => Field<Button>(addDevices, "btnOK").PerformClick(), DialogResult.Yes);
+                Assert.Equal(DialogResult.OK, addDevices.DialogResult);
+                return (OSVDevice[])typeof(FormAddDevices).GetProperty("SelectedDevices", _ANY).GetValue(addDevices);
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, _ANY).GetValue(owner);
+        }
+
+        private static string ReportText(FormMain form, OSVDevice device)
+        {
+            TestReport report = form.OsvPanel.Contents.OfType<TestReport>().Single(r => r.OSVDevice == device);
+            return AllControls(report).OfType<RichTextBox>().First().Text;
+        }
+
+        private static DriveDetails DriveTile(FormMain form, OSVDevice device)
+        {
+            return AllControls(form.OsvPanel).OfType<DriveDetails>().Single(d => d.Tag == device);
+        }
+
+        private static ToolStripMenuItem MenuItem(FormMain form, string text)
+        {
+            ToolStripMenuItem osv = (ToolStripMenuItem)((ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Test")).DropDownItems[0];
+            return osv.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+        }
+
+        private static IEnumerable<Control> AllControls(Control root)
+        {
+            foreach (Control child in root.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child))
+                {
+                    yield return grandChild;
+                }
+            }
+        }
+
+        private static List<interlib_test_case> Cases(interlib_test_sequence ts)
+        {
+            return ts.testGroupsList.SelectMany(g => g.testCasesList).ToList();
+        }
+
+        private static string Describe(interlib_test_case tc)
+        {
+            return string.Format("{0}|{1}|{2}|{3}|{4}", tc.TestCode, tc.testCaseName, tc.testMode, tc.executeFlag, tc.Description());
+        }
+
+        /// <summary>
+        /// Runs action, which shows a message box; returns the box's text and answers it.
+        /// </summary>
+        private static string CloseNextMessageBox(Action action, DialogResult answer = DialogResult.OK)
+        {
+            string text = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null)
+                {
+                    text = string.Join("|", box.GetType().GetFields(_ANY).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(v => v != null && v != box.Text));
+                    timer.Stop();
+                    box.DialogResult = answer;
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+            return text;
+        }
+    }
+}
