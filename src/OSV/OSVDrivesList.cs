@@ -83,6 +83,8 @@ namespace ObsaTec.OSV
             ntdi.Dock = DockStyle.Fill;            
             this.tlpDevices.Controls.Add(ntdi, 0, tlpDevices.RowCount);
             tlpDevices.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            // Mono does not size the list to its drives when one is added.
+            tlpDevices.Height = tlpDevices.PreferredSize.Height;
 
             // The Tag links the entry to its device. Populate, lookups and selection all rely on
             // it.
