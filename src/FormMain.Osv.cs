@@ -67,6 +67,8 @@ namespace ObsaTec
                 _osvPanel = new OSVPanel(this) { Dock = DockStyle.Fill };
                 Controls.Add(_osvPanel);
                 _osvPanel.BringToFront();
+                // The workspace's own report belongs to no drive: it logs to the application log.
+                OsvLog.DeviceLog = Program._ApplicationLog;
                 OsvDrivesList.OnDriveSelectionChanged = OsvDriveSelected;
                 OsvSequenceView.TestSequence.SelectionChanged = (from, to) =>
                 {
