@@ -38,6 +38,7 @@ namespace ObsaTec
         private ToolStripMenuItem _osvWorkspaceItem;
         private ToolStripMenuItem _osvRunItem;
         private ToolStripMenuItem _osvStopItem;
+        private ToolStripButton _osvRunButton;
 
         partial void InitializeOsvMenu()
         {
@@ -54,7 +55,7 @@ namespace ObsaTec
             _AddMenuItem(osv, "Export Drive Results", Resources.Save_6530, (s, e) => ExportOsvResults(_osvSelectedDevice));
             _AddMenuItem(osv, "Drive Test History...", null, osvHistoryItem_Click);
             _AddToolButton("OSV Workspace", Resources.OSV, (s, e) => ShowOsvWorkspace(!_osvWorkspaceItem.Checked));
-            _AddToolButton("OSV Add Devices and Run", Resources.Test, osvRunItem_Click);
+            _osvRunButton = _AddToolButton("OSV Add Devices and Run", Resources.Test, osvRunItem_Click);
         }
 
         /// <summary>
@@ -152,7 +153,7 @@ namespace ObsaTec
                 OsvDrivesList.SelectDevice(devices[0]);
             }
 
-            _osvRunItem.Enabled = false;
+            _osvRunItem.Enabled = _osvRunButton.Enabled = false;
             _osvStopItem.Enabled = true;
             SetErrStatus(string.Format("OSV test run started on {0} device(s)", devices.Length));
             execution.Execute();
@@ -201,7 +202,7 @@ namespace ObsaTec
             this.SafeInvoke(f =>
             {
                 _osvExecution.Unlock_SingleTon();
-                _osvRunItem.Enabled = true;
+                _osvRunItem.Enabled = _osvRunButton.Enabled = true;
                 _osvStopItem.Enabled = false;
                 SetErrStatus("OSV test run completed");
             });
