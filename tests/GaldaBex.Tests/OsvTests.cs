@@ -43,6 +43,11 @@ namespace GaldaBex.Tests
                     Assert.Contains(device.TestDevice.isSata() ? "Format corrupt,Failed,-7" : "Format corrupt,Passed,0", csv);
                     Assert.True(File.Exists(device.DriveDataPath + ".zip"));
                     Assert.Equal(device.TestDevice.isSata() ? "Test Failed" : "Test Completed", DriveTile(form, device).PartNumber);
+                    using (DriveTestHistory history = new DriveTestHistory(device.SerialNumber))
+                    {
+                        Assert.Contains(history.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>(),
+                            item => item.Text == (device.TestDevice.isSata() ? "Failed" : "Passed") && item.SubItems[2].Text == device.DriveDataPath);
+                    }
                 }
                 Assert.Contains("Test case failed", ReportText(form, devices.Single(d => d.TestDevice.isSata())));
             }
@@ -199,7 +204,8 @@ namespace GaldaBex.Tests
 
         private static ToolStripMenuItem MenuItem(FormMain form, string text)
         {
-            ToolStripMenuItem osv = (ToolStripMenuItem)((ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Test")).DropDownItems[0];
+            ToolStripMenuItem test = (ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Test");
+            ToolStripMenuItem osv = test.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "OSV");
             return osv.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
         }
 
