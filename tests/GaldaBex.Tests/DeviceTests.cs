@@ -110,24 +110,24 @@ namespace GaldaBex.Tests
         [Fact]
         public void OpenDiagnosticReportsFolderStartsExplorerOnIt()
         {
-            // An explorer of the test's own, found through PATH, notes the folder it is given.
+            // An explorer of the test's own, in the folder the program runs in, notes the folder it is given.
             string bin = Path.Combine(Path.GetTempPath(), "galdabex-bin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(bin);
-            File.WriteAllText(Path.Combine(bin, "explorer"), "#!/bin/sh\necho \"$1\" > \"$(dirname \"$0\")/opened\"\n");
+            File.WriteAllText(Path.Combine(bin, "explorer"), "#!/bin/sh\necho \"$*\" > \"$(dirname \"$0\")/opened\"\n");
             System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "explorer")).WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
+            string current = Environment.CurrentDirectory;
             string folder;
             FormMain form = _StartOn("0-sas", out folder);
             try
             {
-                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                Environment.CurrentDirectory = bin;
                 _Click(form, "Device", "Open Diagnostic Reports Folder");
                 TestApp.Pump(() => File.Exists(Path.Combine(bin, "opened")), 5000);
                 Assert.Equal("/usr/local/GaldaBex", File.ReadAllText(Path.Combine(bin, "opened")).Trim());
             }
             finally
             {
-                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.CurrentDirectory = current;
                 form.Close();
             }
         }
