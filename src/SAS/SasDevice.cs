@@ -12,7 +12,6 @@ namespace ObsaTec.SAS
     /// </summary>
     public class SasDevice : TestDevice
     {
-        private const int _STATUS_LENGTH = 64;
         private const int _MAX_ALLOCATION_LENGTH = 0x1000;
 
         public SasDevice()
@@ -30,24 +29,9 @@ namespace ObsaTec.SAS
 
         private int Handle { get { return int.Parse(PortHandle); } }
 
-        /// <summary>
-        /// Runs one command: the delegate gets a fresh data-in buffer and status buffer.
-        /// </summary>
-        private delegate int HbaCall(ref byte[] bufferIn, ref byte[] status);
-
         private void _Run(string command, int inLen, HbaCall call)
         {
-            byte[] bufferIn = new byte[inLen];
-            byte[] status = new byte[_STATUS_LENGTH];
-            SetStartTime();
-            int result = call(ref bufferIn, ref status);
-            SetStopTime();
-            InBuffer = bufferIn;
-            StatusBuffer = status;
-            if (result < 0)
-            {
-                throw new ScsiException(command + " failed", result, status, this);
-            }
+            _RunHbaCommand(command, inLen, call, (message, result, status) => new ScsiException(message, result, status, this));
         }
 
         public void ExecuteCDB(byte[] cdb, byte[] dataOut, int allocationLength = 0)

@@ -12,7 +12,6 @@ namespace ObsaTec.SATA
     /// </summary>
     public class SataDevice : TestDevice
     {
-        private const int _STATUS_LENGTH = 64;
         private const int _SECTOR = 512;
         private const byte _LBA_MODE = 0x40;
         private const byte _SMART = 0xB0;
@@ -34,21 +33,9 @@ namespace ObsaTec.SATA
 
         private int Handle { get { return int.Parse(PortHandle); } }
 
-        private delegate int HbaCall(ref byte[] bufferIn, ref byte[] status);
-
         private void _Run(string command, int inLen, HbaCall call)
         {
-            byte[] bufferIn = new byte[inLen];
-            byte[] status = new byte[_STATUS_LENGTH];
-            SetStartTime();
-            int result = call(ref bufferIn, ref status);
-            SetStopTime();
-            InBuffer = bufferIn;
-            StatusBuffer = status;
-            if (result < 0)
-            {
-                throw new AtaException(command + " failed", result, status, this);
-            }
+            _RunHbaCommand(command, inLen, call, (message, result, status) => new AtaException(message, result, status, this));
         }
 
         public void ExecuteATA(CommandRegisters registers, byte[] dataOut, int dataInLength)
