@@ -269,7 +269,11 @@ namespace GaldaBex.Tests
                 RandomAccessParameters write = new RandomAccessParameters { MinLBA = "0", MaxLBA = "7", MinXfer = "8", MaxXfer = "8", AccessType = "Write", CommandCount = 1, DataPattern = new byte[] { 0xA5, 0x5A, 0x01 } };
                 TestApp.Wait(form.RunRandomAccess(write));
 
-                byte[] media = File.ReadAllBytes(Path.Combine(folder, "media.bin")).Take(8 * 512).ToArray();
+                byte[] media = new byte[8 * 512];
+                using (FileStream stream = File.OpenRead(Path.Combine(folder, "media.bin")))
+                {
+                    stream.Read(media, 0, media.Length);
+                }
                 Assert.Equal(Enumerable.Range(0, 8 * 512).Select(i => write.DataPattern[i % 3]), media);
                 Assert.Contains("Average Transfer Rate", _Report());
                 Assert.Contains("---Random Write Complete!---", _Report());

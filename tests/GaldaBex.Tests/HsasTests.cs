@@ -19,7 +19,7 @@ namespace GaldaBex.Tests
                 FormHsas hsas = Open(main, "HSAS");
 
                 ComboBox select = DecoderTests.Field<ComboBox>(hsas, "comboBoxSelect");
-                Assert.Equal(new[] { "Select device...", "ID:01 [SAS] [S1A2] [262144] [OBS2041A0001] OBSATEC OBLBA1X1128M2X01" },
+                Assert.Equal(new[] { "Select device...", "ID:01 [SAS] [S1A2] [781422768] [OBS2041A0001] OBSATEC OBLBA1X1128M2X01" },
                     select.Items.Cast<object>().Select(i => i.ToString()));
             }
             finally

@@ -76,8 +76,8 @@ namespace GaldaBex.Tests
             string report = WaitFor("---Identify Complete!---");
 
             Assert.Contains("[Identify Namespace Data]", report);
-            Assert.Matches(@"0 - 7\s+NSZE\s+0000040000000000", report);
-            Assert.Contains("00000000  00 00 04 00", report);
+            Assert.Matches(@"0 - 7\s+NSZE\s+B090932E00000000", report);
+            Assert.Contains("00000000  B0 90 93 2E", report);
         }
 
         [Fact]
