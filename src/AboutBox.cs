@@ -21,7 +21,7 @@ namespace ObsaTec
             PictureBox logo = new PictureBox { Image = Resources.ObsaTec_Logo_112x32, SizeMode = PictureBoxSizeMode.AutoSize, Location = new Point(12, 12) };
             Label labelProduct = new Label { Text = AssemblyTitle + "  " + AssemblyVersion, AutoSize = true, Location = new Point(140, 12), Font = new Font(Font, FontStyle.Bold) };
             Label labelDescription = new Label { Text = AssemblyDescription + "\n" + AssemblyCopyright, AutoSize = true, Location = new Point(140, 34) };
-            TextBox textBoxAttributions = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Location = new Point(12, 80), Size = new Size(436, 190), Text = Resources.GaldaBex_License_Attributions };
+            TextBox textBoxAttributions = new TextBox { Multiline = true, ReadOnly = true, TabStop = false, ScrollBars = ScrollBars.Vertical, Location = new Point(12, 80), Size = new Size(436, 190), Text = Resources.GaldaBex_License_Attributions };
             Button buttonOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(373, 282) };
             AcceptButton = buttonOk;
             Controls.AddRange(new Control[] { logo, labelProduct, labelDescription, textBoxAttributions, buttonOk });
