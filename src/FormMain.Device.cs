@@ -138,7 +138,7 @@ namespace ObsaTec
             // SAS sends bytes per WRITE BUFFER, SATA 512-byte sectors per DOWNLOAD MICROCODE.
             NumericUpDown length = new NumericUpDown { Maximum = 0xFFFFFF, Minimum = 1, Width = 100, Value = bus == DeviceInterface.SATA ? 64 : 32768 };
 
-            if (_ShowDevicePrompt("Update Firmware", new Control[] { new Label { Text = "Firmware image", AutoSize = true }, file, browse,
+            if (_ShowPrompt("Update Firmware", new Control[] { new Label { Text = "Firmware image", AutoSize = true }, file, browse,
                 new Label { Text = "Transfer mode", AutoSize = true }, mode,
                 new Label { Text = bus == DeviceInterface.SATA ? "Sectors per transfer" : "Bytes per transfer", AutoSize = true }, length }) != DialogResult.OK)
             {
@@ -165,7 +165,7 @@ namespace ObsaTec
         private void markEventLogToolStripMenuItem_Click(object sender, EventArgs e)
         {
             TextBox text = new TextBox { Width = 200, MaxLength = DeviceEventLog._MAX_MESSAGE_LENGTH };
-            if (_ShowDevicePrompt("Mark Event Log", new Control[] { new Label { Text = "Tag text", AutoSize = true }, text }) == DialogResult.OK)
+            if (_ShowPrompt("Mark Event Log", new Control[] { new Label { Text = "Tag text", AutoSize = true }, text }) == DialogResult.OK)
             {
                 MarkEventLog(text.Text);
             }
@@ -260,27 +260,6 @@ namespace ObsaTec
             foreach (RollUpPanel panel in _FormDevices.RollUpList.Where(p => p.IsSelected && !_FormDevices.SelectedDevices.Contains((TestDevice)p.Tag)))
             {
                 panel.DeselectIt();
-            }
-        }
-
-        /// <summary>
-        /// A small OK/Cancel dialog holding the given controls, one row each after its label.
-        /// </summary>
-        private DialogResult _ShowDevicePrompt(string title, Control[] controls)
-        {
-            using (Form prompt = new Form { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink })
-            {
-                FlowLayoutPanel panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(8) };
-                panel.Controls.AddRange(controls);
-                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-                FlowLayoutPanel buttons = new FlowLayoutPanel { AutoSize = true };
-                buttons.Controls.AddRange(new Control[] { ok, cancel });
-                panel.Controls.Add(buttons);
-                prompt.Controls.Add(panel);
-                prompt.AcceptButton = ok;
-                prompt.CancelButton = cancel;
-                return prompt.ShowDialog(this);
             }
         }
     }

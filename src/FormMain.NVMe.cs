@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -187,30 +186,14 @@ namespace ObsaTec
         /// </summary>
         private string _NVMePrompt(string title, string label, string value, IEnumerable<string> choices = null)
         {
-            using (Form prompt = new Form())
+            Control input = choices == null ? (Control)new TextBox() : new ComboBox();
+            if (choices != null)
             {
-                prompt.Text = title;
-                prompt.FormBorderStyle = FormBorderStyle.FixedDialog;
-                prompt.StartPosition = FormStartPosition.CenterParent;
-                prompt.MinimizeBox = false;
-                prompt.MaximizeBox = false;
-                prompt.ShowInTaskbar = false;
-                prompt.ClientSize = new Size(360, 96);
-
-                Control input = choices == null ? (Control)new TextBox() : new ComboBox();
-                if (choices != null)
-                {
-                    ((ComboBox)input).Items.AddRange(choices.Cast<object>().ToArray());
-                }
-                input.SetBounds(10, 32, 340, 24);
-                input.Text = value;
-                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Left = 194, Top = 64 };
-                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Left = 275, Top = 64 };
-                prompt.Controls.AddRange(new Control[] { new Label { Text = label, Left = 10, Top = 10, AutoSize = true }, input, ok, cancel });
-                prompt.AcceptButton = ok;
-                prompt.CancelButton = cancel;
-                return prompt.ShowDialog(this) == DialogResult.OK ? input.Text : null;
+                ((ComboBox)input).Items.AddRange(choices.Cast<object>().ToArray());
             }
+            input.Width = 340;
+            input.Text = value;
+            return _ShowPrompt(title, new Label { Text = label, AutoSize = true }, input) == DialogResult.OK ? input.Text : null;
         }
     }
 }

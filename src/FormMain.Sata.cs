@@ -262,21 +262,13 @@ namespace ObsaTec
         /// </summary>
         private void _SecurityUnlockClick(object sender, EventArgs e)
         {
-            using (Form prompt = new Form { Text = "Security Unlock", FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, ShowInTaskbar = false, StartPosition = FormStartPosition.CenterParent, ClientSize = new System.Drawing.Size(300, 100) })
+            TextBox password = new TextBox { Name = "textBoxPassword", Width = 205, UseSystemPasswordChar = true };
+            CheckBox master = new CheckBox { Name = "checkBoxMaster", Text = "Master password", AutoSize = true };
+            if (_ShowPrompt("Security Unlock", new Label { Text = "Password", AutoSize = true }, password, master) == DialogResult.OK)
             {
-                TextBox password = new TextBox { Name = "textBoxPassword", Location = new System.Drawing.Point(80, 12), Width = 205, UseSystemPasswordChar = true };
-                CheckBox master = new CheckBox { Name = "checkBoxMaster", Text = "Master password", Location = new System.Drawing.Point(80, 40), AutoSize = true };
-                Button ok = new Button { Name = "buttonOk", Text = "OK", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(129, 68) };
-                Button cancel = new Button { Name = "buttonCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(210, 68) };
-                prompt.Controls.AddRange(new Control[] { new Label { Text = "Password", Location = new System.Drawing.Point(12, 15), AutoSize = true }, password, master, ok, cancel });
-                prompt.AcceptButton = ok;
-                prompt.CancelButton = cancel;
-                if (prompt.ShowDialog(this) == DialogResult.OK)
-                {
-                    string text = password.Text;
-                    bool isMaster = master.Checked;
-                    RunOnSelectedDevices(td => _RunCommand(new SecurityUnlock(new SecurityUnlockArgs { td = td, password = text, isMaster = isMaster })));
-                }
+                string text = password.Text;
+                bool isMaster = master.Checked;
+                RunOnSelectedDevices(td => _RunCommand(new SecurityUnlock(new SecurityUnlockArgs { td = td, password = text, isMaster = isMaster })));
             }
         }
 

@@ -178,6 +178,27 @@ namespace ObsaTec
             return button;
         }
 
+        /// <summary>
+        /// A small OK/Cancel dialog holding the given controls, one row each after its label.
+        /// </summary>
+        private DialogResult _ShowPrompt(string title, params Control[] controls)
+        {
+            using (Form prompt = new Form { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink })
+            {
+                FlowLayoutPanel panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(8) };
+                panel.Controls.AddRange(controls);
+                Button ok = new Button { Name = "buttonOk", Text = "OK", DialogResult = DialogResult.OK };
+                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+                FlowLayoutPanel buttons = new FlowLayoutPanel { AutoSize = true };
+                buttons.Controls.AddRange(new Control[] { ok, cancel });
+                panel.Controls.Add(buttons);
+                prompt.Controls.Add(panel);
+                prompt.AcceptButton = ok;
+                prompt.CancelButton = cancel;
+                return prompt.ShowDialog(this);
+            }
+        }
+
         private void refreshToolStripMenuItem_Click(object sender, EventArgs e)
         {
             RefreshDevices();
