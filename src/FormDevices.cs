@@ -251,7 +251,7 @@ namespace ObsaTec
         private void ruPanel_SelectedChanged(object sender, EventArgs e)
         {
             RollUpPanel panel = (RollUpPanel)sender;
-            TestDevice td = (TestDevice)panel.Tag;
+            TestDevice td = ((TestDevice)panel.Tag).Root;
             if (panel.IsSelected && !SelectedDevices.Contains(td))
             {
                 SelectedDevices.Add(td);

@@ -268,7 +268,8 @@ namespace ObsaTec
 
         private static void _CreateLogAndReport(TestDevice td)
         {
-            td.DeviceLog = new LogFile(td.SerialNumber, false);
+            // After a refresh the drive goes on writing to the end of its log of this session.
+            td.DeviceLog = LogFile.LogFiles.LastOrDefault(f => !f.IsApplicationLog && f.FileId == td.SerialNumber) ?? new LogFile(td.SerialNumber, false);
             td.ReportWindow = new FormRtfReport();
             td.ReportWindow.DeviceLog = td.DeviceLog;
             td.ReportWindow.OwnedDevice = td;

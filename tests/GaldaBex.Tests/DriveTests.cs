@@ -1,6 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using ObsaTec;
 using ObsaTec.CustomControls;
 using ObsaTec.SAS;
@@ -131,6 +134,67 @@ namespace GaldaBex.Tests
                 Assert.Equal(new[] { "S1", "S3" }, FormMain._FormDevices.SelectedDevices.Select(d => d.SerialNumber));
                 first.DeselectIt();
                 Assert.Equal(new[] { "S3" }, FormMain._FormDevices.SelectedDevices.Select(d => d.SerialNumber));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        private static string _Report(TestDevice td)
+        {
+            return ((RichTextBox)typeof(FormRtfReport).GetField("rtfReportControl1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(td.ReportWindow)).Text;
+        }
+
+        private static RollUpPanel _Tile(string serial)
+        {
+            return FormMain._FormDevices.RollUpList.Single(p => p.Title == serial && FormMain._FormDevices.Controls.Contains(p));
+        }
+
+        [Fact]
+        public void ADeselectedTileWhoseCommandRefreshedItGetsNoMoreCommands()
+        {
+            FormMain form = TestApp.Start(MakeDrives("S1", "S2", "S3"));
+            try
+            {
+                TestDevice sas = TestDevices.Devices[0], sata = TestDevices.Devices[1];
+                _Tile("S1").SelectIt();
+                form.DoInquiry(false);
+                TestApp.Pump(() => _Report(sas).Contains("Inquiry Complete"));
+                Assert.NotSame(sas, _Tile("S1").Tag);
+                _Tile("S2").SelectIt();
+                _Tile("S1").DeselectIt();
+                form.DoIdentify();
+                TestApp.Pump(() => _Report(sata).Contains("Identify Complete"));
+                TestApp.Pump(() => false, 500);
+                Assert.Equal(new[] { sata }, FormMain._FormDevices.SelectedDevices);
+                Assert.DoesNotContain("Identify", _Report(sas));
+                Assert.Single(_Report(sata).Split(new[] { "Identify Complete" }, StringSplitOptions.None).Skip(1));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void RefreshKeepsTheRunsBeforeItInTheDeviceLog()
+        {
+            string serial = "LOG" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
+            FormMain form = TestApp.Start(MakeDrives(serial, "S2", "S3"));
+            try
+            {
+                _Tile(serial).SelectIt();
+                form.DoInquiry(false);
+                TestApp.Pump(() => _Report(TestDevices.Devices[0]).Contains("Inquiry Complete"));
+                form.RefreshDevices();
+                _Tile(serial).SelectIt();
+                form.DoInquiry(false);
+                TestApp.Pump(() => _Report(TestDevices.Devices[0]).Contains("Inquiry Complete"));
+                using (StreamReader log = new StreamReader(new FileStream(TestDevices.Devices[0].DeviceLog.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    Assert.Equal(3, log.ReadToEnd().Split(new[] { "Inquiry Complete" }, StringSplitOptions.None).Length);
+                }
             }
             finally
             {
