@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using ObsaTec;
 using ObsaTec.CodeDownload;
@@ -356,25 +357,80 @@ namespace GaldaBex.Tests
             }
         }
 
-        [Fact]
-        public void OptionsSaveThePathsAndSwitches()
+        /// <summary>
+        /// Starts the program as its build output does, in an application domain of its own that
+        /// reads its own configuration, runs job on the main window once its drives show, closes
+        /// it and returns what the job left under "result".
+        /// </summary>
+        private static object _InNewStart(CrossAppDomainDelegate job)
         {
-            string hsas = (string)_Settings["HsasPath"];
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            AppDomain domain = AppDomain.CreateDomain("GaldaBex", null, new AppDomainSetup { ApplicationBase = folder });
             try
             {
-                using (FormOptions options = new FormOptions())
-                {
-                    GeneralOptions general = _Find<GeneralOptions>(options);
-                    general.Controls[0].Controls.OfType<TextBox>().ElementAt(1).Text = "/opt/hsas";
-                    options.Save();
-                }
-                _Settings.Reload();
-                Assert.Equal("/opt/hsas", _Settings["HsasPath"]);
+                domain.DoCallBack(_UseTestOutput);
+                Thread main = new Thread(() => domain.ExecuteAssembly(Path.Combine(folder, "GaldaBex.exe")));
+                main.Start();
+                domain.DoCallBack(job);
+                Assert.True(main.Join(30000));
+                return domain.GetData("result");
             }
             finally
             {
-                _Settings["HsasPath"] = hsas;
-                _Settings.Save();
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void _UseTestOutput()
+        {
+            DllVendors.LSI_DLL2 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lsidll.dll");
+            DllVendors.ESS_DLL2 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OSVInterLib.dll");
+        }
+
+        private static void _OnMainWindow(Action<FormMain> job)
+        {
+            SpinWait.SpinUntil(() => FormMain._MainForm != null && FormMain._MainForm.IsHandleCreated && FormMain._MainForm.StatusText.Contains("discovered"), 30000);
+            FormMain._MainForm.Invoke(new Action(() =>
+            {
+                job(FormMain._MainForm);
+                FormMain._MainForm.Close();
+            }));
+        }
+
+        private static void _SetOptionAndLockOut()
+        {
+            _OnMainWindow(form =>
+            {
+                FormMain._FormDevices.RollUpList.Single(p => p.Title == "OBS2041A0001").SelectIt();
+                _Click(form, "Device", "Lock Out Selected Devices");
+                using (FormOptions options = new FormOptions())
+                {
+                    _Find<GeneralOptions>(options).Controls[0].Controls.OfType<TextBox>().ElementAt(1).Text = "/opt/hsas";
+                    options.Save();
+                }
+            });
+        }
+
+        private static void _ReadBack()
+        {
+            _OnMainWindow(form => AppDomain.CurrentDomain.SetData("result", _Settings["HsasPath"] + " " + string.Join(",", ((StringCollection)_Settings["Lockouts"]).Cast<string>())));
+        }
+
+        [Fact]
+        public void OptionsAndLockoutsAreReadBackByANewStart()
+        {
+            // A user who has saved nothing yet: the settings file goes to a new folder.
+            string data = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestApp.CopySampleDrives("none"));
+            Environment.SetEnvironmentVariable("GALDABEX_DRIVES", TestApp.CopySampleDrives("0-sas"));
+            try
+            {
+                _InNewStart(_SetOptionAndLockOut);
+                Assert.Equal("/opt/hsas pOBLBA1X1128M2X01hOBS2041A0001", _InNewStart(_ReadBack));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             }
         }
     }
