@@ -16,6 +16,9 @@
 //   osv_fail.txt  the test cases that fail, one testCaseName per line (matched ignoring case),
 //                 optionally name=status with the status in decimal or 0x hex (default -7, test
 //                 case failed; a positive status is SCSI sense 0xKKAAQQ). '#' lines are comments.
+//   firmware.bin  written by the firmware update case (IA_INTERLIB_TEST_FIRMWARE_UPDATE): a copy
+//                 of the file its runtime parameter FIRMWARE_LOCAL_PATH names; no such file fails
+//                 the case with status -2 (file error).
 // No matching drive folder: every case fails with status -1 (no such device).
 //
 // Event states. Three generations of names must coexist, and one event state serves the three
@@ -155,7 +158,9 @@ namespace osv_interlib
         IA_INTERLIB_PARAM_WRived_DATA_PATTERN,
         IA_INTERLIB_PARAM_WRived_TEST_MODE,
         IA_INTERLIB_PARAM_NAME_STOP_ON_FAILURE,
-        IT_PRM_PREF_FW_VERSION
+        // The program writes the picked firmware under this name into the update case's
+        // firmware path parameter: the same parameter.
+        IT_PRM_PREF_FW_VERSION = IA_INTERLIB_PARAM_NAME_FIRMWARE_LOCAL_PATH
     }
 
     public enum Interlib_ConditionType
@@ -587,7 +592,12 @@ namespace osv_interlib
                 return tally;
             }
 
+            string reason = _failureReason;
             int status = StatusOf(testCase);
+            if (status == InterlibStatus.Success && testCase.TestCode == Interlib_TestCode.IA_INTERLIB_TEST_FIRMWARE_UPDATE)
+            {
+                status = UpdateFirmware(testCase, out reason);
+            }
             if (status == InterlibStatus.Success)
             {
                 Post(testCase, group, sequence, INTERLIB_OSV_EVENTS_STATE.INTERLIB_OSV_PASS, status, null);
@@ -595,10 +605,37 @@ namespace osv_interlib
             }
             else
             {
-                Post(testCase, group, sequence, INTERLIB_OSV_EVENTS_STATE.INTERLIB_OSV_FAIL, status, _failureReason);
+                Post(testCase, group, sequence, INTERLIB_OSV_EVENTS_STATE.INTERLIB_OSV_FAIL, status, reason);
                 tally.Add(INTERLIB_OSV_EVENTS_STATE.INTERLIB_OSV_FAIL, status);
             }
             return tally;
+        }
+
+        /// <summary>
+        /// Copies the firmware file that the case's firmware path names to the drive's
+        /// firmware.bin.
+        /// </summary>
+        private int UpdateFirmware(interlib_test_case testCase, out string reason)
+        {
+            interlib_parameter firmware = (testCase.runtimeParameters ?? new List<interlib_parameter>())
+                .FirstOrDefault(p => p.paramName == Interlib_ParameterName.IA_INTERLIB_PARAM_NAME_FIRMWARE_LOCAL_PATH);
+            string path = firmware == null ? null : firmware.paramStrValue;
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            {
+                reason = string.Format("No firmware file '{0}'", path);
+                return InterlibStatus.FileError;
+            }
+            try
+            {
+                File.Copy(path, SimulatedDrive.FindByName(_device.deviceName).PathOf("firmware.bin"), true);
+            }
+            catch (Exception ex) when (SimulatedDrive.IsFileProblem(ex))
+            {
+                reason = string.Format("The firmware could not be written: {0}", ex.Message);
+                return InterlibStatus.FileError;
+            }
+            reason = null;
+            return InterlibStatus.Success;
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using ObsaTec.Lockouts;
 using ObsaTec.OSV;
 using ObsaTec.OSV.Custom;
 using ObsaTec.OSV.Data;
+using ObsaTec.OSV.FDF;
 using ObsaTec.OSV.TestExecution;
 using osv_interlib;
 using Xunit;
@@ -147,6 +148,93 @@ namespace GaldaBex.Tests
             }
         }
 
+        [Fact]
+        public void PickedLatestFirmwareIsUpdatedOnTheDrive()
+        {
+            string drives = TestApp.CopySampleDrives("0-sas");
+            FormMain form = TestApp.Start(drives);
+            string config = InstallConfig("Field Test");
+            string store = Path.Combine(PathUtils.FDFPath, "Test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(store);
+            File.WriteAllText(Path.Combine(store, "latest.dob"), "latest firmware image");
+            try
+            {
+                OSVDevice device;
+                using (FormAddDevices addDevices = new FormAddDevices(new TestExecutionSession(Guid.NewGuid().ToString("N"))))
+                {
+                    addDevices.Show();
+                    TestApp.Pump(() => false, 300);
+                    DataGridView grid = Field<DataGridView>(addDevices, "dataGridView1");
+                    grid.Rows[0].Cells[0].Value = true;
+                    // The "..." picker: open the store's folders and take OK on the .dob (or
+                    // close it after 10 s).
+                    Timer picker = new Timer { Interval = 100 };
+                    int ticks = 0;
+                    picker.Tick += (s, e) =>
+                    {
+                        FormFDFManager manager = Application.OpenForms.OfType<FormFDFManager>().FirstOrDefault();
+                        if (manager != null)
+                        {
+                            TreeView tree = Field<TreeView>(manager, "fdfTree1");
+                            tree.ExpandAll();
+                            TreeNode dob = AllNodes(tree.Nodes).FirstOrDefault(n => n.Text == "latest.dob" && n.Parent.Text == Path.GetFileName(store));
+                            if (dob != null || ++ticks > 100)
+                            {
+                                picker.Stop();
+                                tree.SelectedNode = dob;
+                                Field<Button>(manager, dob != null ? "btnRemoveSelected" : "btnClose").PerformClick();
+                            }
+                        }
+                    };
+                    picker.Start();
+                    typeof(FormAddDevices).GetMethod("dataGridView1_CellClick", _ANY).Invoke(addDevices, new object[] { grid, new DataGridViewCellEventArgs(grid.Columns["clmnPickFWBtn"].Index, 0) });
+                    Assert.EndsWith("latest.dob", (string)grid.Rows[0].Cells["clmnLatestFirmware"].Value);
+
+                    Field<Button>(addDevices, "btnOK").PerformClick();
+                    Assert.Equal(DialogResult.OK, addDevices.DialogResult);
+                    device = ((OSVDevice[])typeof(FormAddDevices).GetProperty("SelectedDevices", _ANY).GetValue(addDevices)).Single();
+                }
+                form.RunOsv(new[] { device });
+                TestApp.Pump(() => form.StatusText == "OSV test run completed", 60000);
+
+                Assert.Contains("Update firmware,Passed,0", File.ReadAllText(Directory.GetFiles(device.DriveDataPath, "ExecutionResult_*.csv").Single()));
+                Assert.Equal("latest firmware image", File.ReadAllText(Path.Combine(drives, "0-sas", "firmware.bin")));
+            }
+            finally
+            {
+                Directory.Delete(store, true);
+                File.Delete(config);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ExportDriveResultsAfterARunArchivesTheCurrentResults()
+        {
+            FormMain form = TestApp.Start(TestApp.CopySampleDrives("0-sas"));
+            string config = InstallConfig("Field Test");
+            try
+            {
+                OSVDevice device = ChooseDevices(1).Single();
+                form.RunOsv(new[] { device });
+                TestApp.Pump(() => form.StatusText == "OSV test run completed", 60000);
+                File.WriteAllText(Path.Combine(device.DriveDataPath, "note.txt"), "written after the run");
+
+                string box = CloseNextMessageBox(() => MenuItem(form, "Export Drive Results").PerformClick());
+
+                Assert.Null(box);
+                using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(device.DriveDataPath + ".zip"))
+                {
+                    Assert.Contains(zip.Entries, entry => entry.FileName == "note.txt");
+                }
+            }
+            finally
+            {
+                File.Delete(config);
+                form.Close();
+            }
+        }
+
         /// <summary>
         /// The Optimus template under a name of its own, for the part numbers of the discovered
         /// drives, saved where the test configurations are loaded from.
@@ -219,6 +307,11 @@ namespace GaldaBex.Tests
                     yield return grandChild;
                 }
             }
+        }
+
+        private static IEnumerable<TreeNode> AllNodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
         }
 
         private static List<interlib_test_case> Cases(interlib_test_sequence ts)

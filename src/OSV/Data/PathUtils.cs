@@ -97,7 +97,9 @@ namespace ObsaTec.OSV.Data
                 // The log copy above must come first so the log ends up inside the archive. The
                 // archive sits beside the folder: D:\Data\SN123 gives D:\Data\SN123.zip. A dot in
                 // the folder name is taken as an extension, so SN.1 gives SN.zip. When the setting
-                // is off, null is passed as the password.
+                // is off, null is passed as the password. The archive of an earlier export (the
+                // run's end writes one) is replaced, as ZipDirectory writes no file that exists.
+                File.Delete(zipFile);
                 SevenZipTools.ZipDirectory(zipFile, device.DriveDataPath, Properties.Settings.Default.PasswordProtectArchives ? SevenZipTools.DefaultPassword : null, delegate(object obj, SevenZip.ProgressEventArgs args)
                 {
                     if (onProgress != null)

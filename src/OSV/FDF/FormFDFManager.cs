@@ -110,7 +110,10 @@ namespace ObsaTec.OSV.FDF
         void btnSelect_Click(object sender, EventArgs e)
         {
             if (fdfTree1.SelectedNode != null)
+            {
+                SelectedFirmware = ((FDFTreeNode)fdfTree1.SelectedNode).FilePath;
                 DialogResult = DialogResult.OK;
+            }
         }
 
         void btnRemoveSelected_Click(object sender, EventArgs e)
@@ -232,16 +235,12 @@ namespace ObsaTec.OSV.FDF
         }
 
         /// <summary>
-        /// Path of the selected node, or null when nothing is selected.
+        /// Path of the node selected when OK was taken, or null when nothing was picked. It is
+        /// kept at OK because under Mono the tree has no selected node once the form has closed.
         /// </summary>
         public string SelectedFirmware
         {
-            get
-            {
-                if (fdfTree1.SelectedNode != null)
-                    return ((FDFTreeNode)fdfTree1.SelectedNode).FilePath;
-                return null;
-            }
+            get; private set;
         }
         #endregion
 
