@@ -98,13 +98,13 @@ namespace ObsaTec.SATA
 					}
                     else if ( (SanitizeAction)_action == SanitizeAction.OVERWRITE )
 					{
-						// The fill pattern is split byte by byte into the LBA registers. For
-						// example, fill 11223344h gives LbaHigh 4F11h, LbaMiddle 5722h and LbaLow
-						// 4433h.
+						// The fill pattern goes in LBA 31:0, split byte by byte into the LBA
+						// registers (LBA 31:24 in the high byte of LbaLow). For example, fill
+						// 11223344h gives LbaHigh 4F22h, LbaMiddle 5733h and LbaLow 1144h.
 						uint fill = (uint)_owParamList.InitializationPattern.GetIntFromByteArray( 0, _owParamList.InitializationPatternLength );
-						cr.LbaHigh = (ushort)(0x4F00 + System.Convert.ToUInt16((fill & (uint)0xFF000000) >> 24));
-						cr.LbaMiddle = (ushort)(0x5700 + System.Convert.ToUInt16((fill & (uint)0x00FF0000) >> 16));
-						cr.LbaLow = (ushort)(System.Convert.ToUInt16((fill & (uint)0x000000FF) << 8) + System.Convert.ToUInt16((fill & (uint)0x0000FF00) >> 8 ));
+						cr.LbaHigh = (ushort)(0x4F00 + System.Convert.ToUInt16((fill & (uint)0x00FF0000) >> 16));
+						cr.LbaMiddle = (ushort)(0x5700 + System.Convert.ToUInt16((fill & (uint)0x0000FF00) >> 8));
+						cr.LbaLow = (ushort)(System.Convert.ToUInt16((fill & (uint)0xFF000000) >> 16) + System.Convert.ToUInt16(fill & (uint)0x000000FF));
                         // Invert goes in bit 7 and the overwrite count is added below it. For
                         // example, invert with a count of 3 gives 83h. Counts of 128 or more would
                         // reach the invert bit.
@@ -208,6 +208,7 @@ namespace ObsaTec.SATA
 							// above scales the 16-bit value at offset 24, so 32768 gives 50 and
 							// 65535 gives 99.
 							_results.NormalOutput = normalOutput;
+							_results.Status = 0;
 						}
 
 
@@ -255,6 +256,10 @@ namespace ObsaTec.SATA
 				{
 					FormMain._FormDevices.UpdateDevice(_td);
 					_td.ReportWindow.AppendLine();
+					if ((SanitizeAction)_action == SanitizeAction.STATUS || (SanitizeAction)_action == SanitizeAction.FREEZE_LOCK)
+					{
+						_td.ReportWindow.AppendLine(_results.NormalOutput.ToString());
+					}
 					_td.ReportWindow.AppendLine(Outputs.CommandDurationMessage(_results.Duration));
 					_td.ReportWindow.AppendLine("---Sanitize Complete!---");
 					_td.ReportWindow.AppendLine();

@@ -42,11 +42,19 @@
  *   offset 0 starts the file afresh).
  *   Built in: SCSI READ/WRITE/VERIFY (6/10/12/16), WRITE AND VERIFY, READ CAPACITY (10) and
  *   (16) when no file exists, REQUEST SENSE (no sense) when no 03.hex exists, FORMAT UNIT
- *   and SANITIZE (clear the media); ATA READ/WRITE (DMA) (EXT), READ FPDMA/WRITE FPDMA,
- *   READ VERIFY, SMART RETURN STATUS, CHECK POWER MODE, READ NATIVE MAX ADDRESS (EXT),
- *   SECURITY ERASE UNIT and SANITIZE (clear the media). READ LOG EXT (2Fh) and READ LOG DMA
- *   EXT (47h, falls back to the 2F files) skip page-number * 512 bytes of the file, so a
- *   file holds all pages of its log.
+ *   and SANITIZE (clear the media, an overwrite writes the pattern of its parameter list);
+ *   ATA READ/WRITE (DMA) (EXT), READ FPDMA/WRITE FPDMA, READ VERIFY, SMART RETURN STATUS,
+ *   CHECK POWER MODE, READ NATIVE MAX ADDRESS (EXT), SECURITY ERASE UNIT (clears the media)
+ *   and SANITIZE (block and crypto erase clear the media, an overwrite writes the pattern
+ *   of LBA 31:0, high byte first). Every ATA SANITIZE answers the drive's sanitize state in
+ *   the count register (15:8): completed without error after an erase or overwrite, frozen
+ *   after a FREEZE LOCK, which then aborts erases and overwrites; the state is kept in
+ *   memory, so a new program run (a power cycle) clears it. An overwrite repeats its pattern
+ *   from the start of each block over all of media.bin, inverted when the invert bit is set
+ *   and the count of passes is even: give such a drive few blocks; when the file system
+ *   can't hold the media, the media is only cleared and the drive answers a file error.
+ *   READ LOG EXT (2Fh) and READ LOG DMA EXT (47h, falls back to the 2F files) skip
+ *   page-number * 512 bytes of the file, so a file holds all pages of its log.
  *   MODE SENSE(10)/(6) and LOG SENSE, when no file matches the exact key, also try the key
  *   with CDB byte 1 cleared and the page control normalised (MODE SENSE: default/saved use
  *   the current-values files; LOG SENSE: any page control uses the PC=1 files), then (MODE
@@ -58,7 +66,9 @@
  * Status buffer (64 bytes, zeroed on every call)
  *   SCSI: fixed-format sense data at 0 (70h, key [2], additional length [7]=10, ASC [12],
  *   ASCQ [13]). ATA: D2H register FIS at 20: [20]=34h, [22] status, [23] error, [24..26]
- *   LBA low/mid/high, [27] device, [28..30] LBA exp, [32] count, [33] count exp.
+ *   LBA low/mid/high, [27] device, [28..30] LBA exp, [32] count, [33] count exp. (The ATA
+ *   pass-through takes the registers as seven 16-bit values, feature, count, LBA low, mid,
+ *   high, device, command; a 48-bit command has its previous bytes in bits 15:8.)
  *   Read/WriteSectors_DMA_to_devHandle fill the sense, and for a SATA drive the FIS too.
  *
  * Return codes: see GetErrorString.
@@ -76,6 +86,7 @@
 #include <string.h>
 #include <strings.h>
 #include <sys/stat.h>
+#include <sys/vfs.h>
 #include <unistd.h>
 
 #define EXPORT __attribute__((visibility("default")))
@@ -600,6 +611,79 @@ static int media_clear(const drive_t *d)
     return ST_OK;
 }
 
+/* Overwrites the whole media with the pattern, repeated from the start of each block (bytes
+ * inverted when invert is set). The media is cleared first and stays sparse for a pattern of
+ * zeros; otherwise the file system must hold blocks x blocksize bytes, else ST_FILEIO and
+ * nothing more is written. */
+static int media_fill(const drive_t *d, const uint8_t *pat, size_t patlen, int invert)
+{
+    int zero = !invert;
+    for (size_t i = 0; i < patlen; i++)
+        zero = zero && pat[i] == 0;
+    int fd = media_open_rw(d, 1);
+    if (fd < 0)
+        return ST_FILEIO;
+    if (zero || patlen == 0) {
+        close(fd);
+        return ST_OK;
+    }
+    struct statfs vfs;
+    if (fstatfs(fd, &vfs) != 0 || (uint64_t)vfs.f_bavail * (uint64_t)vfs.f_bsize < media_bytes(d)) {
+        close(fd);
+        return ST_FILEIO;
+    }
+    size_t chunk = d->blocksize * (size_t)(d->blocksize < (1u << 20) ? (1u << 20) / d->blocksize : 1);
+    uint8_t *buf = malloc(chunk);
+    if (buf == NULL) {
+        close(fd);
+        return ST_FILEIO;
+    }
+    for (size_t i = 0; i < chunk; i++)
+        buf[i] = (uint8_t)(pat[i % d->blocksize % patlen] ^ (invert ? 0xFF : 0));
+    int rc = ST_OK;
+    for (uint64_t off = 0; rc == ST_OK && off < media_bytes(d);) {
+        uint64_t left = media_bytes(d) - off;
+        ssize_t w = pwrite(fd, buf, left < chunk ? (size_t)left : chunk, (off_t)off);
+        if (w <= 0)
+            rc = ST_FILEIO;
+        else
+            off += (uint64_t)w - (uint64_t)w % d->blocksize;
+    }
+    free(buf);
+    close(fd);
+    return rc;
+}
+
+/* ------------------------------------------------------------------ SATA sanitize state */
+
+/* The sanitize state of a SATA drive, per drive folder, in memory (a new program run is a power
+ * cycle): the bits of the count register (15:8) of the sanitize normal output, 80h completed
+ * without error, 20h frozen. */
+typedef struct {
+    char *dir;
+    uint8_t bits;
+} sanitize_t;
+
+static sanitize_t *g_sanitize;
+static size_t g_nsanitize;
+
+static uint8_t *sanitize_state(const char *dir)
+{
+    for (size_t i = 0; i < g_nsanitize; i++) {
+        if (strcmp(g_sanitize[i].dir, dir) == 0)
+            return &g_sanitize[i].bits;
+    }
+    sanitize_t *grown = realloc(g_sanitize, (g_nsanitize + 1) * sizeof *grown);
+    if (grown == NULL)
+        return NULL;
+    g_sanitize = grown;
+    g_sanitize[g_nsanitize].dir = strdup(dir);
+    if (g_sanitize[g_nsanitize].dir == NULL)
+        return NULL;
+    g_sanitize[g_nsanitize].bits = 0;
+    return &g_sanitize[g_nsanitize++].bits;
+}
+
 /* ------------------------------------------------------------------ status helpers */
 
 static void set_sense(uint8_t *st, uint8_t key, uint8_t asc, uint8_t ascq)
@@ -623,15 +707,19 @@ static void set_fis(uint8_t *st, uint8_t status, uint8_t error)
     st[FIS + 3] = error;
 }
 
-static void fis_regs(uint8_t *st, const uint8_t *regs)
+static void fis_regs(uint8_t *st, const uint16_t *regs)
 {
     if (st == NULL)
         return;
-    st[FIS + 4] = regs[2];
-    st[FIS + 5] = regs[3];
-    st[FIS + 6] = regs[4];
-    st[FIS + 7] = regs[5];
-    st[FIS + 12] = regs[1];
+    st[FIS + 4] = (uint8_t)regs[2];
+    st[FIS + 5] = (uint8_t)regs[3];
+    st[FIS + 6] = (uint8_t)regs[4];
+    st[FIS + 7] = (uint8_t)regs[5];
+    st[FIS + 8] = (uint8_t)(regs[2] >> 8);
+    st[FIS + 9] = (uint8_t)(regs[3] >> 8);
+    st[FIS + 10] = (uint8_t)(regs[4] >> 8);
+    st[FIS + 12] = (uint8_t)regs[1];
+    st[FIS + 13] = (uint8_t)(regs[1] >> 8);
 }
 
 /* Maps a media_io / file result onto SCSI status. */
@@ -804,7 +892,10 @@ static int scsi_exec(const drive_t *d, const uint8_t *cdb, int cdbLen, int dataI
         }
         hex_of(key, keylen, keyhex);
         rc = write_out(d, keyhex, bufOut, (size_t)outLen, at_offset, offset);
-        if (rc == ST_OK && (op == 0x04 || (op == 0x48 && (c[1] & 0x1F) >= 1 && (c[1] & 0x1F) <= 3)))
+        if (rc == ST_OK && op == 0x48 && (c[1] & 0x1F) == 1 && outLen >= 4) { /* SANITIZE overwrite: its parameter list */
+            size_t patlen = be16(bufOut + 2) < (uint32_t)outLen - 4 ? be16(bufOut + 2) : (size_t)outLen - 4;
+            rc = media_fill(d, bufOut + 4, patlen, (bufOut[0] & 0x80) && (bufOut[0] & 0x1F) % 2 == 0);
+        } else if (rc == ST_OK && (op == 0x04 || (op == 0x48 && (c[1] & 0x1F) >= 1 && (c[1] & 0x1F) <= 3)))
             rc = media_clear(d);
         return scsi_media_result(rc, status);
     }
@@ -913,10 +1004,11 @@ static int ata_media_result(int rc, uint8_t *status)
     }
 }
 
-static int ata_exec(const drive_t *d, const uint8_t *r, int dataIn, const uint8_t *bufOut, int outLen,
+static int ata_exec(const drive_t *d, const uint16_t *r, int dataIn, const uint8_t *bufOut, int outLen,
                     uint8_t *bufIn, int inLen, uint8_t *status)
 {
-    uint8_t feat = r[0], cnt = r[1], lo = r[2], mid = r[3], hi = r[4], dev = r[5], cmd = r[6];
+    uint8_t feat = (uint8_t)r[0], cnt = (uint8_t)r[1], lo = (uint8_t)r[2], mid = (uint8_t)r[3], hi = (uint8_t)r[4],
+            dev = (uint8_t)r[5], cmd = (uint8_t)r[6];
     set_fis(status, 0x50, 0x00);
     fis_regs(status, r);
     uint8_t key[3] = {cmd, feat, lo};
@@ -939,7 +1031,9 @@ static int ata_exec(const drive_t *d, const uint8_t *r, int dataIn, const uint8_
         uint64_t lba = (uint64_t)lo | (uint64_t)mid << 8 | (uint64_t)hi << 16;
         if (!ext)
             lba |= (uint64_t)(dev & 0x0F) << 24;
-        uint64_t n = (cmd == 0x60 || cmd == 0x61) ? feat : cnt;
+        else
+            lba |= (uint64_t)(r[2] >> 8) << 24 | (uint64_t)(r[3] >> 8) << 32 | (uint64_t)(r[4] >> 8) << 40;
+        uint64_t n = (cmd == 0x60 || cmd == 0x61) ? r[0] : ext ? r[1] : cnt;
         size_t buflen = rd ? (size_t)inLen : wr ? (size_t)outLen : 0;
         if (n == 0)
             n = buflen ? (buflen + d->blocksize - 1) / d->blocksize : (ext ? 65536 : 256);
@@ -982,9 +1076,38 @@ static int ata_exec(const drive_t *d, const uint8_t *r, int dataIn, const uint8_
         }
         return ST_OK;
     }
+    case 0xB4: { /* SANITIZE DEVICE: answers its state in the count register, progress 0 */
+        uint8_t *state = sanitize_state(d->dir);
+        if (state == NULL) {
+            set_fis(status, 0x51, 0x04);
+            return ST_FILEIO;
+        }
+        if ((feat == 0x11 || feat == 0x12 || feat == 0x14) && (*state & 0x20)) {
+            set_fis(status, 0x51, 0x04); /* frozen: ABORT */
+            return ST_CHECK;
+        }
+        rc = ST_OK;
+        if (feat == 0x11 || feat == 0x12) {
+            rc = media_clear(d);
+        } else if (feat == 0x14) { /* OVERWRITE EXT: pattern in LBA 31:0, written high byte first */
+            uint8_t pattern[4] = {(uint8_t)(r[2] >> 8), hi, mid, lo};
+            int passes = (cnt & 0x0F) ? (cnt & 0x0F) : 16;
+            rc = media_fill(d, pattern, 4, (cnt & 0x80) && passes % 2 == 0);
+        } else if (feat == 0x20) {
+            *state |= 0x20;
+        }
+        if (rc == ST_OK && (feat == 0x11 || feat == 0x12 || feat == 0x14))
+            *state |= 0x80;
+        if (rc == ST_OK && status != NULL) {
+            status[FIS + 4] = status[FIS + 5] = 0;
+            status[FIS + 12] = 0;
+            status[FIS + 13] = *state;
+        }
+        return ata_media_result(rc, status);
+    }
     }
 
-    int erase = cmd == 0xF4 || (cmd == 0xB4 && (feat == 0x11 || feat == 0x12 || feat == 0x14));
+    int erase = cmd == 0xF4; /* SECURITY ERASE UNIT */
 
     /* Data-out */
     if (!dataIn && outLen > 0) {
@@ -1219,7 +1342,7 @@ EXPORT int ScsiPassThrough_to_devHandle(int port, int devHandle, const unsigned 
     return rc;
 }
 
-EXPORT int AtaPassThrough_to_devHandle(int port, int devHandle, const unsigned char *regs, int dataIn,
+EXPORT int AtaPassThrough_to_devHandle(int port, int devHandle, const uint16_t *regs, int dataIn,
                                        const unsigned char *bufOut, int outLen, unsigned char *bufIn, int inLen,
                                        unsigned char *status)
 {

@@ -217,9 +217,9 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
-        public void SanitizeOverwriteSendsDialogParameters()
+        public void SanitizeOverwriteSendsDialogParametersAndWritesThePattern()
         {
-            _Start();
+            _Start(() => _Write("drive.txt", "interface=SAS\nblocks=8\n"));
             using (FormSanitizeOverwrite dialog = new FormSanitizeOverwrite())
             {
                 dialog.Show();
@@ -231,6 +231,7 @@ namespace GaldaBex.Tests
             Assert.Contains("Action = Perform a sanitize overwrite operation. (01h)", report);
             Assert.Contains("---Sanitize Complete!---", report);
             Assert.Equal(new byte[] { 0x01, 0x00, 0x00, 0x04, 0xA5, 0xA5, 0xA5, 0xA5 }, File.ReadAllBytes(Path.Combine(_drive, "48810000.out")));
+            Assert.Equal(Enumerable.Repeat((byte)0xA5, 8 * 512), File.ReadAllBytes(Path.Combine(_drive, "media.bin")));
         }
 
         [Fact]

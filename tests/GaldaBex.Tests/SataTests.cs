@@ -292,6 +292,38 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void SanitizeStatusAndFreezeLockShowTheDriveState()
+        {
+            using (Session s = new Session())
+            {
+                s.Click("SATA", "Sanitize", "Perform a sanitize block erase operation.");
+                s.WaitFor("---Sanitize Complete!---");
+                s.Click("SATA", "Sanitize", "Return information about the current or previous completed operation.");
+                string report = s.WaitFor("Is in Frozen state =           False");
+                Assert.Contains("Completed without Error =      True", report);
+                s.Click("SATA", "Sanitize", "Set the device to the Sanitize Frozen state.");
+                s.WaitFor("Is in Frozen state =           True");
+            }
+        }
+
+        [Fact]
+        public void SanitizeOverwriteWritesThePatternOverTheMedia()
+        {
+            using (Session s = new Session(drive => File.WriteAllText(Path.Combine(drive, "drive.txt"), "interface=SATA\nblocks=8\n")))
+            {
+                s.ClickWithDialog("Sanitize Overwrite", dialog =>
+                {
+                    Find<LabelledTextBox>(dialog, "labelledTextBoxPattern").Text = "A1B2C3D4";
+                    Find<Button>(dialog, "buttonOk").PerformClick();
+                }, "SATA", "Sanitize", "Perform a sanitize overwrite operation.");
+
+                s.WaitFor("---Sanitize Complete!---");
+                byte[] pattern = { 0xA1, 0xB2, 0xC3, 0xD4 };
+                Assert.Equal(Enumerable.Range(0, 8 * 512).Select(i => pattern[i % 4]), File.ReadAllBytes(Path.Combine(s.Drive, "media.bin")));
+            }
+        }
+
+        [Fact]
         public void SecurityEraseWithMasterPasswordErasesInTheChosenMode()
         {
             using (Session s = new Session())

@@ -7,7 +7,8 @@ namespace ObsaTec.HBAs.LSI
 {
     /// <summary>
     /// ATA commands over the HBA library's ATA pass-through export. The registers are passed as
-    /// seven bytes (feature, count, LBA low, mid, high, device, command); the library answers
+    /// seven 16-bit values (feature, count, LBA low, mid, high, device, command; a 48-bit
+    /// command's previous bytes in bits 15:8); the library answers
     /// with the data in bufferIn and the register FIS at status[20]. The return value is the
     /// library's: 0 when the drive answered (check the ATA status), negative when the command
     /// never reached it. Sector reads and writes are the same as for SAS drives.
@@ -30,7 +31,7 @@ namespace ObsaTec.HBAs.LSI
         {
             var ptr = WindowsNativeMethods.GetProcAddress(_lsiDll.GetDllPtr(), "AtaPassThrough_to_devHandle");
             var passThrough = (AtaPassThrough_to_devHandle)Marshal.GetDelegateForFunctionPointer(ptr, typeof(AtaPassThrough_to_devHandle));
-            byte[] registers = { (byte)feature, (byte)count, (byte)lbal, (byte)lbam, (byte)lbah, (byte)device, (byte)command };
+            ushort[] registers = { (ushort)feature, (ushort)count, (ushort)lbal, (ushort)lbam, (ushort)lbah, (ushort)device, (ushort)command };
             if (bufferIn == null || bufferIn.Length < inLen)
             {
                 bufferIn = new byte[inLen];
@@ -166,7 +167,7 @@ namespace ObsaTec.HBAs.LSI
 
         #region CSILib Prototypes
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        private delegate int AtaPassThrough_to_devHandle(Int32 handle, Int32 dev_handle, byte[] registers, Int32 data_in, byte[] buf_out, Int32 out_len, byte[] buf_in, Int32 in_len, byte[] status_buf);
+        private delegate int AtaPassThrough_to_devHandle(Int32 handle, Int32 dev_handle, ushort[] registers, Int32 data_in, byte[] buf_out, Int32 out_len, byte[] buf_in, Int32 in_len, byte[] status_buf);
         #endregion
     }
 }
