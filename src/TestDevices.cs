@@ -150,7 +150,7 @@ namespace ObsaTec
 
         /// <summary>
         /// Reads a SATA drive's identity from IDENTIFY DEVICE: serial number (words 10-19),
-        /// firmware (23-26), model (27-46) and the 48-bit sector count (100-103).
+        /// firmware (23-26), model (27-46) and the 48-bit sector count (100-103), then its SMART data.
         /// </summary>
         public static void InitializeSataTestDevice(List<Exception> errors, ref TestDevice td)
         {
@@ -175,6 +175,8 @@ namespace ObsaTec
                 td.SectorSize = _BLOCK_SIZE.ToString();
                 // Word 128 bit 2: security locked.
                 td.IsSecurityLocked = (BitConverter.ToUInt16(data, 256) & 0x0004) != 0;
+                // SMART Read Data gives the tile its life used and temperatures.
+                new SATA.SMART.ReadData(td).Run();
             }
             catch (Exception ex)
             {

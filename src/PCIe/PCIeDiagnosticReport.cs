@@ -117,7 +117,7 @@ namespace ObsaTec.PCIe
         
         /// <summary>
         /// Copies cached device fields, then runs a SMART read synchronously on the same device to
-        /// get power-on hours.
+        /// get the temperature, life used and power-on hours.
         /// </summary>
         private void setSummaryParameters()
         {
@@ -128,11 +128,11 @@ namespace ObsaTec.PCIe
             _summary.PartNumber = _diagnosticReportArgs.td.PartNumber;
             _summary.Firmware = _diagnosticReportArgs.td.FirmwareVersion;
             _summary.WWN = _diagnosticReportArgs.td.WWN;
-            _summary.Temperature = _diagnosticReportArgs.td.CurrentTemp;
-            _summary.LifeUsed = _diagnosticReportArgs.td.LifeUsed;
 
             ReadSMARTData cmdSMARTData = new ReadSMARTData(new ReadSMARTDataArgs() { td = _diagnosticReportArgs.td});
             cmdSMARTData.Run();
+            _summary.Temperature = _diagnosticReportArgs.td.CurrentTemp;
+            _summary.LifeUsed = _diagnosticReportArgs.td.LifeUsed;
             // The first attribute named exactly "PowerOnHours" wins. If there is none,
             // PowerOnHours is left unassigned.
             foreach (INTERLIB_SNDK_SMART_ATTRIBUTE_INFO nvmeAttr in cmdSMARTData.Results.attributeList.nvmeSmartAttributesList.nvmeSmartAttrList)

@@ -51,6 +51,19 @@ namespace ObsaTec.PCIe
                     // PrintResults can read it later.
                     _results.Status = api.getSMARTAttributes(int.Parse(_td.PortHandle),
                         ref _results.attributeList);
+                    // The tile and the diagnostic summary show the drive's life used and its
+                    // composite temperature (kelvin in the log page) in degrees C.
+                    int value;
+                    if (_results.Status.Equals(0))
+                    {
+                        foreach (INTERLIB_SNDK_SMART_ATTRIBUTE_INFO atr in _results.attributeList.nvmeSmartAttributesList.nvmeSmartAttrList)
+                        {
+                            if (atr.smartAtrParam == "PercentageUsed" && int.TryParse(atr.smartAtrValue, out value))
+                                _td.LifeUsed = value;
+                            if (atr.smartAtrParam == "CompositeTemperature" && int.TryParse(atr.smartAtrValue, out value))
+                                _td.CurrentTemp = value - 273;
+                        }
+                    }
                 }
                 catch (Exception ex)
                 {

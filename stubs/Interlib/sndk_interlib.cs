@@ -11,7 +11,7 @@
 //   smart.txt          getSMARTAttributes: one attribute per name=value line, in file order; the
 //                      value goes to both smartAtrValue and value. Names the program looks for:
 //                      PowerOnHours, PowerCycles (whole numbers), AvailableSpare,
-//                      AvailableSpareThreshold.
+//                      AvailableSpareThreshold, PercentageUsed, CompositeTemperature (kelvin).
 //   features.txt       getOperationalInfo / setOperationalInfo: one parameter per line,
 //                      name=current,saved,default[,FEATURE|TUNABLE[,alias]] (type FEATURE when
 //                      left out, alias = name when left out). setOperationalInfo rewrites the

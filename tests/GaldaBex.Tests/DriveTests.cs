@@ -119,6 +119,43 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void TilesAndNvmeSummaryShowLifeUsedAndTemperaturesFromSmart()
+        {
+            string root = TestApp.CopySampleDrives("2-nvme");
+            string smartTxt = Path.Combine(root, "2-nvme", "smart.txt");
+            File.WriteAllText(smartTxt, File.ReadAllText(smartTxt).Replace("CompositeTemperature=311", "CompositeTemperature=320").Replace("PercentageUsed=3", "PercentageUsed=17"));
+            byte[] identify = new byte[512];
+            Put(identify, 20, "SATASMART".PadRight(20), true);
+            Put(identify, 54, "SDLFXXXX-400G-1001".PadRight(40), true);
+            byte[] smart = new byte[512];
+            new byte[] { 0xAD, 0x32, 0x00, 0x64, 0x64, 23, 0, 0, 0 }.CopyTo(smart, 2);      // 173: 23 % life used
+            new byte[] { 0xC2, 0x22, 0x00, 0x41, 0x34, 41, 0, 15, 58 }.CopyTo(smart, 14);  // 194: 41 C now, 58 C highest
+            Drive(root, "1-sata", "SATA", ("ec.hex", identify), ("b0d0.hex", smart));
+            FormMain form = TestApp.Start(root);
+            try
+            {
+                string[] stats = FormMain._FormDevices.RollUpList.OrderBy(p => p.Title).Select(p =>
+                {
+                    p.Expand();
+                    return string.Join(" ", Enumerable.Range(1, 3).Select(i => (DeviceStatBox)p.Controls.Find("deviceStatBox" + i, true)[0]).Select(b => b.Title + "=" + b.StatisticText));
+                }).ToArray();
+                Assert.Equal(new[] { "Life Used=17% Cur Temp=47C Avl Spare=98%", "Life Used=23% Max Temp=58C Cur Temp=41C" }, stats);
+
+                FormMain._FormDevices.RollUpList.Single(p => p.Title == "OBN2041C0003").SelectIt();
+                TestDevice nvme = TestDevices.Devices.Single(d => d.SerialNumber == "OBN2041C0003");
+                form.DoDiagReport();
+                TestApp.Pump(() => nvme.ReportWindow.Controls.OfType<RtfReportControl>().Single().Text.Contains("---Diagnostic Report Completed!---"), 60000);
+                string report = nvme.ReportWindow.Controls.OfType<RtfReportControl>().Single().Text;
+                Assert.Matches(@"Temperature \(C\)\s+= 47\s", report);
+                Assert.Matches(@"% Life Used\s+= 17\s", report);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void ClickingTilesSelectsAndDeselectsTheirDrives()
         {
             FormMain form = TestApp.Start(MakeDrives("S1", "S2", "S3"));

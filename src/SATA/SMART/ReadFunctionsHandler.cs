@@ -84,6 +84,18 @@ namespace ObsaTec.SATA.SMART
                         _results.Data = smartData;
                     }
 
+                    // The tile and the diagnostic summary show the values the attributes calculate.
+                    int value;
+                    foreach (SmartAttribute attr in _results.Data.Attributes)
+                    {
+                        if (attr.AdditionalCalculatedValues.TryGetValue(CalculatedItems.LifeUsed, out value))
+                            _td.LifeUsed = value;
+                        if (attr.AdditionalCalculatedValues.TryGetValue(CalculatedItems.CurrentTemperature, out value))
+                            _td.CurrentTemp = value;
+                        if (attr.AdditionalCalculatedValues.TryGetValue(CalculatedItems.MaxTemperature, out value))
+                            _td.MaxTemp = value;
+                    }
+
                     // Fills the fixed-offset status fields from the same buffer that the attribute
                     // decode above used.
                     _results.ParseDataStructure(device.InBuffer);                    
