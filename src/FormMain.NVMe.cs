@@ -56,8 +56,12 @@ namespace ObsaTec
             _AddMenuItem(menu, "Core Dump", Resources.CoreDump_20x20, (s, e) => RunOnSelectedDevices(td => _RunCommand(new PCIeCoreDump(td))));
             _AddMenuItem(menu, "Mark Event Log...", Resources.MarkEventLog_20x20, (s, e) =>
             {
-                string text = _NVMePrompt("Mark Event Log", "Text to put in the event log:", string.Empty);
-                if (!string.IsNullOrEmpty(text))
+                string text = _NVMePrompt("Mark Event Log", "Text to put in the event log:", string.Empty, null, PCIe.MarkEventLog._MAX_TEXT_LENGTH);
+                if (text == string.Empty)
+                {
+                    SetErrStatus("No text to put in the event log");
+                }
+                else if (text != null)
                 {
                     NVMeMarkEventLog(text);
                 }
@@ -181,12 +185,12 @@ namespace ObsaTec
         }
 
         /// <summary>
-        /// A small prompt for one value: a text box, or an editable list when choices are given.
-        /// Null when cancelled.
+        /// A small prompt for one value: a text box of at most maxLength characters, or an editable
+        /// list when choices are given. Null when cancelled.
         /// </summary>
-        private string _NVMePrompt(string title, string label, string value, IEnumerable<string> choices = null)
+        private string _NVMePrompt(string title, string label, string value, IEnumerable<string> choices = null, int maxLength = 32767)
         {
-            Control input = choices == null ? (Control)new TextBox() : new ComboBox();
+            Control input = choices == null ? (Control)new TextBox { MaxLength = maxLength } : new ComboBox();
             if (choices != null)
             {
                 ((ComboBox)input).Items.AddRange(choices.Cast<object>().ToArray());

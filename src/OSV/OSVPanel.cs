@@ -35,7 +35,7 @@ namespace ObsaTec.OSV
             OSVTestSequenceDockContent osvTestSequence = new OSVTestSequenceDockContent();
             osvTestSequence.Show(this, DockState.DockRight);
 
-            FormRtfReport rpt = new FormRtfReport();
+            FormRtfReport rpt = new FormRtfReport { Text = "OSV Log" };
             rpt.Show(this, DockState.Document);
         }
 

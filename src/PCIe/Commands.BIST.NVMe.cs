@@ -35,6 +35,11 @@ namespace ObsaTec.PCIe
         }
 
         /// <summary>
+        /// The bytes of text the command carries.
+        /// </summary>
+        public const int _MAX_TEXT_LENGTH = 512;
+
+        /// <summary>
         /// Static, so this command runs one at a time across all devices and instances.
         /// </summary>
         private static readonly object _thisLock = new object();
@@ -52,10 +57,11 @@ namespace ObsaTec.PCIe
                 {
                     var api = new sndk_interlib.sndk_interlib_api();
                     // The text goes at the start of a zeroed 512-byte buffer, as DeviceEventLog
-                    // marks the log.
+                    // marks the log; bytes past the buffer are cut.
                     byte[] outbuffer = new byte[0];
-                    byte[] inbuffer = new byte[512];
-                    System.Text.Encoding.UTF8.GetBytes(_args.text).CopyTo(inbuffer, 0);
+                    byte[] inbuffer = new byte[_MAX_TEXT_LENGTH];
+                    byte[] text = System.Text.Encoding.UTF8.GetBytes(_args.text);
+                    Array.Copy(text, inbuffer, Math.Min(text.Length, inbuffer.Length));
                     _results.Status = api.sendDiagCommand(int.Parse(_results.Device.PortHandle), INTERLIB_SNDK_DIAG_CTRL_CODE.SNDK_DIAG_TAG_EVENT_LOG,
                         (uint)inbuffer.Length, ref inbuffer, (uint)outbuffer.Length, ref outbuffer);
                 }

@@ -137,8 +137,9 @@ namespace ObsaTec.SAS
                 {
                     _results.Device.ReportWindow.AppendLine(Outputs.CommandDurationMessage(_results.Duration));
                     _results.Device.ReportWindow.AppendLine();
-                    // this calc only works because most of the read buffer modes have 4 bytes at byte 0-3 that contain the length
-                    var length = _mode == ReadBufferMode.VENDOR_SPECIFIC ? Convert.ToInt32(_results.RawBufferData[0]) + 4 : Convert.ToInt32(_results.RawBufferData[2] >> 8 | _results.RawBufferData[0]) + 4;
+                    // Vendor-specific data gives its length in byte 0 and the descriptor modes return 4 bytes;
+                    // the other modes give it big-endian in the 4 bytes at 0-3, capped at the allocation length.
+                    var length = _mode == ReadBufferMode.VENDOR_SPECIFIC ? Convert.ToInt32(_results.RawBufferData[0]) + 4 : _mode == ReadBufferMode.DESCRIPTOR || _mode == ReadBufferMode.ECHO_DESCRIPTOR ? 4 : (int)Math.Min(Helpers.Unpack.ToUInt32(_results.RawBufferData, 0) + 4L, _results.RawBufferData.Length);
                     var buffer = new HexBufferString(_results.RawBufferData, length);
 
                     _results.Device.ReportWindow.AppendLine(buffer.ToString());

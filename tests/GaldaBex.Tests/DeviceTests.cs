@@ -285,6 +285,31 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void RandomWriteReachesTheLastSectorOfItsRange()
+        {
+            string folder;
+            FormMain form = _StartOn("0-sas", out folder);
+            try
+            {
+                RandomAccessParameters write = new RandomAccessParameters { MinLBA = "10h", MaxLBA = "1Fh", MinXfer = "8", MaxXfer = "8", AccessType = "Write", CommandCount = 200, DataPattern = new byte[] { 0xA5 } };
+                TestApp.Wait(form.RunRandomAccess(write));
+
+                byte[] lastAndNext = new byte[2 * 512];
+                using (FileStream stream = File.OpenRead(Path.Combine(folder, "media.bin")))
+                {
+                    stream.Seek(0x1F * 512, SeekOrigin.Begin);
+                    stream.Read(lastAndNext, 0, lastAndNext.Length);
+                }
+                Assert.Equal(Enumerable.Repeat((byte)0xA5, 512).Concat(new byte[512]), lastAndNext);
+                Assert.Contains("---Random Write Complete!---", _Report());
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void SequentialReadShowsTheLastSectorFromTheMedia()
         {
             string folder;

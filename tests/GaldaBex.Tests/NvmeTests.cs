@@ -253,6 +253,28 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void MarkEventLogCutsALongTextAtTheBox()
+        {
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form prompt = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Mark Event Log" && f.Visible);
+                    if (prompt != null)
+                    {
+                        timer.Stop();
+                        prompt.Controls[0].Controls.OfType<TextBox>().Single().Text = new string('x', 600);
+                        prompt.AcceptButton.PerformClick();
+                    }
+                };
+                timer.Start();
+                Click("---Mark Event Log Completed!---", "Mark Event Log...");
+            }
+
+            Assert.Equal(new string('x', 512), File.ReadAllLines(Path.Combine(_drive, "eventlog_tags.txt")).Single());
+        }
+
+        [Fact]
         public void VendorUniqueUnlockUnlocksTheDrive()
         {
             Click("---Vendor Unique Unlock Complete!---", "Vendor Unique Unlock");

@@ -177,12 +177,16 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
-        public void ReadBufferShowsData()
+        public void ReadBufferShowsTheBytesItsHeaderGives()
         {
-            _Start(() => _Write("3c02.hex", "00 00 08 00 a1 a2 a3 a4 a5 a6 a7 a8"));
+            _Start(() => _Write("3c02.hex", "00 00 00 20 " + string.Join(" ", Enumerable.Range(0, 32).Select(i => i.ToString("x2"))) + " ee ee"));
             string report = _Click("Read Buffer Complete", "Read Buffer", "02h");
             Assert.Contains("Mode = Data. (02h)", report);
-            Assert.Contains("00000000  00 00 08 00", report);
+            Assert.Contains("00000000  00 00 00 20 00 01 02 03", report);
+            Assert.Contains("00000020  1C 1D 1E 1F  ", report);
+            Assert.DoesNotContain("1F EE", report);
+            report = _Click("00000000  09 00 10 00", "Read Buffer", "03h");
+            Assert.Contains("00000000  09 00 10 00  ", report);
         }
 
         [Fact]

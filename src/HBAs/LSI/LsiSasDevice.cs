@@ -204,8 +204,10 @@ namespace ObsaTec.HBAs.LSI
             int retVal = 0;
             for (int i = 0; i < commandCount && retVal == 0; i++)
             {
-                int length = random.Next(Math.Max(1, transferLenMin), Math.Max(1, transferLenMax) + 1);
-                UInt64 span = lbaMax >= lbaMin + (UInt64)length ? lbaMax - lbaMin - (UInt64)length + 1 : 1;
+                // A transfer may end on lbaMax but not past it; a range shorter than the length
+                // shortens it.
+                int length = (int)Math.Min((UInt64)random.Next(Math.Max(1, transferLenMin), Math.Max(1, transferLenMax) + 1), lbaMax - lbaMin + 1);
+                UInt64 span = lbaMax >= lbaMin ? lbaMax - lbaMin - (UInt64)length + 2 : 1;
                 UInt64 lba = lbaMin + (UInt64)(random.NextDouble() * span);
                 retVal = _Transfer(operation, port, portHandle, lba, length, sectorSize, verify, dataPattern, compare, ref bufferIn, ref status);
                 _Progress(operation, lbaMin, lbaMax, lba, true);
