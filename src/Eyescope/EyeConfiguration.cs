@@ -20,8 +20,7 @@ namespace ObsaTec.Eyescope
     public class EyeConfiguration : UserControl
     {
         /// <summary>
-        /// True only when at least one channel is selected and an iteration count is entered, as
-        /// last evaluated by the most recent event.
+        /// True only when at least one channel is selected and an iteration count is entered.
         /// </summary>
         bool _configurationValuesSet = false;
 
@@ -143,7 +142,7 @@ namespace ObsaTec.Eyescope
             else
             {
                 errorProvider2.Clear();
-                _configurationValuesSet = true;
+                _configurationValuesSet = !IsChannelEmpty();
             }
         }
 
@@ -219,7 +218,7 @@ namespace ObsaTec.Eyescope
             else
             {
                 errorProvider1.Clear();
-                _configurationValuesSet = true;
+                _configurationValuesSet = !IsIterationCountEmpty();
             }
         }
 
@@ -242,7 +241,7 @@ namespace ObsaTec.Eyescope
             else
             {
                 errorProvider1.Clear();
-                _configurationValuesSet = true;
+                _configurationValuesSet = !IsIterationCountEmpty();
             }
         }
 
@@ -276,7 +275,7 @@ namespace ObsaTec.Eyescope
             else
             {
                 errorProvider2.Clear();
-                _configurationValuesSet = true;
+                _configurationValuesSet = !IsChannelEmpty();
             }
         }
 

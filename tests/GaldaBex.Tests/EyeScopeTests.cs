@@ -72,12 +72,56 @@ namespace GaldaBex.Tests
             return Path.Combine(EyeScopeUtils.EyeScopeHistoryFolderPath, td.SerialNumber);
         }
 
-        private static void Close(MainEyeScopeForm eyeScope, FormMain form, TestDevice td)
+        private static void Close(MainEyeScopeForm eyeScope, FormMain form, params TestDevice[] devices)
         {
             eyeScope.Close();
             form.Close();
-            Directory.Delete(HistoryFolder(td), true);
-            Directory.Delete(Path.Combine(EyeScopeUtils.EyeScopeIterationsFolderPath, td.SerialNumber), true);
+            foreach (TestDevice td in devices)
+            {
+                Directory.Delete(HistoryFolder(td), true);
+                Directory.Delete(Path.Combine(EyeScopeUtils.EyeScopeIterationsFolderPath, td.SerialNumber), true);
+            }
+        }
+
+        /// <summary>
+        /// Gives the sample NVMe drive in folder a new serial of the same length, keeping its
+        /// other answers; returns the serial.
+        /// </summary>
+        private static string NewSerial(string folder)
+        {
+            string serial = "EYE" + Guid.NewGuid().ToString("N").Substring(0, 9).ToUpperInvariant();
+            string path = Path.Combine(folder, "identify_ctrl.hex");
+            Func<string, string> hex = text => string.Join(" ", Encoding.ASCII.GetBytes(text).Select(b => b.ToString("x2")));
+            File.WriteAllText(path, File.ReadAllText(path).Replace(hex("OBN2041C0003"), hex(serial)));
+            return serial;
+        }
+
+        /// <summary>
+        /// Runs action, which shows the eye diagram configuration dialog; lets answer fill it in,
+        /// then takes OK. A message box shown instead is closed.
+        /// </summary>
+        private static void AnswerConfiguration(Action action, Action<EyescopeConfigurationForm> answer)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && (f is EyescopeConfigurationForm || f.GetType().Name == "MessageBoxForm"));
+                    if (dialog is EyescopeConfigurationForm)
+                    {
+                        timer.Stop();
+                        answer((EyescopeConfigurationForm)dialog);
+                        Descendants<Button>(dialog).Single(b => b.Text == "OK").PerformClick();
+                    }
+                    else if (dialog != null)
+                    {
+                        timer.Stop();
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
         }
 
         [Fact]
@@ -120,6 +164,63 @@ namespace GaldaBex.Tests
             finally
             {
                 Close(eyeScope, form, td);
+            }
+        }
+
+        [Fact]
+        public void EyeDiagramWithNoPortTickedIsRefused()
+        {
+            string root = TestApp.CopySampleDrives("2-nvme");
+            string serial = NewSerial(Path.Combine(root, "2-nvme"));
+            FormMain form = TestApp.Start(root);
+            FormMain._FormDevices.RollUpList.Single(p => p.Title == serial).SelectIt();
+            TestDevice td = TestDevices.Devices.Single(d => d.SerialNumber == serial);
+            ToolStripMenuItem test = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Test");
+            AnswerConfiguration(() => test.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Eye Diagram...").PerformClick(),
+                dialog => Descendants<CheckBox>(dialog).Single(c => c.Name == "checkBoxPort0").Checked = false);
+            MainEyeScopeForm eyeScope = Application.OpenForms.OfType<MainEyeScopeForm>().Single();
+            try
+            {
+                TestApp.Pump(() => false, 1000);
+
+                Assert.False(td.MainEyeScopeControl.EyeGenerationProgressDetail.InProgress);
+                Assert.Equal("Invalid eye configuration", td.MainEyeScopeControl.interactive_Plotting1.labeldatanotavailable.Text);
+                Assert.DoesNotContain("Click on below link", td.MainEyeScopeControl.logOuput.rtfReportControl.Text);
+            }
+            finally
+            {
+                Close(eyeScope, form, td);
+            }
+        }
+
+        [Fact]
+        public void AddDeviceOffersASecondNvmeDriveAndOpensItsTab()
+        {
+            string root = TestApp.CopySampleDrives("2-nvme");
+            string second = Path.Combine(root, "3-nvme");
+            Directory.CreateDirectory(second);
+            Directory.GetFiles(Path.Combine(root, "2-nvme")).ToList().ForEach(f => File.Copy(f, Path.Combine(second, Path.GetFileName(f))));
+            string[] serials = { NewSerial(Path.Combine(root, "2-nvme")), NewSerial(second) };
+            FormMain form = TestApp.Start(root);
+            TestApp.Pump(() => TestDevices.Devices.Count == 2);
+            FormMain._FormDevices.RollUpList.Single(p => p.Title == serials[0]).SelectIt();
+            MainEyeScopeForm eyeScope = form.OpenEyeScope(form.EyeScopeConfigurations(), false);
+            try
+            {
+                string offered = null;
+                ToolStripButton addDevice = Descendants<ToolStrip>(eyeScope).SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(b => b.Text == "Add Device");
+                AnswerConfiguration(() => addDevice.PerformClick(), dialog =>
+                {
+                    offered = string.Join("|", Descendants<CheckBox>(dialog).Where(c => c.Text.StartsWith("EYE")).Select(c => c.Text));
+                    dialog.GenerateEyeImmediately = false;
+                });
+
+                Assert.Equal(serials[1] + "  Orion", offered);
+                Assert.Equal(serials, Descendants<TabControl>(eyeScope).Single().TabPages.Cast<TabPage>().Select(t => t.Text));
+            }
+            finally
+            {
+                Close(eyeScope, form, TestDevices.Devices.ToArray());
             }
         }
 
