@@ -106,8 +106,9 @@ namespace ObsaTec
         }
 
         /// <summary>
-        /// Asks for the image file, the transfer mode of the first selected drive's interface and
-        /// the transfer length, then updates the selected drives.
+        /// Asks, once for each interface of the selected drives, for the image file, a transfer
+        /// mode of that interface and the transfer length, then updates the drives of that
+        /// interface.
         /// </summary>
         public void DoDownload()
         {
@@ -116,7 +117,20 @@ namespace ObsaTec
                 SetErrStatus("No device selected");
                 return;
             }
-            DeviceInterface bus = _FormDevices.SelectedDevices[0].BusInterface;
+            foreach (DeviceInterface bus in _FormDevices.SelectedDevices.Select(td => td.BusInterface).Distinct().ToList())
+            {
+                if (!_DoDownload(bus))
+                {
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The prompt and the update for the selected drives of one interface; false when cancelled.
+        /// </summary>
+        private bool _DoDownload(DeviceInterface bus)
+        {
             Mode[] modes = bus == DeviceInterface.PCIE ? NVMeDownloadCodeMode.Modes : bus == DeviceInterface.SATA ? (Mode[])AtaDownloadCodeMode.Modes : ScsiDownloadCodeMode.Modes;
 
             TextBox file = new TextBox { Width = 300 };
@@ -138,28 +152,36 @@ namespace ObsaTec
             // SAS sends bytes per WRITE BUFFER, SATA 512-byte sectors per DOWNLOAD MICROCODE.
             NumericUpDown length = new NumericUpDown { Maximum = 0xFFFFFF, Minimum = 1, Width = 100, Value = bus == DeviceInterface.SATA ? 64 : 32768 };
 
-            if (_ShowPrompt("Update Firmware", new Control[] { new Label { Text = "Firmware image", AutoSize = true }, file, browse,
+            if (_ShowPrompt("Update Firmware (" + bus + ")", new Control[] { new Label { Text = "Firmware image", AutoSize = true }, file, browse,
                 new Label { Text = "Transfer mode", AutoSize = true }, mode,
                 new Label { Text = bus == DeviceInterface.SATA ? "Sectors per transfer" : "Bytes per transfer", AutoSize = true }, length }) != DialogResult.OK)
             {
-                return;
+                return false;
             }
 
             if (bus == DeviceInterface.PCIE)
             {
                 DoNVMeDownload(file.Text, (NVMeDownloadCodeMode)mode.SelectedItem, (int)length.Value);
-                return;
+                return true;
             }
             DownloadFirmware(file.Text, (Mode)mode.SelectedItem, (int)length.Value);
+            return true;
         }
 
         /// <summary>
-        /// Sends the image to the selected SAS and SATA drives and reads back their firmware
-        /// revision.
+        /// Sends the image to the selected drives of the mode's interface (SAS for a SCSI mode,
+        /// SATA for an ATA mode) and reads back their firmware revision; other drives of the
+        /// selection are left alone.
         /// </summary>
         public ManualResetEvent[] DownloadFirmware(string filePath, Mode mode, int transferLength)
         {
-            return RunOnSelectedDevices(td => _RunCommand(new DownloadCode(td, new CodeDownloadParameters { FilePath = filePath, Mode = mode, TransferLength = transferLength })));
+            return RunOnSelectedDevices(td =>
+            {
+                if (td.BusInterface == (mode is AtaDownloadCodeMode ? DeviceInterface.SATA : DeviceInterface.SAS))
+                {
+                    _RunCommand(new DownloadCode(td, new CodeDownloadParameters { FilePath = filePath, Mode = mode, TransferLength = transferLength }));
+                }
+            });
         }
 
         private void markEventLogToolStripMenuItem_Click(object sender, EventArgs e)

@@ -12,6 +12,8 @@
 //   drive.txt: key=value lines; keys are matched ignoring case (interface=SAS|SATA|NVMe,
 //   serial=..., blocks=..., blocksize=..., and the keys the stand-ins document where they use
 //   them).
+//   A library call made for drives of one interface (SimulatedDrive.Call lists them) answers
+//   -3 (not supported by drive) on a drive of another interface and leaves its folder alone.
 //
 // File formats
 //   *.hex  bytes as hex text, separated by white space. A token is one byte ("7", "0a") or a run
@@ -27,6 +29,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace Interlib
@@ -130,10 +133,24 @@ namespace Interlib
         }
 
         /// <summary>
-        /// Runs a call on the drive with this port handle and maps failures to status codes: no
-        /// such drive, a missing file (not supported by the drive), any other file or format error.
+        /// The interface of the drives a library call is for, by the name of the call; a call left
+        /// out (event log, core dump, dump trace status, diagnostic commands) is for any drive.
+        /// securityErase is sanitize with the SATA security erase parameters.
         /// </summary>
-        public static int Call(int portHandle, Func<SimulatedDrive, int> call)
+        private static readonly Dictionary<string, string> _callInterfaces = new Dictionary<string, string>
+        {
+            { "identifyNVMe", "NVMe" }, { "getLogPage", "NVMe" }, { "getOperationalInfo", "NVMe" }, { "setOperationalInfo", "NVMe" },
+            { "getSMARTAttributes", "NVMe" }, { "updateFirmware", "NVMe" }, { "diagnosticReport", "NVMe" }, { "sanitize", "NVMe" },
+            { "securityErase", "SATA" }, { "getEstimatedCompletionTime", "SATA" }, { "securityUnlock", "SATA" },
+            { "getDumpTrace", "SAS" },
+        };
+
+        /// <summary>
+        /// Runs a call on the drive with this port handle and maps failures to status codes: no
+        /// such drive, a drive of another interface than the call is for or a missing file (not
+        /// supported by the drive), any other file or format error.
+        /// </summary>
+        public static int Call(int portHandle, Func<SimulatedDrive, int> call, [CallerMemberName] string callName = null)
         {
             SimulatedDrive drive = Find(portHandle);
             if (drive == null)
@@ -143,6 +160,12 @@ namespace Interlib
 
             try
             {
+                string callInterface;
+                if (callName != null && _callInterfaces.TryGetValue(callName, out callInterface)
+                    && !string.Equals(drive.Setting("interface", string.Empty), callInterface, StringComparison.OrdinalIgnoreCase))
+                {
+                    return InterlibStatus.NotSupported;
+                }
                 return call(drive);
             }
             catch (FileNotFoundException)
@@ -158,14 +181,14 @@ namespace Interlib
         /// <summary>
         /// Reads a .hex file of the drive with this port handle; data is null unless the status is 0.
         /// </summary>
-        public static int ReadHex(int portHandle, string fileName, out byte[] data)
+        public static int ReadHex(int portHandle, string fileName, out byte[] data, [CallerMemberName] string callName = null)
         {
             byte[] bytes = null;
             int status = Call(portHandle, drive =>
             {
                 bytes = drive.ReadHex(fileName);
                 return InterlibStatus.Success;
-            });
+            }, callName);
             data = bytes;
             return status;
         }

@@ -59,7 +59,8 @@
 //   columns 8..56 only comes back unshifted. No eye file for the port: the measurement gives -3.
 //
 // Statuses: 0 success; -1 no drive has the port handle; -2 file error; -3 the drive folder has no
-// file for the request ("not supported by drive"); -4 invalid parameter; -5 wrong password.
+// file for the request, or the call is for drives of another interface ("not supported by
+// drive"); -4 invalid parameter; -5 wrong password.
 // osv_interlib_api.getErrorString turns them into text.
 
 using System;
@@ -387,7 +388,7 @@ namespace sndk_interlib
 
         /// <summary>
         /// Reports progress 0..100 (when a callback is given), writes sanitize.out and zeroes
-        /// media.bin.
+        /// media.bin. With the SATA erase parameters it is the SATA security erase.
         /// </summary>
         public int sanitize(int portHandle, sndkjobinterlib_event_delegate onProgress, INTERLIB_SNDK_ERASE_MODE mode, INTERLIB_SNDK_ERASE_PARAMETERS parameters)
         {
@@ -418,7 +419,7 @@ namespace sndk_interlib
                     }
                 }
                 return InterlibStatus.Success;
-            });
+            }, parameters is fenlavan_interlib.INTERLIB_FENLAVAN_ERASE_PARAMETERS ? "securityErase" : nameof(sanitize));
         }
 
         /// <summary>

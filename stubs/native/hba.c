@@ -54,6 +54,7 @@
  *   descriptors and MODE SENSE(6) gets a 6-byte header.
  *   Blocks are read from and written to media.bin (sparse, blocks x blocksize), created
  *   on the first write.
+ *   A SAS drive answers every ATA pass-through command with ABORT (51h/04h).
  *
  * Status buffer (64 bytes, zeroed on every call)
  *   SCSI: fixed-format sense data at 0 (70h, key [2], additional length [7]=10, ASC [12],
@@ -1237,6 +1238,10 @@ EXPORT int AtaPassThrough_to_devHandle(int port, int devHandle, const unsigned c
     pthread_mutex_lock(&g_lock);
     drive_t d;
     int rc = find_block_drive(devHandle, &d);
+    if (rc == ST_OK && d.iface == IF_SAS) { /* a SAS drive refuses ATA commands: ABORT */
+        set_fis(status, 0x51, 0x04);
+        rc = ST_CHECK;
+    }
     if (rc == ST_OK)
         rc = ata_exec(&d, regs, dataIn, bufOut, outLen, bufIn, inLen, status);
     pthread_mutex_unlock(&g_lock);

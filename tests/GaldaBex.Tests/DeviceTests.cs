@@ -180,6 +180,50 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void FirmwareUpdateOfSasSataAndNvmeDrivesSendsEachAModeOfItsInterface()
+        {
+            string drives = TestApp.CopySampleDrives();
+            FormMain form = TestApp.Start(drives);
+            try
+            {
+                string image = Path.Combine(drives, "image.bin");
+                File.WriteAllBytes(image, _Image(5000));
+                foreach (RollUpPanel panel in FormMain._FormDevices.RollUpList)
+                {
+                    panel.SelectIt();
+                }
+                // Each interface's prompt gets the image and keeps its first mode.
+                int prompts = 0;
+                using (Timer timer = new Timer { Interval = 50 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        Form prompt = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text.StartsWith("Update Firmware") && f.Tag == null);
+                        if (prompt != null)
+                        {
+                            prompt.Tag = ++prompts;
+                            _Find<TextBox>(prompt).Text = image;
+                            ((Button)prompt.Controls.Find("buttonOk", true)[0]).PerformClick();
+                        }
+                    };
+                    timer.Start();
+                    form.DoDownload();
+                }
+                TestApp.Pump(() => TestDevices.Devices.All(td => _Find<RichTextBox>(td.ReportWindow).Text.Contains("---Update Firmware Complete!---")), 30000);
+
+                Assert.Equal(3, prompts);
+                Assert.Equal(_Image(5000), File.ReadAllBytes(Path.Combine(drives, "0-sas", "3b000000.out")));
+                Assert.Equal(_Image(5000), File.ReadAllBytes(Path.Combine(drives, "1-sata", "920300.out")));
+                Assert.Equal(_Image(5000), File.ReadAllBytes(Path.Combine(drives, "2-nvme", "firmware.bin")));
+                Assert.All(TestDevices.Devices, td => Assert.Contains("---Update Firmware Complete!---", _Find<RichTextBox>(td.ReportWindow).Text));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void EventLogAndCoreDumpLandInTheDiagnosticFolder()
         {
             string folder;

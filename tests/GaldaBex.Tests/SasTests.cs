@@ -280,6 +280,33 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void NvmeAndSataCommandsAreRefusedBySasDrive()
+        {
+            _Start(() => File.WriteAllBytes(Path.Combine(_drive, "media.bin"), Enumerable.Repeat((byte)0xA5, 4096).ToArray()));
+            Action<string[]> click = path =>
+            {
+                ToolStripItemCollection items = _form.MainMenuStrip.Items;
+                ToolStripMenuItem item = null;
+                foreach (string text in path)
+                {
+                    item = items.OfType<ToolStripMenuItem>().Single(m => m.Text == text);
+                    items = item.DropDownItems;
+                }
+                item.PerformClick();
+            };
+
+            click(new[] { "NVMe", "Sanitize", "Perform a sanitize cryptographic erase operation." });
+            _WaitReport("Not supported by drive");
+            click(new[] { "SATA", "Set Features", "Enable volatile write cache" });
+            string report = _WaitReport("ABRT");
+
+            Assert.Contains("Not supported by drive", report);
+            Assert.Equal(Enumerable.Repeat((byte)0xA5, 4096), File.ReadAllBytes(Path.Combine(_drive, "media.bin")));
+            Assert.Contains("Status=51h Error=04h (ABRT: command aborted)", report);
+            Assert.DoesNotContain("Set Features Complete", report);
+        }
+
+        [Fact]
         public void SenseDataDecodesFixedAndDescriptorFormats()
         {
             SenseData fixedFormat = new SenseData(new byte[] { 0x70, 0, 0x02, 0, 0, 0, 0, 0x0A, 0, 0, 0, 0, 0x04, 0x04, 0x01, 0x80, 0x40, 0x00 });
