@@ -195,15 +195,16 @@ namespace ObsaTec.PythonHandlers
                 }
                 p.Args = "scan";
                 p.Run();
-                _consoleText = p.GetResults();
-                if (String.IsNullOrWhiteSpace(_consoleText))
+                // The help run beside this one also writes _consoleText: parse this run's own output.
+                string scan = _consoleText = p.GetResults();
+                if (String.IsNullOrWhiteSpace(scan))
                 {
                     MessageBox.Show(p.PyScript + " cannot find any devices!", "Python Executable", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.Close();
                 }
                 else
                 {
-                    _scanList = _ParseScanResults(_consoleText);
+                    _scanList = _ParseScanResults(scan);
                 }
             }
             catch (Exception ex) { ExceptionReporter.Print(ex); }

@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using ObsaTec;
 using ObsaTec.CodeDownload;
@@ -438,7 +437,7 @@ namespace GaldaBex.Tests
             try
             {
                 domain.DoCallBack(_UseTestOutput);
-                Thread main = new Thread(() => domain.ExecuteAssembly(Path.Combine(folder, "GaldaBex.exe")));
+                System.Threading.Thread main = new System.Threading.Thread(() => domain.ExecuteAssembly(Path.Combine(folder, "GaldaBex.exe")));
                 main.Start();
                 domain.DoCallBack(job);
                 Assert.True(main.Join(30000));
@@ -458,7 +457,7 @@ namespace GaldaBex.Tests
 
         private static void _OnMainWindow(Action<FormMain> job)
         {
-            SpinWait.SpinUntil(() => FormMain._MainForm != null && FormMain._MainForm.IsHandleCreated && FormMain._MainForm.StatusText.Contains("discovered"), 30000);
+            System.Threading.SpinWait.SpinUntil(() => FormMain._MainForm != null && FormMain._MainForm.IsHandleCreated && FormMain._MainForm.StatusText.Contains("discovered"), 30000);
             FormMain._MainForm.Invoke(new Action(() =>
             {
                 job(FormMain._MainForm);
