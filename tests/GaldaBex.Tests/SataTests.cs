@@ -38,7 +38,7 @@ namespace GaldaBex.Tests
                 TestApp.Pump(() => Form.StatusText.Contains("discovered"));
                 Tile = FormMain._FormDevices.Controls.OfType<RollUpPanel>().Single();
                 Tile.SelectIt();
-                Device = (TestDevice)Tile.Tag;
+                Device = TestDevices.Devices.Single();
             }
 
             public string Report
