@@ -227,11 +227,16 @@ namespace GaldaBex.Tests
                 form.RefreshDevices();
                 _Tile(serial).SelectIt();
                 form.DoInquiry(false);
-                TestApp.Pump(() => _Report(TestDevices.Devices[0]).Contains("Inquiry Complete"));
-                using (StreamReader log = new StreamReader(new FileStream(TestDevices.Devices[0].DeviceLog.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                // The report box shows a line before the command's thread writes it to the log.
+                Func<int> runsInLog = () =>
                 {
-                    Assert.Equal(3, log.ReadToEnd().Split(new[] { "Inquiry Complete" }, StringSplitOptions.None).Length);
-                }
+                    using (StreamReader log = new StreamReader(new FileStream(TestDevices.Devices[0].DeviceLog.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    {
+                        return log.ReadToEnd().Split(new[] { "Inquiry Complete" }, StringSplitOptions.None).Length - 1;
+                    }
+                };
+                TestApp.Pump(() => runsInLog() >= 2, 5000);
+                Assert.Equal(2, runsInLog());
             }
             finally
             {
