@@ -27,9 +27,8 @@ namespace ObsaTec.BinaryDecode
             try
             {
                 byte[] dec = _decoderMethod(data).ToByteArray(Encoding.ASCII);
-                // OpenOrCreate keeps existing content, and bytes are written from offset 0 over
-                // it.
-                using (var fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite))
+                // Create truncates any existing content before the bytes are written from offset 0.
+                using (var fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
                 {
                     mrEvent = new ManualResetEvent(false);
                     fs.BeginWrite(dec, 0, dec.Length, EndWriteCallback, new AsyncState(fs, mrEvent));
@@ -52,8 +51,18 @@ namespace ObsaTec.BinaryDecode
         {
             var s = (AsyncState) asyncResult.AsyncState;
             FileStream fs = s.FStream;
-            fs.EndWrite(asyncResult);
-            s.ManualEvent.Set();
+            try
+            {
+                fs.EndWrite(asyncResult);
+            }
+            catch (Exception ex)
+            {
+                ExceptionReporter.Print(ex);
+            }
+            finally
+            {
+                s.ManualEvent.Set();
+            }
         }
 
         private class AsyncState
