@@ -141,6 +141,7 @@ namespace ObsaTec.BinaryDecode.UI
             else
             {
                 MessageBox.Show("Unable to decode the binary file.\nPlease select the correct decoder and firmware package.", "Decode binary file", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                Show();
             }
         }
         /// <summary>
