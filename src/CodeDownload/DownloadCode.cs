@@ -488,7 +488,7 @@ namespace ObsaTec.CodeDownload
                 {
                     FormMain._MainForm.SetErrStatus("Update Firmware failed!");
                 }
-                if (_results.Status is Exception)
+                else if (_results.Status is Exception)
                 {
                     ExceptionReporter.Print((Exception)_results.Status, _results.Device, false);
                 }
