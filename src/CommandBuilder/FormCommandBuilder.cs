@@ -435,9 +435,9 @@ namespace ObsaTec.CommandBuilder
                 if (((KeyValuePair<string, string>)this.listBoxCommandFormat.SelectedItem).Key == "32")
                 {
                     // For the 32-byte format the length comes from the entered data: byte 7 plus
-                    // 7, wrapped to a byte. A byte 7 of 0x18 (24) keeps the first 31 bytes, and
-                    // 0xFA (250) wraps to 1. Take never returns more bytes than the boxes hold.
-                    byte additionalCdbLength = (byte)(command[7] + 7);
+                    // 8, wrapped to a byte. A byte 7 of 0x18 (24) keeps all 32 bytes, and
+                    // 0xFA (250) wraps to 2. Take never returns more bytes than the boxes hold.
+                    byte additionalCdbLength = (byte)(command[7] + 8);
                     CommandBytes = new byte[additionalCdbLength]; // cdb bytes (variable) + __outBuffer length
                     CommandBytes = command.Take(additionalCdbLength).ToArray();
                 }
