@@ -143,6 +143,11 @@ namespace ObsaTec.CommandDialogs
             }
             else
             {
+                if (!(comboBoxLogAddress.SelectedValue is KeyValuePair<int, int>) || ((KeyValuePair<int, int>)comboBoxLogAddress.SelectedValue).Key == -1)
+                {
+                    MessageBox.Show("Please select or enter a Log Address.", "ReadLogExt", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    return;
+                }
                 KeyValuePair<int, int> kp = (KeyValuePair<int, int>)comboBoxLogAddress.SelectedValue;
                 LogAddress = kp.Key;
 
@@ -183,7 +188,10 @@ namespace ObsaTec.CommandDialogs
 
         private void comboBoxLogAddress_KeyPress(object sender, KeyPressEventArgs e)
         {
-            _manualEntry = true;            
+            if (e.KeyChar != (char)Keys.Enter && e.KeyChar != (char)Keys.Escape)
+            {
+                _manualEntry = true;
+            }
         }
 
         #endregion
