@@ -331,13 +331,13 @@ namespace ObsaTec.CommandDialogs
 
                 // Special case for SCSI 32 byte commands.  The length of this command 
                 // is defined by a combination of the 7th byte (additional length)
-                // plus 7 bytes (position 1 - 7 of CDB).  Additional length is everything after.
+                // plus 8 bytes (position 0 - 7 of CDB).  Additional length is everything after.
                 if (((KeyValuePair<string, string>)this.listBoxCommandFormat.SelectedItem).Key == "32")
                 {
-                    // The 32-byte format takes its real length from byte 7 plus 7, e.g. 0x18 (24)
-                    // in byte 7 keeps 31 bytes. The sum is cast to byte, so it wraps above 255,
+                    // The 32-byte format takes its real length from byte 7 plus 8, e.g. 0x18 (24)
+                    // in byte 7 keeps 32 bytes. The sum is cast to byte, so it wraps above 255,
                     // and Take stops at the array end if len exceeds the box count.
-                    byte len = (byte)(cmdByteArray[7] + 7);
+                    byte len = (byte)(cmdByteArray[7] + 8);
 
                     this.CommandBytes = new byte[len];
                     this.CommandBytes = cmdByteArray.Take(len).ToArray();
