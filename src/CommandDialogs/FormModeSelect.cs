@@ -320,9 +320,9 @@ namespace ObsaTec.CommandDialogs
         /// </summary>
         private void dataGridViewParameters_CellValueChanged(object sender, DataGridViewCellEventArgs e) 
         {
-            string paramName = (string)this.dataGridViewParameters.Rows[e.RowIndex].Cells[0].Value;
-            string paramValue = (string)this.dataGridViewParameters.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
-            string originalValue = (string)this.dataGridViewParameters.Rows[e.RowIndex].Cells[2].Value;
+            string paramName = this.dataGridViewParameters.Rows[e.RowIndex].Cells[0].Value as string;
+            string paramValue = this.dataGridViewParameters.Rows[e.RowIndex].Cells[e.ColumnIndex].Value as string;
+            string originalValue = this.dataGridViewParameters.Rows[e.RowIndex].Cells[2].Value as string;
 
             try 
             {
