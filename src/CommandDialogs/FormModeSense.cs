@@ -107,6 +107,7 @@ namespace ObsaTec.CommandDialogs
 
 			// Blank entry goes first so the list starts with no page selected.
 			d.Add(String.Empty, String.Empty);
+			d.Add("Enter custom page...", "Enter custom page...");
 
 			for(Int32 i = 0; i < xe.Length; i++)
 			{
@@ -156,6 +157,10 @@ namespace ObsaTec.CommandDialogs
 					else if (pg.Length == 1)
 					{
 						pg = String.Format("0{0}00", pg); ;
+					}
+					else if (pg.Length == 3)
+					{
+						pg = String.Format("{0}0{1}", pg.Substring(0, 2), pg.Substring(2));
 					}
 
 					pg2 = new String(pg.ToCharArray(), 0, 2);
