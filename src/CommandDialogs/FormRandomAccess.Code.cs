@@ -180,9 +180,21 @@ namespace ObsaTec.CommandDialogs
             }
 
             _parameters.AccessType = comboBoxOperation.Text.Trim();
-            // Only the numeric form of the command count reaches this parse; its value is stored
+            // The command count is parsed in the form CheckOptions accepted; its value is stored
             // as given, with no lower bound applied.
-            _parameters.CommandCount = int.Parse(labelledTextBoxCommandCount.Text.Trim());
+            string countText = labelledTextBoxCommandCount.Text;
+            if (countText.StartsWith("0x"))
+            {
+                _parameters.CommandCount = int.Parse(countText.Remove(0, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            }
+            else if (countText.EndsWith("h"))
+            {
+                _parameters.CommandCount = int.Parse(countText.Remove(countText.Length - 1, 1), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            }
+            else
+            {
+                _parameters.CommandCount = int.Parse(countText.Trim());
+            }
 
             // Check for data pattern
             if (!CheckDataPattern())
