@@ -80,10 +80,10 @@ namespace ObsaTec.CommandDialogs
         /// </summary>
         private void LoadPages()
         {
-            // A null or empty directory leaves the combo as free text; typing an address fires
-            // KeyPress and switches OK to manual parsing.
+            // A null or empty directory leaves the combo as free text, and OK parses it manually.
             if (_sld == null || _sld.Directory == null || _sld.Directory.Count() == 0)
             {
+                _manualEntry = true;
                 var enterLog = "Enter SMART Log Address...";
                 this.comboBoxLogAddress.Text = enterLog;
                 this.comboBoxLogAddress.SelectedText = enterLog;
@@ -181,6 +181,11 @@ namespace ObsaTec.CommandDialogs
             {
                 // This is the pair bound in LoadPages; the placeholder row gives address -1.
                 var logAddressPair = (KeyValuePair<int, int>)this.comboBoxLogAddress.SelectedValue;
+                if (logAddressPair.Value == -1)
+                {
+                    MessageBox.Show("Please select a Log page.", "SMART Read Log", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    return;
+                }
                 LogAddress = logAddressPair.Key;
 
                 var pageCount = -1;
@@ -237,8 +242,12 @@ namespace ObsaTec.CommandDialogs
         /// <param name="e">EventArgs.</param>
         private void comboBoxLogAddress_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Any key typed, even after a list pick, makes OK parse the combo text as hex.
-            _manualEntry = true;
+            // Any key typed other than Enter or Escape, even after a list pick, makes OK parse
+            // the combo text as hex.
+            if (e.KeyChar != (char)Keys.Enter && e.KeyChar != (char)Keys.Escape)
+            {
+                _manualEntry = true;
+            }
         }
     }
 }
