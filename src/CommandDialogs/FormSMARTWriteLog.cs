@@ -192,6 +192,12 @@ namespace ObsaTec.CommandDialogs
             }
             else
             {
+                if (this.comboBoxLogAddress.SelectedValue == null || ((KeyValuePair<int, int>)this.comboBoxLogAddress.SelectedValue).Value == -1)
+                {
+                    MessageBox.Show("Please select or enter a SMART Log Address.", "SMART Write Log", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    return;
+                }
+
                 // This is the (address, page count) pair bound in LoadPages; the placeholder row
                 // gives address -1.
                 var logAddressPair = (KeyValuePair<int, int>)this.comboBoxLogAddress.SelectedValue;
@@ -254,9 +260,12 @@ namespace ObsaTec.CommandDialogs
         /// <param name="e">EventArgs.</param>
         private void comboBoxLogAddress_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Any key typed in the combo, even after a list pick, makes OK parse the combo text as
-            // a hex address.
-            _manualEntry = true;
+            // Any key typed other than Enter or Escape, even after a list pick, makes OK parse
+            // the combo text as a hex address.
+            if (e.KeyChar != (char)Keys.Enter && e.KeyChar != (char)Keys.Escape)
+            {
+                _manualEntry = true;
+            }
         }
 
         /// <summary>
