@@ -433,8 +433,8 @@ namespace ObsaTec.Controllers.Monet
             PercentDriveLifeUsed.StartByte = 5;
             PercentDriveLifeUsed.EndByte = 8;
             PercentDriveLifeUsed.ItemCode = CalculatedItems.LifeUsed;
-            PercentDriveLifeUsed.Name = "Percent of Drive Life Remaining";
-            AttrList.Add(245, new Tuple<string, SmartRawDataUsage[]>("Percent of Drive Life Remaining", new SmartRawDataUsage[] { PercentDriveLifeUsed }));
+            PercentDriveLifeUsed.Name = "Percent of Drive Life Used";
+            AttrList.Add(245, new Tuple<string, SmartRawDataUsage[]>("Percent Drive Life Used", new SmartRawDataUsage[] { PercentDriveLifeUsed }));
             AttrList.Add(253, new Tuple<string, SmartRawDataUsage[]>("SPI Tests Remaining", null));
             return AttrList;
         }
