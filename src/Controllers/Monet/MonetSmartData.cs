@@ -102,8 +102,7 @@ namespace ObsaTec.Controllers.Monet
 		
 		/// <summary>
 		/// Call this only after parsing, because it edits the parsed attributes. Product names
-		/// match exactly and case-sensitively. Example: 30 life used stores 70 as the calculated
-		/// value.
+		/// match exactly and case-sensitively. Example: 30 life used shows 70 as life remaining.
 		/// </summary>
 		internal void ResetAttributes(string productName)
 		{
@@ -118,12 +117,11 @@ namespace ObsaTec.Controllers.Monet
 					
 					// get the value of the Life Used attribute. it should have been parsed and present as a calculated value. IF IT WASN'T IT'LL CRASH
 					uint lifeUsed = (uint)attrib.AdditionalCalculatedValues[CalculatedItems.LifeUsed];
-					// FORMULA FOR Percent Drive Life Remaining is (100% - % new pct life used) - it does not use the raw smart value
-					attrib.AdditionalCalculatedValues[CalculatedItems.LifeUsed] = 100 - (int)lifeUsed;
 					
 					// This leaves a single display value for the attribute.
 					attrib.AdditionalValues.Clear();
-					attrib.AdditionalValues.Add("Percent Drive Life Remaining", lifeUsed);
+					// FORMULA FOR Percent Drive Life Remaining is (100% - % new pct life used) - it does not use the raw smart value
+					attrib.AdditionalValues.Add("Percent Drive Life Remaining", (uint)(100 - (int)lifeUsed));
 				}
 			}
 		}
