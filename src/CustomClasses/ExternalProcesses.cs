@@ -103,6 +103,10 @@ namespace ObsaTec.CustomClasses
                 {
                     process.Start();
                 }
+                catch (Win32Exception)
+                {
+                    throw;
+                }
                 catch (Exception ex)
                 {
                     ExceptionReporter.Print(ex);
