@@ -716,8 +716,8 @@ namespace ObsaTec.CustomClasses
         {
             // A zero dimension is shown as "Other". The ';' in the result is what _ParseFormFactor
             // later splits on to separate width from thickness.
-            string width = Width == 0.0F ? "Other" : string.Format("{0:C1} ", Width);
-            string thick = Thickness == 0.0F ? "Other" : string.Format("{0:C1} ", Thickness);
+            string width = Width == 0.0F ? "Other" : string.Format("{0:0.##} ", Width);
+            string thick = Thickness == 0.0F ? "Other" : string.Format("{0:0.##} ", Thickness);
             return string.Format("{0} \\\"; {1} ", width, thick);
         }
         internal string getInterfaceString()
