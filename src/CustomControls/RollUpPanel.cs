@@ -55,11 +55,11 @@ namespace ObsaTec.CustomControls {
 				return _collapsedState;
 			}
 			set {
-				_collapsedState = value;
 				// Runs the same toggle as an arrow click, so assigning also rotates the arrow
-				// image and resizes the control. The toggle chooses its direction from the value
-				// that was just stored.
-				pictureBoxArrow_Click (null, null);
+				// image and resizes the control. The toggle runs only when the state differs
+				// from the assigned value, and it stores the new state itself.
+				if (_collapsedState != value)
+					pictureBoxArrow_Click (null, null);
 			}
 		}
 
@@ -368,7 +368,7 @@ namespace ObsaTec.CustomControls {
 										   "The flash write amplification calculation.", 0, (int)td.WriteAmpThreshold);
 			val = 0;
 			if (Int32.TryParse(td.WriteAmp.ToString(), out val)) {
-				deviceStatBox5.StatisticValue = val * 100;
+				deviceStatBox5.StatisticValue = val / 100;
 			}
 
 		}
