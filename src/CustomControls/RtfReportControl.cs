@@ -304,7 +304,7 @@ namespace ObsaTec.CustomControls
         {
             try
             {
-                this.SafeInvoke(d => { return d.Lines[index] = text; });
+                this.SafeInvoke(d => { d.Select(d.GetFirstCharIndexFromLine(index), d.Lines[index].Length); d.SelectedText = text; });
             }
             catch (Exception e)
             {
