@@ -38,7 +38,7 @@ namespace ObsaTec.CustomControls
         /// True while rows are visible. The arrow image is flipped on every toggle, so its
         /// direction stays in step with this flag.
         /// </summary>
-        protected bool isContentShown;
+        protected bool isContentShown = true;
 
         private int _bottomPixel;
 
@@ -76,9 +76,9 @@ namespace ObsaTec.CustomControls
             // later toggle flips it again.
             pictureBoxArrow.Image.RotateFlip(RotateFlipType.Rotate180FlipNone);
             isContentShown = true;
-            // Rows stack downward from this position. Rows added before Load runs start at 0,
-            // because the field is still 0.
-            _bottomPixel = panelHeader.Bottom;
+            // Rows stack downward inside the content panel from 0, below any rows added before
+            // Load ran.
+            _bottomPixel = panelContent.Controls.OfType<Panel>().Select(p => p.Bottom).DefaultIfEmpty(0).Max();
         }
 
         protected virtual void pictureBoxArrow_Click(object sender, EventArgs e)
@@ -113,9 +113,12 @@ namespace ObsaTec.CustomControls
 
         public void ClearContent()
         {
-            // Only the row controls are removed. _contentIndex, _bottomPixel and Height keep their
-            // values, so later rows continue the stripe pattern and the stacking.
+            // The row controls are removed and the striping, stacking and height start over.
             panelContent.Controls.Clear();
+            _contentIndex = 0;
+            _bottomPixel = 0;
+            _expandedHeight = panelHeader.Height;
+            Height = panelHeader.Height;
         }
 
         public void AddContent(string label, string value)
@@ -161,9 +164,16 @@ namespace ObsaTec.CustomControls
             panelContent.SuspendLayout();
             panelContent.Controls.Add(panelArea);
             
-            Height += panelArea.Height;
-            // Each row sits directly below the previous one. With 22-pixel rows starting at 22,
-            // the third row's top is 66.
+            if (isContentShown)
+            {
+                Height += panelArea.Height;
+            }
+            else
+            {
+                _expandedHeight += panelArea.Height;
+            }
+            // Each row sits directly below the previous one. With 22-pixel rows starting at 0,
+            // the third row's top is 44.
             panelArea.Top = _bottomPixel;
             _bottomPixel = panelArea.Bottom;
             panelArea.Left = panelContent.Left;
