@@ -12,7 +12,7 @@ namespace ObsaTec.DiagnosticReport
     {
         public string DateOfManufacture { get; set; }
 
-        public new int? PowerOnHours { get; set; }
+        public new int? PowerOnHours { get { return base.PowerOnHours; } set { base.PowerOnHours = value; } }
 
         public SasDiagnosticSummary()
         {
