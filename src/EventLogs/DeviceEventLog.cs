@@ -276,6 +276,8 @@ namespace ObsaTec.EventLogs
 
             using (Process p = Process.Start(psi))
             {
+                p.BeginErrorReadLine();
+                System.Threading.Tasks.Task<int> peek = System.Threading.Tasks.Task.Factory.StartNew(() => p.StandardOutput.Peek());
                 bool ready = false;
                 int i = 0;
                 // Polls every 50 ms up to 10000 ms, which is 200 checks, waiting for the first
@@ -283,7 +285,7 @@ namespace ObsaTec.EventLogs
                 int timeout = 10000;
                 do 
                 {
-                    if (p.StandardOutput.Peek() > -1) 
+                    if (peek.IsCompleted && peek.Result > -1) 
                     { 
                         ready = true; 
                     }
