@@ -78,6 +78,7 @@ namespace ObsaTec.Eyescope
         private UInt16 Save_G2_Setting4;
         private UInt16 Save_G3_Setting4;
         private UInt16 Save_G4_Setting4;
+        private int savedRegisterCount;
         /// <summary>
         /// Set1 Control0 and Control1 are never read back. Every write to them is composed from
         /// these shadows, which start at zero. Voltage, valid and sign changes must therefore all
@@ -274,8 +275,10 @@ namespace ObsaTec.Eyescope
                 }
 
                 i++;
+                if (nRetVal != INTERLIB_SUCCESS) break;
             }
 
+            if (nRetVal != INTERLIB_SUCCESS) return nRetVal;
             pctCmplt = 66;
             _td.MainEyeScopeControl.logOuput.rtfReportControl.AppendText(string.Format("{0}%...", pctCmplt));
             // The lower half uses eye signs 2 and 0 instead of the upper half's pair.
@@ -295,6 +298,7 @@ namespace ObsaTec.Eyescope
                 }
                 
                 i++;
+                if (nRetVal != INTERLIB_SUCCESS) break;
             }
 
             return nRetVal;
@@ -308,10 +312,12 @@ namespace ObsaTec.Eyescope
         private int EnableEOMRegisterValues()
         {
             int retVal = INTERLIB_SUCCESS;
+            savedRegisterCount = 0;
             retVal = RunReadRegisterCommand(port,GetRegisterId(Registers.EOM_Generation_3_Setting_0));
             if (retVal == INTERLIB_SUCCESS)
             {
                 Save_Generation_3_Setting_0 = (BitConverter.ToUInt16(returnData, 0));
+                savedRegisterCount = 1;
                 temp_U16 = Save_Generation_3_Setting_0;
                 // Clears the VMC select field and then sets bit value 32. Other bits of the saved
                 // value are kept.
@@ -362,6 +368,7 @@ namespace ObsaTec.Eyescope
                                                     if (retVal == INTERLIB_SUCCESS)
                                                     {
                                                         Save_DFE_UPDATE_CONTROL = BitConverter.ToUInt16(returnData,0);
+                                                        savedRegisterCount = 2;
                                                         temp_U16 = Save_DFE_UPDATE_CONTROL;
                                                         temp_U16 &= unchecked((ushort)~EOM.EOM_DFE_POST_OVERRIDE);
                                                     retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_DFE_UPDATE_CONTROL), BitConverter.GetBytes(temp_U16));
@@ -371,6 +378,7 @@ namespace ObsaTec.Eyescope
                                                             if (retVal == INTERLIB_SUCCESS)
                                                             {
                                                                 Save_G1_Setting4 = BitConverter.ToUInt16(returnData,0);
+                                                                savedRegisterCount = 3;
                                                                 temp_U16 = Save_G1_Setting4;
                                                                 // The same change is applied to G1 through G4: the
                                                                 // three loop-time reset fields are cleared, then
@@ -385,6 +393,7 @@ namespace ObsaTec.Eyescope
                                                                     if (retVal == INTERLIB_SUCCESS)
                                                                     {
                                                                         Save_G2_Setting4 = BitConverter.ToUInt16(returnData,0);
+                                                                        savedRegisterCount = 4;
                                                                         temp_U16 = Save_G2_Setting4;
                                                                         temp_U16 &= unchecked((ushort)~(EOM.G_LOOPTIME_RESET_MASK | EOM.G_LOOPTIME_RESET_RXEQSM | EOM.G_LOOPTIME_RESET_OVERRIDE));
                                                                         temp_U16 |= EOM.G_LOOPTIME_RESET_OVERRIDE;
@@ -395,6 +404,7 @@ namespace ObsaTec.Eyescope
                                                                             if (retVal == INTERLIB_SUCCESS)
                                                                             {
                                                                                 Save_G3_Setting4 = BitConverter.ToUInt16(returnData,0);
+                                                                                savedRegisterCount = 5;
                                                                                 temp_U16 = Save_G3_Setting4;
                                                                                 temp_U16 &= unchecked((ushort)~(EOM.G_LOOPTIME_RESET_MASK | EOM.G_LOOPTIME_RESET_RXEQSM | EOM.G_LOOPTIME_RESET_OVERRIDE));
                                                                                 temp_U16 |= EOM.G_LOOPTIME_RESET_OVERRIDE;
@@ -405,6 +415,7 @@ namespace ObsaTec.Eyescope
                                                                                     if (retVal == INTERLIB_SUCCESS)
                                                                                     {
                                                                                         Save_G4_Setting4 = BitConverter.ToUInt16(returnData,0);
+                                                                                        savedRegisterCount = 6;
                                                                                         temp_U16 = Save_G4_Setting4;
                                                                                         temp_U16 &= unchecked((ushort)~(EOM.G_LOOPTIME_RESET_MASK | EOM.G_LOOPTIME_RESET_RXEQSM | EOM.G_LOOPTIME_RESET_OVERRIDE));
                                                                                         temp_U16 |= EOM.G_LOOPTIME_RESET_OVERRIDE;
@@ -466,20 +477,21 @@ namespace ObsaTec.Eyescope
                                             // Writes back the values saved by
                                             // EnableEOMRegisterValues. Those fields are only
                                             // filled if the matching read there succeeded.
-                                            retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_Generation_3_Setting_0), BitConverter.GetBytes(Save_Generation_3_Setting_0));
-                                            if (retVal == INTERLIB_SUCCESS)
+                                            if (savedRegisterCount > 0)
+                                                retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_Generation_3_Setting_0), BitConverter.GetBytes(Save_Generation_3_Setting_0));
+                                            if (retVal == INTERLIB_SUCCESS && savedRegisterCount > 1)
                                             {
                                                 retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_DFE_UPDATE_CONTROL), BitConverter.GetBytes(Save_DFE_UPDATE_CONTROL));
-                                                if (retVal == INTERLIB_SUCCESS)
+                                                if (retVal == INTERLIB_SUCCESS && savedRegisterCount > 2)
                                                 {
                                                     retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_G1_Setting4), BitConverter.GetBytes(Save_G1_Setting4));
-                                                    if (retVal == INTERLIB_SUCCESS)
+                                                    if (retVal == INTERLIB_SUCCESS && savedRegisterCount > 3)
                                                     {
                                                         retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_G2_Setting4), BitConverter.GetBytes(Save_G2_Setting4));
-                                                        if (retVal == INTERLIB_SUCCESS)
+                                                        if (retVal == INTERLIB_SUCCESS && savedRegisterCount > 4)
                                                         {
                                                             retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_G3_Setting4), BitConverter.GetBytes(Save_G3_Setting4));
-                                                            if (retVal == INTERLIB_SUCCESS)
+                                                            if (retVal == INTERLIB_SUCCESS && savedRegisterCount > 5)
                                                             {
                                                                 retVal = RunWriteRegisterCommand(port,GetRegisterId(Registers.EOM_G4_Setting4), BitConverter.GetBytes(Save_G4_Setting4));
             }
