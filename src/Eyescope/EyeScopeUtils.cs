@@ -120,6 +120,10 @@ namespace ObsaTec.Eyescope
             {
                 // Only the first 64 fields of each data line are parsed; the 65th is ignored.
                 var row = lines[r].Split(',');
+                if (row.Length < (cols - 1))
+                {
+                    return (object)-2;
+                }
                 
                 for (var c = 0; c < (cols - 1); c++)
                 {
@@ -160,8 +164,8 @@ namespace ObsaTec.Eyescope
 
             var i = maxValue;
             // Bucket width that spreads the count range over about 255 shades, never below 1.
-            // Example: a maximum of 1000 gives 3.92, which rounds to j = 4.
-            var j = Math.Max(1, Convert.ToInt32(i / 255.0));
+            // Example: a maximum of 1000 gives 3.92, which rounds up to j = 4.
+            var j = Math.Max(1, (int)Math.Ceiling(i / 255.0));
 
             // Added num_rows -1 because Additional row is added in the CSV by the script
             for (var r = 1; r < num_rows - 1; r++)
@@ -184,11 +188,11 @@ namespace ObsaTec.Eyescope
                         eyePng.SetPixel(c, r - 1, Color.Black);
                     }
 
-                    // Both bounds are strict. Example: with j = 4, a count of 10 misses k = 0 and
-                    // k = 4, then matches k = 8 (8 < 10 < 12), so green is 253.
+                    // The lower bound is strict and the upper bound inclusive. Example: with j = 4, a count of 10 misses k = 0 and
+                    // k = 4, then matches k = 8 (8 < 10 <= 12), so green is 253.
                     for (var k = (double)0; k < i; )
                     {
-                        if ((k < eyeData[r, c]) && (eyeData[r, c] < (k + j)))
+                        if ((k < eyeData[r, c]) && (eyeData[r, c] <= (k + j)))
                         {
                             clr = Color.FromArgb(255, p, 0);
                             
