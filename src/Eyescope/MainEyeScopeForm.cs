@@ -239,7 +239,7 @@ namespace ObsaTec.Eyescope
                 //disabling checkBoxPort1 when render eyeDiagram
                 if (td.DevInterface == sndk_interlib.INTERLIB_SNDK_DEVICE_INTERFACE.INTERLIB_SNDK_PCIE_INTERFACE)
                 {
-                    td.MainEyeScopeControl.eyeScopeControls1.checkBoxPort1.Enabled = false;
+                    mainEyeScopeControl.eyeScopeControls1.checkBoxPort1.Enabled = false;
                 }
             }
 
@@ -278,13 +278,13 @@ namespace ObsaTec.Eyescope
         }
 
         /// <summary>
-        /// Runs once, when the form is first shown. It assumes tab i belongs to the i-th
-        /// configuration, in the order the tabs were added.
+        /// Runs once, when the form is first shown. It initialises the history of every tab
+        /// page.
         /// </summary>
         private void MainEyeScopeForm_Load(object sender, EventArgs e)
         {
             //This will initilaize the treeview folder for the corresponding configuration.
-            for (int i = 0; i < _configurations.Count; i++)
+            for (int i = 0; i < this.tabControl.TabPages.Count; i++)
             {
                 var control = (MainEyeScopeControl) this.tabControl.Controls[i].Controls[0];
                 var serialNo = this.tabControl.Controls[i].Text;
@@ -329,7 +329,7 @@ namespace ObsaTec.Eyescope
 
         /// <summary>
         /// The add-device and generate-all items follow whether any tab is still running. The
-        /// per-run items below follow only the argument, so the last caller decides them.
+        /// per-run items below follow the argument and whether the selected tab is still running.
         /// </summary>
         private void ProgressChanged(bool eyeGenerationStarted)
         {
@@ -363,7 +363,7 @@ namespace ObsaTec.Eyescope
                 }
 
 
-                if (eyeGenerationStarted)
+                if (eyeGenerationStarted || ((TestDevice)tabControl.SelectedTab.Tag).MainEyeScopeControl.EyeGenerationProgressDetail.InProgress)
                 {
                     this.stopToolStripButton.Enabled = true;
                     this.stopToolStripMenuItem.Enabled = true;
