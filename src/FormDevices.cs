@@ -60,7 +60,8 @@ namespace ObsaTec
             ruPanel.SafeInvoke(d => d.Tag = td);
 
             ruPanel.SafeInvoke(d => d.Title = td.SerialNumber);
-            ruPanel.SafeInvoke(d => d.Subtitle = td.PartNumber.ActualPartNumber);
+            if (td.PartNumber != null)
+                ruPanel.SafeInvoke(d => d.Subtitle = td.PartNumber.ActualPartNumber);
             ruPanel.SafeInvoke(d => d.InterfaceType = (string)td.BusInterface);
             ruPanel.SafeInvoke(d => d.Firmware = td.FirmwareVersion);
             ruPanel.SafeInvoke(d => d.ProtInfo = td.ProtectionInformationEnabled);
@@ -179,7 +180,8 @@ namespace ObsaTec
 
                     roll.SafeInvoke(d => d.Tag = td);
                     roll.SafeInvoke(d => d.Title = td.SerialNumber);
-                    roll.SafeInvoke(d => d.Subtitle = td.PartNumber.ActualPartNumber);
+                    if (td.PartNumber != null)
+                        roll.SafeInvoke(d => d.Subtitle = td.PartNumber.ActualPartNumber);
                     roll.SafeInvoke(d => d.InterfaceType = (string)td.BusInterface);
                     roll.SafeInvoke(d => d.Firmware = td.FirmwareVersion);
                     roll.SafeInvoke(d => d.ProtInfo = td.ProtectionInformationEnabled);
