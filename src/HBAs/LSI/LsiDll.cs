@@ -7,8 +7,8 @@ namespace ObsaTec.HBAs.LSI
     public class LsiDll
     {
         /// <summary>
-        /// Both libraries load once, when the type is first used, and every LsiDll instance shares
-        /// these two handles.
+        /// Both libraries load when the type is first used, and again on next use after Unload;
+        /// every LsiDll instance shares these two handles.
         /// </summary>
         static IntPtr ptrDll_lsi = WindowsNativeMethods.LoadLibraryExDefault(DllVendors.LSI_DLL2);
         static IntPtr ptrDll_ess = WindowsNativeMethods.LoadLibraryExDefault(DllVendors.ESS_DLL2);
@@ -16,7 +16,12 @@ namespace ObsaTec.HBAs.LSI
         public IntPtr GetDllPtr()
         {
             // The configured HBA type picks which of the two libraries all calls go to.
-            var ptr = DeviceDllTypes.HBA == DllVendors.HbaTypes.LSI ? ptrDll_lsi : ptrDll_ess;
+            var isLsi = DeviceDllTypes.HBA == DllVendors.HbaTypes.LSI;
+            if (isLsi && ptrDll_lsi == IntPtr.Zero)
+                ptrDll_lsi = WindowsNativeMethods.LoadLibraryExDefault(DllVendors.LSI_DLL2);
+            else if (!isLsi && ptrDll_ess == IntPtr.Zero)
+                ptrDll_ess = WindowsNativeMethods.LoadLibraryExDefault(DllVendors.ESS_DLL2);
+            var ptr = isLsi ? ptrDll_lsi : ptrDll_ess;
 
             if (ptr == IntPtr.Zero)
             {
@@ -29,6 +34,10 @@ namespace ObsaTec.HBAs.LSI
         public void Unload()
         {
             WindowsNativeMethods.FreeLibrary(GetDllPtr());
+            if (DeviceDllTypes.HBA == DllVendors.HbaTypes.LSI)
+                ptrDll_lsi = IntPtr.Zero;
+            else
+                ptrDll_ess = IntPtr.Zero;
         }
     }
 }
