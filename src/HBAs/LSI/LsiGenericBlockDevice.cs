@@ -109,9 +109,8 @@ namespace ObsaTec.HBAs.LSI
 
         /// <summary>
         /// The image is sent in chunks. For SATA, transferLen counts 512-byte sectors and the
-        /// offset advances in sectors. For SAS, transferLen and the offset are both in bytes. The
-        /// loops continue through every chunk whatever each call returns, and only the last call's
-        /// result reaches the caller.
+        /// offset advances in sectors. For SAS, transferLen and the offset are both in bytes. Both
+        /// paths stop at the first chunk that does not return 0 and return that result.
         /// </summary>
         int IGenericBlockDevice.DownloadMicrocode(int port, int portHandle, int mode, int offset, byte[] fileBuffer, int transferLen, ref byte[] status)
         {
@@ -137,11 +136,13 @@ namespace ObsaTec.HBAs.LSI
                     {
                         fileBytes = fileBuffer.Skip(i * transferLen * 512).Take(transferLen * 512).ToArray<byte>();
                         retVal = sataDevice.DownloadMicrocode(port, portHandle, mode, fileOffset, fileBytes, transferLen, ref status);
+                        if (retVal != 0)
+                            break;
                         // The offset advances by the sector count, not by bytes.
                         fileOffset = fileOffset + transferLen;
                     }
 
-                    if (remWrites > 0)
+                    if (remWrites > 0 && retVal == 0)
                     {
                         fileBytes = fileBuffer.Skip(numWrites * transferLen * 512).Take(remWrites).ToArray<byte>();
                         // The sector count is remWrites / 512, using integer division.
@@ -174,10 +175,12 @@ namespace ObsaTec.HBAs.LSI
                         // Each write passes buffer ID 0 and an empty data buffer, while mode is
                         // passed through unchanged.
                         retVal = sasDevice.WriteBuffer(port, portHandle, mode, 0, fileOffset, transferLen, ref fileBytes, dataBytes.Length, ref dataBytes, ref status);
+                        if (retVal != 0)
+                            break;
                         fileOffset = fileOffset + transferLen;
                     }
 
-                    if (remWrites > 0)
+                    if (remWrites > 0 && retVal == 0)
                     {
                         fileBytes = fileBuffer.Skip(numWrites * transferLen).Take(remWrites).ToArray<byte>();
                         retVal = sasDevice.WriteBuffer(port, portHandle, mode, 0, fileOffset, remWrites, ref fileBytes, dataBytes.Length, ref dataBytes, ref status);
