@@ -143,6 +143,8 @@ namespace ObsaTec.Helpers
                     swapData[idx] = data[idx + 1];
                     swapData[idx + 1] = data[idx];
                 }
+                if (data.Length % 2 != 0)
+                    swapData[data.Length - 1] = data[data.Length - 1];
             }
             else
                 swapData = data;
@@ -399,7 +401,7 @@ namespace ObsaTec.Helpers
 
         public static byte[] ToByteArray(this long number)
         {
-            return new byte[] { (byte)((number & 0x7F00000000000000L) >> 56),
+            return new byte[] { (byte)(number >> 56),
                                 (byte)((number & 0x00FF000000000000L) >> 48),
                                 (byte)((number & 0x0000FF0000000000L) >> 40),
                                 (byte)((number & 0x000000FF00000000L) >> 32),
@@ -487,7 +489,8 @@ namespace ObsaTec.Helpers
                 rnd.NextBytes(buf);
                 // Eight random bytes are reduced modulo the range width, so min 10 and max 19 give
                 // a value from 10 to 19.
-                ulong result = (BitConverter.ToUInt64(buf, 0) % (max - min + 1)) + min;
+                ulong range = max - min + 1;
+                ulong result = range == 0 ? BitConverter.ToUInt64(buf, 0) : (BitConverter.ToUInt64(buf, 0) % range) + min;
                 if (result < min || result > max)
                     result = NextUInt64(rnd, min, max);
                 return result;
