@@ -283,7 +283,7 @@ namespace ObsaTec.OSV.Custom
             {
                 string alternateFwPackagePath = string.Empty;
                 string firmWareVersion = this.TestDevice.FirmwareVersion;
-                if (this.TestDevice.FirmwareVersion.Length == 8 && this.TestDevice.isSata())
+                if (this.TestDevice.FirmwareVersion.Trim().Length == 8 && this.TestDevice.isSata())
                 {
                     firmWareVersion = this.TestDevice.FirmwareVersion.Trim().Substring(4, 4) + this.TestDevice.FirmwareVersion.Trim().Substring(0, 4);
                     if (firmWareVersion.Substring(4, 2) == "HP")
@@ -330,7 +330,7 @@ namespace ObsaTec.OSV.Custom
                     inquiry.Run();
                     // On a non-zero status the error is logged and Default is returned, so a
                     // failed read looks like a Default drive.
-                    if (!inquiry.Results.Status.Equals(0))
+                    if (!(inquiry.Results.Status is Exception) && !inquiry.Results.Status.Equals(0))
                     {
                         string error = osv_interlib.osv_interlib_api.getErrorString((int)inquiry.Results.Status);
                         TestDevice.DeviceLog.Write(string.Format("Unable to get security state of the drive from drive info page e9, Error: {0}", error));
