@@ -144,8 +144,8 @@ namespace ObsaTec.OSV.Custom
         }
 
         /// <summary>
-        /// Upgrades in place. The version-2 step is a separate if, so a sequence raised to 2 by an
-        /// earlier branch goes through it in the same call.
+        /// Upgrades in place. Each step is a separate if, so a sequence raised by an earlier step
+        /// goes through every later step in the same call.
         /// </summary>
         private void MigrateTestSequence(interlib_test_sequence ts)
         {
@@ -167,7 +167,7 @@ namespace ObsaTec.OSV.Custom
                 //Update def_version with new value
                 ts.def_version = TestSequenceSerializer.TestSequenceDefinitionVersion;
             }
-            else if (ts.def_version == 1)
+            if (ts.def_version == 1)
             {
                 foreach (var tg in ts.testGroupsList)
                 {
