@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -8,6 +9,26 @@ namespace ObsaTec.OSV.Data
 {
     public class SerializationUtils
     {
+        private static readonly Dictionary<string, XmlSerializer> serializerCache = new Dictionary<string, XmlSerializer>();
+
+        private static XmlSerializer GetSerializer(Type type, Type[] knownTypes)
+        {
+            StringBuilder key = new StringBuilder(type.AssemblyQualifiedName);
+            if (knownTypes != null)
+                foreach (Type t in knownTypes)
+                    key.Append('|').Append(t == null ? string.Empty : t.AssemblyQualifiedName);
+            string cacheKey = key.ToString();
+            lock (serializerCache)
+            {
+                XmlSerializer xs;
+                if (!serializerCache.TryGetValue(cacheKey, out xs))
+                {
+                    xs = new XmlSerializer(type, knownTypes);
+                    serializerCache.Add(cacheKey, xs);
+                }
+                return xs;
+            }
+        }
         /// <summary>
         /// Returns the XML as a string decoded with UTF-16, the same encoding the writer used.
         /// </summary>
@@ -15,9 +36,9 @@ namespace ObsaTec.OSV.Data
         {
             MemoryStream ms = new MemoryStream();
 
-            using(XmlTextWriter wr = new XmlTextWriter(ms, Encoding.Unicode))
+            using(XmlTextWriter wr = new XmlTextWriter(ms, new UnicodeEncoding(false, false)))
             {
-                XmlSerializer xs = new XmlSerializer(typeof(T), knownTypes);
+                XmlSerializer xs = GetSerializer(typeof(T), knownTypes);
                 xs.Serialize(wr, item);
                 ms = wr.BaseStream as MemoryStream;
             }
@@ -48,7 +69,7 @@ namespace ObsaTec.OSV.Data
 
             using (StringReader rdr = new StringReader(xmlString))
             {
-                XmlSerializer xs = new XmlSerializer(typeof(T), knownTypes);
+                XmlSerializer xs = GetSerializer(typeof(T), knownTypes);
                 return (T)xs.Deserialize(rdr);
             }
         }
