@@ -476,8 +476,8 @@ namespace ObsaTec.OSV.Data
                         }
                     });
 
-                    // This search text begins with "CmdTO", the same text the Command Timeout case
-                    // below looks for, so any log line matching this one also contains that text.
+                    // This search looks for drive assert text, the same text the Optimus and Voyager
+                    // templates use, and is separate from the Command Timeout search below.
                     group.testCasesList.Add(new osv_interlib.interlib_test_case
                     {
                         testCaseName = "Drive Assert",
@@ -492,7 +492,7 @@ namespace ObsaTec.OSV.Data
                                 paramName = osv_interlib.Interlib_ParameterName.IA_INTERLIB_PARAM_NAME_UNDEFINED,
                                 paramConditionType = osv_interlib.Interlib_ConditionType.IA_INTERLIB_CONDITION_TYPE_REGEX,
                                 paramType = osv_interlib.Interlib_ConditionValueType.IA_INTERLIB_CONDITION_VALUE_TYPE_STRING,
-                                paramStrValue = "CmdTO: crsb/err/opc:",
+                                paramStrValue = "Assert Failed:",
                                 paramIntValue = 0,
                                 ReadOnlyValue = true
                             }
