@@ -510,18 +510,35 @@ namespace ObsaTec.OSV.FDF
             Directory.CreateDirectory(tempDir);
             tempDirectory = tempDir;
 
-            CustomClasses.SevenZipTools.ExtractAll(fDFTreeFileNode.FilePath, tempDirectory);
-
-            string tddFile = string.Empty;
-            string[] tddFiles = Directory.GetFiles(tempDirectory, @"*.tdd");
-
-            if (tddFiles.Length != 1)
+            try
             {
-                throw new Exception("tdd file not found");
-            }
+                CustomClasses.SevenZipTools.ExtractAll(fDFTreeFileNode.FilePath, tempDirectory);
 
-            tddFile = tddFiles[0];
-            GenerateBinFiles(fDFTreeFileNode, tddFile, tempDirectory, rootfdftarget);
+                string tddFile = string.Empty;
+                string[] tddFiles = Directory.GetFiles(tempDirectory, @"*.tdd");
+
+                if (tddFiles.Length != 1)
+                {
+                    throw new Exception("tdd file not found");
+                }
+
+                tddFile = tddFiles[0];
+                GenerateBinFiles(fDFTreeFileNode, tddFile, tempDirectory, rootfdftarget);
+            }
+            finally
+            {
+                try
+                {
+                    if (Directory.Exists(tempDirectory))
+                    {
+                        Directory.Delete(tempDirectory, true);
+                    }
+                }
+                catch
+                {
+                    // ignore
+                }
+            }
         }
 
         public FDFTreeMode Mode { get; set; }
