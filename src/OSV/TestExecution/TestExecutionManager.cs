@@ -165,6 +165,10 @@ namespace ObsaTec.OSV.TestExecution
                 else
                     myMutex.ReleaseMutex();
             }
+            catch (System.Threading.AbandonedMutexException)
+            {
+                myMutex.ReleaseMutex();
+            }
             catch { }
             return IS_OSV_JOB_RUNNING;
         }
@@ -227,6 +231,10 @@ namespace ObsaTec.OSV.TestExecution
                         _validationLock.Close();
                         _validationLock = null;
                     }
+                }
+                catch (System.Threading.AbandonedMutexException)
+                {
+                    ret = true;
                 }
                 catch { }
             }
