@@ -126,7 +126,10 @@ namespace ObsaTec.OSV.TestSequenceEditor
             {
                 // The previous test's panel must be saved before it is reinitialised for the new
                 // node, or its edits would be lost.
-                SaveTestConfiguration();
+                if (SaveTestConfiguration() != DialogResult.OK && AllowConfigChange)
+                {
+                    return;
+                }
                 if (e.Node.IsSelected &&  e.Node.Tag is interlib_test_case)
                 {
                     interlib_test_case tc = e.Node.Tag as interlib_test_case;
