@@ -125,7 +125,7 @@ namespace ObsaTec.PCIe
                             _tb.Columns.Add("FW Slot Log Data");
                             _tb.Columns.Add(" ");
                             _tb.Rows.Add(string.Concat(Enumerable.Repeat("-", 20)), string.Concat(Enumerable.Repeat("-", 20)));
-                            _tb.Rows.Add("ActiveFW Slot", string.Format("0x{0:X2}", (Int32)_results.logPage.fwSlot.fwRevisonSlots[1]));
+                            _tb.Rows.Add("ActiveFW Slot", string.Format("0x{0:X2}", (Int32)_results.logPage.fwSlot.fwRevisonSlots[0]));
                             // Slot ids 1 to 7 read indices 1 to 7, so fwRevisonSlots must hold at
                             // least eight elements; a shorter array throws and the catch below
                             // ends printing. Each value prints as two hex digits, e.g. 3 gives
@@ -278,7 +278,11 @@ namespace ObsaTec.PCIe
                 }
                 else
                 {
-                    if (!_results.Status.Equals(0))
+                    if (_results.Status is Exception)
+                    {
+                        ExceptionReporter.Print((Exception)_results.Status, _td, false);
+                    }
+                    else if (!_results.Status.Equals(0))
                     {
                         //output error
                         var message = osv_interlib.osv_interlib_api.getErrorString((int)_results.Status);
