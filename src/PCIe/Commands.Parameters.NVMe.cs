@@ -125,6 +125,7 @@ namespace ObsaTec.PCIe
                     if (_results.currentStatus.Equals(0) || _results.savedStatus.Equals(0) || _results.defaultStatus.Equals(0))
                     {
                         int count = 0;
+                        var refList = _results.currentList;
                         _tb = new Table();
                         _tb.Columns.Add("Parameter Name");
                         _tb.Columns.Add("Current Values");
@@ -145,18 +146,20 @@ namespace ObsaTec.PCIe
                         else if (_results.savedStatus.Equals(0))
                         {
                             count = _results.savedList.operationalParameters.Count();
+                            refList = _results.savedList;
                         }
                         else if (_results.defaultStatus.Equals(0))
                         {
                             count = _results.defaultList.operationalParameters.Count();
+                            refList = _results.defaultList;
                         }
                         
                         for (int i = 0; i < count; i++)
                         {
-                            // Rows are filtered by the parameter type in currentList; only FEATURE
-                            // and TUNABLE parameters are shown.
-                            if (_results.currentList.operationalParameters[i].paramType == INTERLIB_OPERATIONAL_PARAM_TYPE.FEATURE ||
-                                _results.currentList.operationalParameters[i].paramType == INTERLIB_OPERATIONAL_PARAM_TYPE.TUNABLE)
+                            // Rows are filtered by the parameter type in the first list read without
+                            // error; only FEATURE and TUNABLE parameters are shown.
+                            if (refList.operationalParameters[i].paramType == INTERLIB_OPERATIONAL_PARAM_TYPE.FEATURE ||
+                                refList.operationalParameters[i].paramType == INTERLIB_OPERATIONAL_PARAM_TYPE.TUNABLE)
                             {
                                 var row = _tb.NewRow();
                                 // A list that failed shows "NA" in its column.
@@ -179,9 +182,8 @@ namespace ObsaTec.PCIe
                                     // all three lists must hold the parameters in the same order
                                     // and number.
                                     row["Saved Values"] = _results.savedList.operationalParameters[i].parameterValue;
-                                    // The name always comes from currentList, whichever column
-                                    // succeeded.
-                                    row["Parameter Name"] = _results.currentList.operationalParameters[i].parameterName;
+                                    // The name comes from the first list read without error.
+                                    row["Parameter Name"] = refList.operationalParameters[i].parameterName;
                                 }
                                 if (!_results.defaultStatus.Equals(0))
                                 {
@@ -190,7 +192,7 @@ namespace ObsaTec.PCIe
                                 else
                                 {
                                     row["Default Values"] = _results.defaultList.operationalParameters[i].parameterValue;
-                                    row["Parameter Name"] = _results.currentList.operationalParameters[i].parameterName;
+                                    row["Parameter Name"] = refList.operationalParameters[i].parameterName;
                                 }
                                 _tb.Rows.Add(row);
                             }
