@@ -73,6 +73,7 @@ namespace ObsaTec.PythonHandlers
                 {
                     p.StartInfo = _psi;
                     p.Start();
+                    p.BeginErrorReadLine();
                     // After a fixed 2 s pause, ReadToEnd blocks until the script closes its
                     // output, so the caller waits for the whole run.
                     Thread.Sleep(2000);
@@ -83,6 +84,7 @@ namespace ObsaTec.PythonHandlers
                         _results.Status = 0;
                         _results.Output += sr.ReadToEnd();
                     }
+                    p.WaitForExit();
                 }
 
 
