@@ -92,8 +92,8 @@ namespace ObsaTec.SAS
               if (status.HasError)
               {
                 // Sense key 02h, ASC 04h, ASCQ 09h means the logical unit is not ready because a
-                // self-test is in progress. Any error status keeps the loop running, and only a
-                // clear status ends it.
+                // self-test is in progress. Only that status keeps the loop running; a clear status
+                // or any other error ends it.
                 if (status.SK == "02" && status.ASC == "04" && status.ASCQ == "09")
                 {
                   //DST in Progress
@@ -106,6 +106,10 @@ namespace ObsaTec.SAS
                     _PrintProgress(retProgress);
                     _td.ReportWindow.updateProgress("DriveSelfTest", retProgress.ToString());
                   }
+                }
+                else
+                {
+                  complete = true;
                 }
               }
               else
@@ -128,6 +132,7 @@ namespace ObsaTec.SAS
             {
               _results.Duration = totalSeconds;
               _results.Status = status;
+              return;
             }
 
             _results.Duration = totalSeconds;
