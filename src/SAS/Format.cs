@@ -159,8 +159,8 @@ namespace ObsaTec.SAS
                         _td.ReportWindow.updateProgress("Format", currentProgress.ToString());
                         int requestSenseWait = 1000;
                         // The loop polls once a second, and 02/04/04 means format in progress. A
-                        // progress of -1 or a reply with no error ends the loop, while any other
-                        // error keeps it polling.
+                        // progress of -1, a reply with no error or any other error ends the
+                        // loop.
                         while (!continueFormat)
                         {
                             System.Threading.Thread.Sleep(requestSenseWait);
@@ -192,6 +192,10 @@ namespace ObsaTec.SAS
                                         }
                                     }
                                 }
+                                else
+                                {
+                                    continueFormat = true;
+                                }
                             }
                             else
                             {
@@ -211,8 +215,11 @@ namespace ObsaTec.SAS
                             _results.Duration = duration;
                             _results.Status = sd;
                         }
-                        _results.Duration = duration;
-                        _results.Status = 0;
+                        else
+                        {
+                            _results.Duration = duration;
+                            _results.Status = 0;
+                        }
                     }
                 }
                 catch (Exception e)
