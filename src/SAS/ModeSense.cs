@@ -76,7 +76,7 @@ namespace ObsaTec.SAS
                     string page = pageCode.ToString("X2") + subPageCode.ToString("X2");
 
                     // For these two keys only the raw buffer is kept, and ModePage stays unset.
-                    if (!page.Equals("3FFF") && !page.Equals("3E00")) //if not all pages
+                    if (!page.Equals("3FFF") && !page.Equals("3F00")) //if not all pages
                     {
                         XTable xtab = new XTable(dev.XmlTableDefinition);
                         ScsiModePage modePage = xtab.TranslateModePage(page, dev.InBuffer, new XStruct(dev.XmlStructDefinition));
