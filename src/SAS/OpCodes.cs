@@ -182,10 +182,10 @@ namespace ObsaTec.SAS
         public static readonly OpCodes XDWRITEREAD_32 = new OpCodes(0x7F, 0x0007, "XDWRITEREAD(32)");
 
         /// <summary>
-        /// XPWRITE(10) and XDWRITEREAD(10) both hold 53h with no service action. Their int and byte
-        /// values are therefore equal, and only the names differ.
+        /// XPWRITE(10) holds 51h and XDWRITEREAD(10) holds 53h, both with no service action. Their int
+        /// and byte values therefore differ.
         /// </summary>
-        public static readonly OpCodes XPWRITE_10 = new OpCodes(0x53, null, "XPWRITE(10)");
+        public static readonly OpCodes XPWRITE_10 = new OpCodes(0x51, null, "XPWRITE(10)");
         public static readonly OpCodes XPWRITE_32 = new OpCodes(0x7F, 0x0006, "XPWRITE(32)");
         private readonly string _name;
 
