@@ -176,11 +176,11 @@ namespace ObsaTec.SAS {
 
 		/// <summary>
 		/// Unlike the fixed CDBs, Control goes in byte 1 and the length byte in byte 7. The total
-		/// size is AdditionalCdbLength + 7, so 0x18 gives a 31-byte CDB. A length below 3 makes the
+		/// size is AdditionalCdbLength + 8, so 0x18 gives a 32-byte CDB. A length below 2 makes the
 		/// array shorter than 10, and the later fixed fields are dropped.
 		/// </summary>
 		public override byte[] GetBytes () {
-			byte[] bytes = new byte[AdditionalCdbLength + 7];
+			byte[] bytes = new byte[AdditionalCdbLength + 8];
 
 			for (int i = 0; i < bytes.Length; i++) {
 				switch (i) {
@@ -216,7 +216,7 @@ namespace ObsaTec.SAS {
 						break;
 					default:
 						// AdditionalBytes is read at the same index as the output. Its entries 0
-						// to 9 are never used, and it must hold at least AdditionalCdbLength + 7
+						// to 9 are never used, and it must hold at least AdditionalCdbLength + 8
 						// entries.
 						bytes[i] = AdditionalBytes[i];
 						break;
