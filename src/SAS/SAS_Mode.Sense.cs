@@ -77,6 +77,26 @@ namespace ObsaTec.SAS {
             Parameters = new List<ModeParameter>();
         }
 
+        private static ulong ParseValue(ModeParameter param, string value) {
+            bool isHex = (param.Type == "hex");
+            string tempValue = value;
+            if (tempValue.Contains("h", StringComparison.InvariantCultureIgnoreCase)) {
+                isHex = true;
+                tempValue = tempValue.Replace("h", string.Empty).Replace("H", string.Empty).Trim();
+            }
+
+            if (tempValue.Contains("0x", StringComparison.InvariantCultureIgnoreCase)) {
+                isHex = true;
+                tempValue = tempValue.Replace("0x", string.Empty).Replace("0X", string.Empty).Trim();
+            }
+
+            if (isHex) {
+                return ulong.Parse(tempValue, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+            }
+
+            return ulong.Parse(tempValue);
+        }
+
         public override string ToString() {
             string code = this.PageHeader.PageCode.ToString("X2") + this.PageHeader.SubpageCode.ToString("X2");
             StringBuilder builder = new StringBuilder();
@@ -132,7 +152,7 @@ namespace ObsaTec.SAS {
                     // lands at MinBit + i. For example, MinBit 2, size 3 and value 5 (101b) set
                     // bits 2 to 4 to 1, 0, 1, which ORs 0x14 into the byte.
                     BitArray bits = new BitArray(paramData);
-                    BitArray valueBits = new BitArray(new byte[] { byte.Parse(value) });
+                    BitArray valueBits = new BitArray(new byte[] { (byte)ParseValue(param, value) });
                     for (int i = 0; i < param.Range.GetBitSize(); i++) {
                         bits[param.Range.MinBit + i] = valueBits[i];
                     }
@@ -144,7 +164,7 @@ namespace ObsaTec.SAS {
                     // Missing leading bytes become zero, and extra leading input bytes are
                     // dropped. For example, input {0x01, 0x2C} in a 4-byte field gives 00 00 01
                     // 2C.
-                    byte[] inputBytes = value.ConvertStringIntToByteArray();
+                    byte[] inputBytes = ParseValue(param, value).ToString().ConvertStringIntToByteArray();
                     int expectedByteSize = param.Range.GetBitSize() / 8;
                     int inputPtr = inputBytes.Length - 1;
                     for (int i = expectedByteSize - 1; i >= 0; i--) {
@@ -358,11 +378,9 @@ namespace ObsaTec.SAS {
                 }
 
                 if (page != pageCode) {
-                    // A subpage-format page has a 2-byte code, a 2-byte length, then that many
-                    // bytes. A length of 0x1C moves the index forward 32 bytes in total.
-                    ptrIndex += 2; // move index forward by pageCode size.
-                    int length = (int)data.GetIntFromByteArray(ptrIndex, 2);
-                    ptrIndex += length + 2; // move to the next index possible.
+                    // A page is skipped by its own header: 4 bytes and a 2-byte length when SPF is
+                    // set, else 2 bytes and a 1-byte length.
+                    ptrIndex = NextPageIndex(data, ptrIndex); // move to the next index possible.
 
                     ptrIndex = GetPageIndex(data, page, ptrIndex);
                 }
@@ -376,15 +394,21 @@ namespace ObsaTec.SAS {
                 }
 
                 if (page != pageCode) {
-                    ptrIndex++; // move index forward by pageCode size.
-                    int length = (int)data.GetIntFromByteArray(ptrIndex, 1);
-                    ptrIndex += length + 1; // move to the next index possible.
+                    ptrIndex = NextPageIndex(data, ptrIndex); // move to the next index possible.
 
                     ptrIndex = GetPageIndex(data, page, ptrIndex);
                 }
             }
 
             return ptrIndex;
+        }
+
+        private static int NextPageIndex(byte[] data, int index) {
+            if (((data[index] >> 6) & 1) == 1) {
+                return index + 4 + (int)data.GetIntFromByteArray(index + 2, 2);
+            }
+
+            return index + 2 + data[index + 1];
         }
     }
 
