@@ -98,8 +98,8 @@ namespace ObsaTec.SAS.SMART
 
                     ScsiLogPage xObject = table.TranslateLogPage(pc, device.InBuffer, pageHandler, device.XmlStructDefinition);
                     
-                    // Attributes keeps every parameter, while the text table below lists only
-                    // those of the chosen type.
+                    // Attributes skips the first parameter (the general one), while the text table
+                    // below lists only those of the chosen type.
                     _results.Attributes = SmartAttributeGeneric.GetAttributes(xObject.Parameters.ToArray());
 
                     string[] types = table.GetEntries(pageHandler).Select(a => a.Attribute("type").Value).ToArray();
@@ -128,7 +128,7 @@ namespace ObsaTec.SAS.SMART
                             counts.Add(new KeyValuePair<string, int>(s, x));
                         }
 
-                        largestType = counts.Single(k => k.Value == counts.Max(v => v.Value)).Key;
+                        largestType = counts.First(k => k.Value == counts.Max(v => v.Value)).Key;
                         
                     }
 
