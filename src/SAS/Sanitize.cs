@@ -96,8 +96,8 @@ namespace ObsaTec.SAS
                         this._PrintProgress(progress);
                         _td.ReportWindow.updateProgress("Sanitize", progress.ToString());
                         var interval = 1000;
-                        // The loop ends only when REQUEST SENSE returns no error. Every error
-                        // sense, whether matching or not, polls again.
+                        // The loop ends when REQUEST SENSE returns no error, or returns an error
+                        // sense other than sanitize in progress. Only that sense polls again.
                         while (!isSanitized)
                         {
                             System.Threading.Thread.Sleep(interval);
@@ -107,7 +107,7 @@ namespace ObsaTec.SAS
                             sd = new SenseData(dev.InBuffer);
                             if (sd.HasError)
                             {
-                                if (sd.SK == "02" && sd.ASC == "04" && sd.ASCQ == "04")
+                                if (sd.SK == "02" && sd.ASC == "04" && (sd.ASCQ == "04" || sd.ASCQ == "1B"))
                                 {
                                     var newProgress = sd.GetProgress();
                                     // Only whole tens that advance are shown. Example: after 30, a
@@ -120,6 +120,7 @@ namespace ObsaTec.SAS
                                     }
                                     continue;
                                 }
+                                break;
                             }
                             else { isSanitized = true; }
                         }
@@ -134,8 +135,11 @@ namespace ObsaTec.SAS
                             this._results.Duration = duration;
                             this._results.Status = sd;
                         }
-                        this._results.Duration = duration;
-                        this._results.Status = 0;
+                        else
+                        {
+                            this._results.Duration = duration;
+                            this._results.Status = 0;
+                        }
                     }
                 }
                 catch (Exception ex)
