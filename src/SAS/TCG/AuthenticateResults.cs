@@ -49,7 +49,7 @@ namespace ObsaTec.SAS.TCG
 			var startList = ((DataSubpacket)_response.Packet.Subpacket).Payload;
 			var startListIndex = Array.FindIndex(startList, _StartOfList);
 
-			Array.FindIndex(startList, _EndOfList);
+			var endListIndex = Array.FindIndex(startList, startListIndex + 1, _EndOfList);
 
 			// "0" = Byte Length Value
 			// "1" = Result as boolean (true/false)
@@ -58,7 +58,8 @@ namespace ObsaTec.SAS.TCG
 			// reads index 4, and Convert.ToBoolean gives true for any non-zero byte.
 			var resultValue = startList[resultValueIndex];
 
-			IsAuthenticated = Convert.ToBoolean(resultValue);
+			// No list, or an empty list (a failed method), counts as not authenticated.
+			IsAuthenticated = startListIndex >= 0 && resultValueIndex != endListIndex && Convert.ToBoolean(resultValue);
 		}
 
 		/// <summary>
