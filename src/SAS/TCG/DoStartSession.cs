@@ -64,10 +64,13 @@ namespace ObsaTec.SAS.TCG
 					this._results.SyncSessionResponse = new SyncSession(this._sd.InBuffer);
 
 					// The session numbers are kept for later commands. HasOpenSession is set
-					// whatever the method status; that status is only shown in PrintResults.
-					this._sd.TCGState.HSN = this._results.SyncSessionResponse.HostSessionID;
-					this._sd.TCGState.TSN = this._results.SyncSessionResponse.SPSessionID;
-					this._sd.TCGState.HasOpenSession = true;
+					// only when the method status is SUCCESS; that status is shown in PrintResults.
+					if (this._results.SyncSessionResponse.Packet.Subpacket.MethodStatusList.StatusCode == MethodStatusCode.SUCCESS)
+					{
+						this._sd.TCGState.HSN = this._results.SyncSessionResponse.HostSessionID;
+						this._sd.TCGState.TSN = this._results.SyncSessionResponse.SPSessionID;
+						this._sd.TCGState.HasOpenSession = true;
+					}
 
 					this._results.Status = 0;
 				}
