@@ -206,9 +206,8 @@ namespace ObsaTec.SAS.TCG
 						features.Add(new EnterpriseFeature(tempFeatures));
 						break;
 					default:
-						// One unrecognized feature code aborts the whole parse. Run turns this
-						// into Status.
-						throw new ApplicationException("Unknown TCG Feature.");
+						// An unrecognized feature code is skipped by its length below.
+						break;
 				}
 				// Each descriptor is a 4-byte header plus Length bytes. Length 12 moves the offset
 				// by 16.
