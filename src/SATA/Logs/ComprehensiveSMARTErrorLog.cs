@@ -154,24 +154,23 @@ namespace ObsaTec.SATA.Logs
 		#region Decode Methods
 
 		/// <summary>
-		/// Offsets used below: header 4 bytes, five 89-byte error entries from 4 to 448, error
-		/// count at 449, reserved bytes from 451 to 507, and checksum at 508. rawData must
-		/// therefore hold at least 509 bytes, or an index exception is thrown.
+		/// Offsets used below: header 2 bytes, five 90-byte error entries from 2 to 451, error
+		/// count at 452, reserved bytes from 454 to 510, and checksum at 511. rawData must
+		/// therefore hold at least 512 bytes, or an index exception is thrown.
 		/// </summary>
 		private void _Decode(byte[] rawData)
 		{
 			int startIndex = 0;
 
 			_smartErrLogVer = rawData[startIndex];
-			startIndex += 2; // smart error log version is specified as a 1 byte value, and followed by a reserved byte
+			startIndex += 1; // smart error log version is specified as a 1 byte value
 
-			// BitConverter reads in host byte order. On little-endian Windows the low byte comes
-			// first.
-			_errLogIdx = BitConverter.ToUInt16(rawData, startIndex);
-			startIndex += 2;
+			// The error log index is a single byte.
+			_errLogIdx = rawData[startIndex];
+			startIndex += 1;
 
-			// Each constructor reads from the shared startIndex and advances it by 89 bytes (five
-			// 12-byte commands plus a 29-byte error record). Constructing them in any other order
+			// Each constructor reads from the shared startIndex and advances it by 90 bytes (five
+			// 12-byte commands plus a 30-byte error record). Constructing them in any other order
 			// would shift every later field.
 			_firstErr = new ErrorLogDataStructure(rawData, ref startIndex);
 			_secondErr = new ErrorLogDataStructure(rawData, ref startIndex);
@@ -298,7 +297,7 @@ namespace ObsaTec.SATA.Logs
 			#endregion
 			#region Decode Methods
 			/// <summary>
-			/// Byte order is five 12-byte command records followed by one 29-byte error record. The
+			/// Byte order is five 12-byte command records followed by one 30-byte error record. The
 			/// constructors must run in this order.
 			/// </summary>
 			private void _Decode(byte[] rawData, ref int startIndex)
@@ -342,7 +341,7 @@ namespace ObsaTec.SATA.Logs
 					sb.AppendFormat(format, "Error Data", "Device Control", "Status", "Error (7:0)", "Count (7:0)", "LBA (7:0)", "LBA (15:8)", "LBA (23:16)", "Device", "Extended Error Info", "State", "Life Timestamp (ms)");
 					sb.AppendLine();
 
-					// Column 9 is 40 wide because the 18 extended bytes print as 36 hex
+					// Column 9 is 40 wide because the 19 extended bytes print as 38 hex
 					// characters.
 					format = "{0,12} {1,-15:X2} {2,-15:X2} {3,-15:X2} {4,-15:X2} {5,-15:X2} {6,-15:X2} {7,-15:X2} {8,-15:X2} {9,-40} {10,-15:X2} {11,-15}";
 					sb.AppendLine(_errData.ToString(format));
@@ -429,7 +428,7 @@ namespace ObsaTec.SATA.Logs
 		/// </summary>
 		public sealed class ErrorDataStructure
 		{
-			const int _EXT_ERROR_INFO_LENGTH = 18;
+			const int _EXT_ERROR_INFO_LENGTH = 19;
 
 			public byte DeviceControl;
 			public byte Error;
@@ -465,7 +464,7 @@ namespace ObsaTec.SATA.Logs
 				Device = rawData[startIndex++];
 				Status = rawData[startIndex++];
 
-				// Skip/Take copies at most 18 bytes. The index still advances by exactly 18, which
+				// Skip/Take copies at most 19 bytes. The index still advances by exactly 19, which
 				// keeps State and LifeTimestamp at fixed offsets.
 				ExtendedErrorInformation = rawData.Skip(startIndex).Take(_EXT_ERROR_INFO_LENGTH).ToArray();
 				startIndex += _EXT_ERROR_INFO_LENGTH;
@@ -473,7 +472,7 @@ namespace ObsaTec.SATA.Logs
 				// Masking to 4 bits limits State to 0 to 15. Every value in that range is defined
 				// in DeviceState, so Enum.GetName never returns null for it.
 				State = (DeviceState)(rawData[startIndex++] & 0x0F); // bits 4..7 are reserved
-				// The 2-byte timestamp closes the 29-byte error record: 8 bytes, 18 bytes, 1 byte
+				// The 2-byte timestamp closes the 30-byte error record: 8 bytes, 19 bytes, 1 byte
 				// and 2 bytes.
 				LifeTimestamp = BitConverter.ToUInt16(rawData, startIndex); startIndex += 2;
 			}
