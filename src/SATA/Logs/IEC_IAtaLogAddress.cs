@@ -71,8 +71,8 @@ namespace ObsaTec.SATA.Logs
 
         /// <summary>
         /// Offsets follow from the sizes the nested decoders consume: 18 bytes per command record
-        /// and 33 per error record. Each error structure therefore takes 5 × 18 + 33 = 123 bytes.
-        /// rawData must reach offset 507, or the constructor throws; a null buffer throws as well.
+        /// and 34 per error record. Each error structure therefore takes 5 × 18 + 34 = 124 bytes.
+        /// rawData must reach offset 511, or the constructor throws; a null buffer throws as well.
         /// </summary>
         private void _Decode(byte[] rawData)
         {
@@ -88,14 +88,14 @@ namespace ObsaTec.SATA.Logs
             p += 2;
 
             // Each constructor advances p past what it consumed, so these four calls must stay in
-            // this order. Together they cover offsets 4 through 495.
+            // this order. Together they cover offsets 4 through 499.
             _firstErr = new ExtendedErrorLogDataStructure(rawData, ref p);
             _secondErr = new ExtendedErrorLogDataStructure(rawData, ref p);
             _thirdErr = new ExtendedErrorLogDataStructure(rawData, ref p);
             _fourthErr = new ExtendedErrorLogDataStructure(rawData, ref p);
 
-            // The structures end at 495, so the count sits at 496–497, the reserved run at 498–506
-            // and the checksum at 507.
+            // The structures end at 499, so the count sits at 500–501, the reserved run at 502–510
+            // and the checksum at 511.
             _devErrCnt = BitConverter.ToUInt16(rawData, p);
             p += 2;
 
@@ -170,7 +170,7 @@ namespace ObsaTec.SATA.Logs
             #region Constructors
 
             /// <summary>
-            /// Advances startIndex by 123 bytes, which leaves it at the start of the next
+            /// Advances startIndex by 124 bytes, which leaves it at the start of the next
             /// structure.
             /// </summary>
             public ExtendedErrorLogDataStructure(byte[] rawData, ref int startIndex)
@@ -254,7 +254,7 @@ namespace ObsaTec.SATA.Logs
                         "Extended Error Info", "State", "Life Timestamp (ms)");
                     sb.AppendLine();
 
-                    // Column 13 is 40 wide because 18 bytes of extended error info print as 36 hex
+                    // Column 13 is 40 wide because 19 bytes of extended error info print as 38 hex
                     // digits. The life timestamp in column 15 prints in decimal.
                     string errStr = "{0,12} " +
                                     "{1,-15:X2} {2,-15:X2} {3,-15:X2} {4,-15:X2} " +
@@ -400,17 +400,17 @@ namespace ObsaTec.SATA.Logs
         }
 
         /// <summary>
-        /// The error record holds 12 single bytes, 18 bytes of extended error info, one state byte
-        /// and a two-byte life timestamp, 33 bytes in all.
+        /// The error record holds 12 single bytes, 19 bytes of extended error info, one state byte
+        /// and a two-byte life timestamp, 34 bytes in all.
         /// </summary>
         public sealed class ErrorDataStructure
         {
             #region Fields
 
             /// <summary>
-            /// 18 bytes, covering record offsets 12 to 29.
+            /// 19 bytes, covering record offsets 12 to 30.
             /// </summary>
-            private const int _EXT_ERROR_INFO_LENGTH = 0x12;
+            private const int _EXT_ERROR_INFO_LENGTH = 0x13;
 
             #endregion Fields
 
@@ -428,9 +428,9 @@ namespace ObsaTec.SATA.Logs
             public byte Lba47to40;                  // [9]
             public byte Device;                     // [10]
             public byte Status;                     // [11]
-            public byte[] ExtendedErrorInformation; // [12:29]
-            public DeviceState State;               // [30]
-            public UInt16 LifeTimestamp;            // [32:31]
+            public byte[] ExtendedErrorInformation; // [12:30]
+            public DeviceState State;               // [31]
+            public UInt16 LifeTimestamp;            // [33:32]
 
             #endregion Properties
 
@@ -461,9 +461,9 @@ namespace ObsaTec.SATA.Logs
                 Status = rawData[startIndex++];                 // [11]
 
                 // Skip and Take return a shorter array instead of throwing when the buffer ends
-                // early. The offset still advances by the full 18 bytes regardless of how many
+                // early. The offset still advances by the full 19 bytes regardless of how many
                 // were copied.
-                ExtendedErrorInformation = rawData               // [12:29]
+                ExtendedErrorInformation = rawData               // [12:30]
                                                .Skip(startIndex)
                                                .Take(_EXT_ERROR_INFO_LENGTH)
                                                .ToArray();
@@ -471,8 +471,8 @@ namespace ObsaTec.SATA.Logs
 
                 // Only the low four bits are kept, so the value is always 0–15 and always matches
                 // a DeviceState member.
-                State = (DeviceState)(rawData[startIndex++] & 0x0F);// [30]
-                LifeTimestamp = BitConverter.ToUInt16(rawData, startIndex); // [32:31]
+                State = (DeviceState)(rawData[startIndex++] & 0x0F);// [31]
+                LifeTimestamp = BitConverter.ToUInt16(rawData, startIndex); // [33:32]
                 startIndex += sizeof(UInt16);
             }
 
