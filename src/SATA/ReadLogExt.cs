@@ -198,6 +198,10 @@ namespace ObsaTec.SATA
 				{
 					_td.ReportWindow.AppendException( (AtaException)_results.Status );
 				}
+				else if( _results.Status is Exception )
+				{
+					_td.ReportWindow.AppendException( (Exception)_results.Status );
+				}
 				else
 				{
 					_results.Device.ReportWindow.AppendLine( Outputs.CommandDurationMessage( _results.Duration ) );
