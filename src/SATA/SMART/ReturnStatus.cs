@@ -103,7 +103,7 @@ namespace ObsaTec.SATA.SMART
                 }
                 // Error objects are reported and the summary is skipped. Anything else, including
                 // the 0 set on success, falls through to the summary.
-                if (_results.Status is Exception)
+                else if (_results.Status is Exception)
                 {
                     ExceptionReporter.Print((Exception)_results.Status, _results.Device, false);
                 }
