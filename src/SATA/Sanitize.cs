@@ -160,6 +160,12 @@ namespace ObsaTec.SATA
 								Sanitize c = new Sanitize( (TestDevice)device, Types.SanitizeAction.STATUS );
 								c.Run();
 								var normalOutput = ( (SanitizeResults)c.ReturnData ).NormalOutput;
+								var pollStatus = ( (SanitizeResults)c.ReturnData ).Status;
+								if ( pollStatus is Exception || pollStatus is AtaError )
+								{
+									_results.Status = pollStatus;
+									return;
+								}
 
 								if ( normalOutput.InProgress )
 								{
@@ -176,8 +182,8 @@ namespace ObsaTec.SATA
 								else
 								{
 									// The loop ends only when InProgress reads false. A failed
-									// status poll leaves NormalOutput at its default, whose
-									// InProgress is false, so that also ends the loop.
+									// status poll stores its error as the Status and returns
+									// before reaching here.
 									done = true;
 								}
 							}
@@ -208,6 +214,7 @@ namespace ObsaTec.SATA
 							// above scales the 16-bit value at offset 24, so 32768 gives 50 and
 							// 65535 gives 99.
 							_results.NormalOutput = normalOutput;
+							_results.Status = 0;
 							_results.Status = 0;
 						}
 
