@@ -92,32 +92,32 @@ namespace ObsaTec.SATA
                 // Applies no matter what the LBA mode: LBA_MH, LBA_ML, LBA_LL
                 var bytes = value.ToByteArray();
                 // Each word here receives a single byte, so none exceeds 0xFF.
-                reg[0] = bytes[0];
-                reg[1] = bytes[1];
-                reg[2] = bytes[2];
+                reg[0] = bytes[7]; // Sets bits 7-0 of the value.
+                reg[1] = bytes[6]; // Sets bits 15-8 of the value.
+                reg[2] = bytes[5]; // Sets bits 23-16 of the value.
             }
             else if (0x0000FFFFFF < value && value < 0x0100000000)
             {
                 // Applies only for 28-bit LBA mode: LBA_LH, LBA_LL
                 var bytes = value.ToByteArray();
-                reg[0] = (ushort)((bytes[4] << 8) + bytes[7]); //Sets HL to bits 27-24 of the value.
-                reg[1] = bytes[6]; // Sets LBA_M to bits 23-16 of the value.
-                reg[2] = bytes[5]; // Sets LBA_L to bits 15-8 of the value.
+                reg[0] = (ushort)((bytes[4] << 8) + bytes[7]); //Sets bits 31-24 and 7-0 of the value.
+                reg[1] = bytes[6]; // Sets bits 15-8 of the value.
+                reg[2] = bytes[5]; // Sets bits 23-16 of the value.
             }
             else if (0xFFFFFFFF < value && value < 0x010000000000)
             {
                 // Applies only for 48-bit LBA mode: LBA_HL, LBA_MH, LBA_ML
                 var bytes = value.ToByteArray();
-                reg[0] = (ushort)((bytes[4] << 8) + bytes[7]); //Sets HL to bits 39-32 of the value.
-                reg[1] = (ushort)((bytes[3] << 8) + bytes[6]); // Sets LBA_M to bits 31-24 and 23-16 of the value.
-                reg[2] = bytes[5]; // Sets LBA_L to bits 15-8 of the value.
+                reg[0] = (ushort)((bytes[4] << 8) + bytes[7]); //Sets bits 31-24 and 7-0 of the value.
+                reg[1] = (ushort)((bytes[3] << 8) + bytes[6]); // Sets bits 39-32 and 15-8 of the value.
+                reg[2] = bytes[5]; // Sets bits 23-16 of the value.
             }
             else if (0xFFFFFFFFFF < value && value < 0x001000000000000)
             {
                 var bytes = value.ToByteArray();
-                reg[0] = (ushort)((bytes[4] << 8) + bytes[7]); //Sets HL to bits 39-32 of the value.
-                reg[1] = (ushort)((bytes[3] << 8) + bytes[6]); // Sets LBA_M to bits 31-24 and 23-16 of the value.
-                reg[2] = (ushort)((bytes[1] << 8) + bytes[5]); // Sets LBA_L to bits 47-40 and 15-8 of the value.
+                reg[0] = (ushort)((bytes[4] << 8) + bytes[7]); //Sets bits 31-24 and 7-0 of the value.
+                reg[1] = (ushort)((bytes[3] << 8) + bytes[6]); // Sets bits 39-32 and 15-8 of the value.
+                reg[2] = (ushort)((bytes[2] << 8) + bytes[5]); // Sets bits 47-40 and 23-16 of the value.
             }
 
             // Always three words, returned in reg[0], reg[1], reg[2] order.
