@@ -89,6 +89,7 @@ namespace ObsaTec.SATA
 				if (_results.Status == null)
 				{
 					FormMain._MainForm.SetErrStatus("Set Features failed!");
+					return;
 				}
 
 				// Checked in this order, and only the last branch reports success. That branch
