@@ -137,9 +137,9 @@ namespace ObsaTec.TCG.DataEncoding {
 			} else if (data[start] == (byte)new StartListToken()) {
 				if (data[start + 1] == (byte)new EndListToken()) {
 					Value = null;
-				} else if (TinyAtom.IsTinyAtom(data[start])) {
+				} else if (TinyAtom.IsTinyAtom(data[start + 1])) {
 					TinyAtom atom;
-					TinyAtom.TryParse(data[start], out atom);
+					TinyAtom.TryParse(data[start + 1], out atom);
 					Value = atom.Value;
 					this.ValueType = Value.GetType();
 				} else {
@@ -233,7 +233,7 @@ namespace ObsaTec.TCG.DataEncoding {
 					return Unpack.ToHex(data, 0, data.Length, "-", false);
 				} else if (isSigned) {
 					if (data.Length < 2) {
-						return string.Format("{0}", Convert.ToSByte(data[0]));
+						return string.Format("{0}", unchecked((sbyte)data[0]));
 					} else if (data.Length < 3) {
 						return string.Format("{0}", Unpack.ToInt16(data, 0));
 					} else if (data.Length < 5) {
@@ -287,7 +287,7 @@ namespace ObsaTec.TCG.DataEncoding {
 			if (this.IsSigned == false) {
 				val = (int)data;
 			} else {
-				val = (int)Convert.ToSByte(data);
+				val = ((data & 0x20) != 0) ? (int)data - 0x40 : (int)data;
 			}
 			this.Value = val;
 
@@ -574,7 +574,7 @@ namespace ObsaTec.TCG.DataEncoding {
 		public static bool TryParse(byte[] data, out LongAtom token) {
 			token = null;
 
-			if (data.Length != 4) {
+			if (data.Length < 4) {
 				return false;
 			}
 
