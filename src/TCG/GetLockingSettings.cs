@@ -93,14 +93,14 @@ namespace ObsaTec.TCG
 
             while (i < dataSubpacket.PayloadLength)
             {
-                int startNameTokenLoc = System.Array.IndexOf<byte>(dataSubpacket.Payload, new StartNameToken(), i);
+                int startNameTokenLoc = _IndexOfToken(dataSubpacket.Payload, new StartNameToken(), i);
 
                 if (startNameTokenLoc == -1)
                 {
                     break;
                 }
 
-                int endNameTokenLoc = System.Array.IndexOf<byte>(dataSubpacket.Payload, new EndNameToken(), startNameTokenLoc);
+                int endNameTokenLoc = _IndexOfToken(dataSubpacket.Payload, new EndNameToken(), startNameTokenLoc);
                 // The next search begins at this end token, so each pair is taken once.
                 i = endNameTokenLoc;
 
@@ -113,6 +113,22 @@ namespace ObsaTec.TCG
             }
 
             Parameters = parameters.ToArray();
+        }
+
+        private static int _IndexOfToken(byte[] payload, byte token, int start)
+        {
+            int j = start;
+            while (j < payload.Length)
+            {
+                byte b = payload[j];
+                if (b == token) return j;
+                if (b < 0x80) j += 1;
+                else if (b < 0xC0) j += 1 + (b & 0x0F);
+                else if (b < 0xE0) j += 2 + (((b & 0x07) << 8) | payload[j + 1]);
+                else if (b < 0xF0) j += 4 + ((payload[j + 1] << 16) | (payload[j + 2] << 8) | payload[j + 3]);
+                else j += 1;
+            }
+            return -1;
         }
 
         /// <summary>
