@@ -16,7 +16,7 @@ namespace ObsaTec.TCG
 
         /// <summary>
         /// columnName must be ASCII. Its length byte is the char count while the data is the UTF-8
-        /// bytes, and the cast to byte limits it to 255.
+        /// bytes. Names under 16 characters go in a short atom, longer ones in a medium atom.
         /// </summary>
         public GetMethod(ushort comId, byte[] hsn, byte[] tsn, DataEncoding.TableDefaultRowUID rowId, string columnName)
         {
@@ -30,11 +30,11 @@ namespace ObsaTec.TCG
             // named values. startColumn and endColumn both name the same column, so only that one
             // column is requested.
             buff += new Types.DataBuffer(new DataEncoding.ShortAtom(true, false, (byte)"startColumn".Length, Encoding.UTF8.GetBytes("startColumn")));
-            buff += new Types.DataBuffer(new DataEncoding.ShortAtom(true, false, (byte)columnName.Length, Encoding.UTF8.GetBytes(columnName)));
+            buff += NameAtom(columnName);
             buff += new Types.DataBuffer(new DataEncoding.EndNameToken());
             buff += new Types.DataBuffer(new DataEncoding.StartNameToken());
             buff += new Types.DataBuffer(new DataEncoding.ShortAtom(true, false, (byte)"endColumn".Length, Encoding.UTF8.GetBytes("endColumn")));
-            buff += new Types.DataBuffer(new DataEncoding.ShortAtom(true, false, (byte)columnName.Length, Encoding.UTF8.GetBytes(columnName)));
+            buff += NameAtom(columnName);
             buff += new Types.DataBuffer(new DataEncoding.EndNameToken());
             buff += new Types.DataBuffer(new DataEncoding.EndListToken());
             buff += new Types.DataBuffer(new DataEncoding.EndListToken());
@@ -69,6 +69,18 @@ namespace ObsaTec.TCG
             // length is read from it.
             Payload = _packet.Pack();
             PayloadLength = (uint)Payload.Length;
+        }
+
+        private static Types.DataBuffer NameAtom(string name)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(name);
+            if (name.Length < 16)
+                return new Types.DataBuffer(new DataEncoding.ShortAtom(true, false, (byte)name.Length, bytes));
+            byte[] atom = new byte[bytes.Length + 2];
+            atom[0] = (byte)(0xD0 | ((bytes.Length >> 8) & 0x07));
+            atom[1] = (byte)(bytes.Length & 0xFF);
+            Array.Copy(bytes, 0, atom, 2, bytes.Length);
+            return new Types.DataBuffer(atom);
         }
     }
 
