@@ -30,8 +30,8 @@ namespace ObsaTec.TCG
             _value = value;
             Name = String.Format("Set {0} = {1}",columnName, value.ToString());
             // Same list nesting as SetBand1Locks, but with one name/value pair. The column name's
-            // atom length is its character count, so the name must be ASCII and under 256
-            // characters for the length to equal its UTF-8 byte count.
+            // atom length is its UTF-8 byte count; names over 15 bytes use a medium atom, which
+            // holds up to 2047 bytes.
             DataBuffer buffer = new DataBuffer(new CallToken()) +
                                     new DataBuffer(new ShortAtom(true, false, 8, rowId)) +
                                     new DataBuffer(new ShortAtom(true, false, 8, MethodIdUID.ENTERPRISE_SET)) +
@@ -43,7 +43,7 @@ namespace ObsaTec.TCG
 
                                     new DataBuffer(new StartListToken()) +
                                     new DataBuffer(new StartNameToken()) +
-                                    new DataBuffer(new ShortAtom(true, false, (byte)columnName.Length, Encoding.UTF8.GetBytes(columnName))) +
+                                    ColumnNameAtom(columnName) +
                                     new DataBuffer(Token.ConvertToToken(_value)) +
                                     new DataBuffer(new EndNameToken()) +
 
@@ -73,6 +73,21 @@ namespace ObsaTec.TCG
             MinTransfer = 0;
             Payload = _packet.Pack();
             PayloadLength = (uint)Payload.Length;
+        }
+
+        private static DataBuffer ColumnNameAtom(string columnName)
+        {
+            byte[] nameBytes = Encoding.UTF8.GetBytes(columnName);
+            if (nameBytes.Length <= 15)
+            {
+                return new DataBuffer(new ShortAtom(true, false, (byte)nameBytes.Length, nameBytes));
+            }
+            // Medium atom header: bits 110, byte flag set, sign clear, then an 11-bit length.
+            byte[] atom = new byte[2 + nameBytes.Length];
+            atom[0] = (byte)(0xD0 | ((nameBytes.Length >> 8) & 0x07));
+            atom[1] = (byte)(nameBytes.Length & 0xFF);
+            Array.Copy(nameBytes, 0, atom, 2, nameBytes.Length);
+            return new DataBuffer(atom);
         }
     }
 }
