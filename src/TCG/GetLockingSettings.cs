@@ -115,7 +115,7 @@ namespace ObsaTec.TCG
             Parameters = parameters.ToArray();
         }
 
-        private static int _IndexOfToken(byte[] payload, byte token, int start)
+        internal static int _IndexOfToken(byte[] payload, byte token, int start)
         {
             int j = start;
             while (j < payload.Length)

@@ -102,13 +102,19 @@ namespace ObsaTec.TCG
             {
                 string propName  = string.Empty;
                 string propValue = string.Empty;
-                int startName    = data.ToList().IndexOf(new StartNameToken(), propIdx);        // startName
+                int startName    = GetLockingSettingsResults._IndexOfToken(data, new StartNameToken(), propIdx);        // startName
                 // The loop stops when no named value is left.
                 if (startName == -1)
                     break;
-                int endName      = data.ToList().IndexOf(new EndNameToken(), startName);        // endName
+                int endName      = GetLockingSettingsResults._IndexOfToken(data, new EndNameToken(), startName);        // endName
                 int idx          = startName + 1;
-                // A name may be a short, medium or long atom, but not a tiny atom.
+                // A tiny-atom name marks a named list, whose pairs are read on the next passes.
+                if (TinyAtom.IsTinyAtom(data[idx]))
+                {
+                    propIdx = idx;
+                    continue;
+                }
+                // A property name may be a short, medium or long atom.
                 if (ShortAtom.IsShortAtom(data[idx]))
                 {
                     // Property Name
@@ -213,8 +219,10 @@ namespace ObsaTec.TCG
                 }
                 // The next search resumes at this pair's EndName.
                 propIdx = endName;
-                // Add throws ArgumentException if the same name appears twice in the reply.
-                TPerProperties.Add(propName, propValue);
+                // The first value found for a name is kept, so the device list takes precedence
+                // over the echoed host list.
+                if (!TPerProperties.ContainsKey(propName))
+                    TPerProperties.Add(propName, propValue);
             }
             this.Properties = TPerProperties;
         }
