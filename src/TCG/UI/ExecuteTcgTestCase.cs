@@ -641,6 +641,8 @@ namespace ObsaTec.TCG.UI
                 dgms_Bm0.PrintHeader();
                 dgms_Bm0.Run();
                 dgms_Bm0.PrintResults();
+
+                _DoEndSession(td);
             }
         }
 
@@ -678,6 +680,12 @@ namespace ObsaTec.TCG.UI
                 dgms_Bm1Pre.Run();
                 dgms_Bm1Pre.PrintResults();
 
+                if (Convert.ToUInt64(dgms_Bm1Pre.Results.ReturnData.Parameters.First(r => r.Name.Equals("RangeLength", StringComparison.InvariantCultureIgnoreCase)).Value) == 0)
+                {
+                    _DoEndSession(td);
+                    throw new ApplicationException("Band 1 RangeLength is zero, so there is no range to access.");
+                }
+
                 SetBand1Locks b1l = new SetBand1Locks(td.TCGState.ComID, td.TCGState.HSN, td.TCGState.TSN, true, true);
                 DoSetMethod<SetBand1Locks, SetMethodResults> dsm_Bm1 = new DoSetMethod<SetBand1Locks, SetMethodResults>(td, b1l);
                 dsm_Bm1.PrintHeader();
@@ -713,8 +721,7 @@ namespace ObsaTec.TCG.UI
                 valueObj = Activator.CreateInstance(rangeLengthPair.ValueType);
                 valueObj = rangeLengthPair.Value;
                 // RangeLength counts LBAs from RangeStart inclusive, so start 1000 with length 500
-                // gives end 1499. Under the default unchecked context, a length of 0 at start 0
-                // wraps rangeEnd to ulong.MaxValue.
+                // gives end 1499. A length of 0 is rejected before the lock, since the end would wrap.
                 ulong rangeEnd = ((ulong)valueObj) + rangeStart - 1; // Needs decrement, because the start lba is included.
 
                 int minXfer = 1;
@@ -962,6 +969,8 @@ namespace ObsaTec.TCG.UI
                 dgm.PrintHeader();
                 dgm.Run();
                 dgm.PrintResults();
+
+                _DoEndSession(td);
             }
         }
 
