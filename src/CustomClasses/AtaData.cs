@@ -17,6 +17,8 @@ namespace ObsaTec.CustomClasses
           temp[i] = data[i + 1];
           temp[i + 1] = data[i];
         }
+        if (data.Length % 2 != 0)
+          temp[data.Length - 1] = data[data.Length - 1];
       }
       else
       {
