@@ -76,7 +76,7 @@ namespace ObsaTec.SAS
       {
         if (_results.Status == null)
           FormMain._MainForm.SetErrStatus("Mode Select failed!");
-        if (_results.Status is Exception)
+        else if (_results.Status is Exception)
           ExceptionReporter.Print((Exception)_results.Status, _results.Device, false);
         else if (_results.Status is SenseData)
           _td.ReportWindow.AppendDeviceError((SenseData)_results.Status);
