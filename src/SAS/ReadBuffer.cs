@@ -130,7 +130,7 @@ namespace ObsaTec.SAS
                 // Status is still null when Run stored nothing, for example after the outer catch.
                 if (_results.Status == null) { FormMain._MainForm.SetErrStatus("Read Buffer failed!"); }
 
-                if (_results.Status is Exception) { ExceptionReporter.Print((Exception)_results.Status, _results.Device); }
+                else if (_results.Status is Exception) { ExceptionReporter.Print((Exception)_results.Status, _results.Device); }
                 else if (_results.Status is SenseData) { _td.ReportWindow.AppendDeviceError((SenseData)_results.Status); }
                 else if (_results.Status is SATA.AtaError) { _td.ReportWindow.AppendDeviceError((SATA.AtaError)_results.Status); }
                 else
