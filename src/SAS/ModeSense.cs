@@ -107,7 +107,7 @@ namespace ObsaTec.SAS
                 }
                 // Run stores a boxed 0 as Status on success. It matches none of these type tests
                 // and reaches the last branch.
-                if (_results.Status is Exception) //if exception
+                else if (_results.Status is Exception) //if exception
                 {
                     ExceptionReporter.Print((Exception)_results.Status, _results.Device, false);
                 }
