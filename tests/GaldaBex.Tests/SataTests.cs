@@ -43,7 +43,7 @@ namespace GaldaBex.Tests
 
             public string Report
             {
-                get { return Device.ReportWindow.Controls.Find("rtfReportControl1", true)[0].Text; }
+                get { return DecoderTests.Field<RichTextBox>(Device.ReportWindow, "rtfReportControl1").Text; }
             }
 
             /// <summary>
