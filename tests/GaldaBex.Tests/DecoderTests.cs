@@ -44,6 +44,33 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void EventLogDecoderThatWritesMuchToItsErrorOutputStillGivesItsEntries()
+        {
+            string folder = NewFolder();
+            string capture = Path.Combine(folder, "capture");
+            Directory.CreateDirectory(capture);
+            File.WriteAllBytes(Path.Combine(capture, "EVENTLOG.bin"), new byte[] { 0x31, 0x02, 0, 0, 0x10 });
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.AddDirectory(capture);
+                zip.Save(Path.Combine(folder, "capture.zip"));
+            }
+            // A package decoder that warns at length before printing; it gives up after 15 s if
+            // nobody reads its warnings.
+            string decoder = Path.Combine(folder, "dump_event_log.exe");
+            File.WriteAllText(decoder, "#!/usr/bin/env python3\nimport signal, sys\nsignal.alarm(15)\nsys.stderr.write('warning: reserved field\\n' * 20000)\nsys.stderr.flush()\nprint('1 entries')\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + decoder + "\"").WaitForExit();
+
+            string message = Decode(ProductNames.Optimus, "SCLI", Path.Combine(folder, "capture.zip"), folder);
+
+            Assert.Contains("Successfully decoded", message);
+            using (ZipFile zip = ZipFile.Read(Path.Combine(folder, "capture_Decoded.zip")))
+            {
+                Assert.Contains("1 entries", Entry(zip, "EVENTLOG.txt"));
+            }
+        }
+
+        [Fact]
         public void DecodingSataItemWritesTextFileBesideIt()
         {
             string folder = NewFolder();
@@ -88,7 +115,8 @@ namespace GaldaBex.Tests
 
         /// <summary>
         /// Opens the decoder from the Tools menu and fills it as a user would (the package as its
-        /// Browse button reads it), clicks Decode and returns the message it shows.
+        /// Browse button reads it), clicks Decode and returns the message it shows (closing the
+        /// decoder if that is a failure).
         /// </summary>
         private static string Decode(string product, string tool, string file, string package)
         {
@@ -114,6 +142,11 @@ namespace GaldaBex.Tests
                     {
                         message = Field<string>(form, "msgbox_text");
                         form.Close();
+                    }
+                    else if (decoder != null && decoder.Visible && message != null && !message.StartsWith("Successfully"))
+                    {
+                        // A decode that fails leaves the decoder open.
+                        decoder.Close();
                     }
                 }
             };

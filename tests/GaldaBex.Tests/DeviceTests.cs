@@ -158,6 +158,31 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void FirmwareDownloadToSasDriveStopsAtARefusedChunk()
+        {
+            string folder;
+            FormMain form = _StartOn("0-sas", out folder);
+            try
+            {
+                // The second of three WRITE BUFFER chunks is refused; the first and last are taken.
+                File.WriteAllText(Path.Combine(folder, "3b0500.1.hex"), "00");
+                File.WriteAllText(Path.Combine(folder, "3b0500.2.sense"), "70 00 05 00 00 00 00 0a 00 00 00 00 24 00");
+                File.WriteAllText(Path.Combine(folder, "3b0500.hex"), "00");
+                string image = Path.Combine(folder, "image.bin");
+                File.WriteAllBytes(image, _Image(10000));
+
+                TestApp.Wait(form.DownloadFirmware(image, ScsiDownloadCodeMode.DOWNLOAD_SAVE_ACTIVATE, 4096));
+
+                Assert.Equal(4096, new FileInfo(Path.Combine(folder, "3b050000.out")).Length);
+                Assert.DoesNotContain("Updated Device Firmware Rev", _Report());
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void FirmwareDownloadToSataDriveSendsSectorChunksAndRemainder()
         {
             string folder;

@@ -148,6 +148,33 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void AMeasurementThatFailsMidCaptureFailsTheGeneration()
+        {
+            // Row 3 (voltage 12, upper half) holds a cell the drive can't measure.
+            string root = TestApp.CopySampleDrives("2-nvme");
+            string serial = NewSerial(Path.Combine(root, "2-nvme"));
+            string[] lines = Csv(TestEye()).Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+            lines[4] = lines[4].Replace("3010,", "x,");
+            File.WriteAllText(Path.Combine(root, "2-nvme", "eye_port0.csv"), string.Join(Environment.NewLine, lines));
+            FormMain form = TestApp.Start(root);
+            TestApp.Pump(() => TestDevices.Devices.Any(d => d.SerialNumber == serial));
+            FormMain._FormDevices.RollUpList.Single(p => p.Title == serial).SelectIt();
+            TestDevice td = TestDevices.Devices.Single(d => d.SerialNumber == serial);
+            MainEyeScopeForm eyeScope = form.OpenEyeScope(form.EyeScopeConfigurations(), true);
+            try
+            {
+                TestApp.Pump(() => td.MainEyeScopeControl.EyeGenerationProgressDetail.ProgressCompleted, 120000);
+
+                Assert.DoesNotContain("Eye generation completed", td.MainEyeScopeControl.logOuput.rtfReportControl.Text);
+                Assert.Empty(Directory.GetFiles(HistoryFolder(td)));
+            }
+            finally
+            {
+                Close(eyeScope, form, td);
+            }
+        }
+
+        [Fact]
         public void StopAbortsTheGenerationAndSaysSo()
         {
             MainEyeScopeForm eyeScope = OpenEyeScope(TestEye(), out FormMain form, out TestDevice td);

@@ -130,6 +130,16 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void FirmwareSlotLogShowsTheActiveSlot()
+        {
+            Write("fwslots.txt", "active=2\nslot1=ABCD0001\nslot2=WXYZ\n");
+
+            string report = Click("---NVMe Log Data Completed!---", "Get Log Page", "Firmware Slot Information");
+
+            Assert.Matches(@"ActiveFW Slot\s+0x02", report);
+        }
+
+        [Fact]
         public void SmartLogPageListsTheAttributes()
         {
             Write("smart.txt", "CompositeTemperature=305\nPowerOnHours=77\n");

@@ -221,6 +221,19 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void SelfTestStopsAtAnErrorSense()
+        {
+            _Start(() =>
+            {
+                _Write("03.1.hex", "70 00 02 00 00 00 00 0a 00 00 00 00 04 09 00 80 40 00");
+                _Write("03.hex", "70 00 04 00 00 00 00 0a 00 00 00 00 40 80 00");
+            });
+            string report = _Click("Self-Test Complete", "Self-Test", "Background Short");
+            Assert.Contains("Sense Key=04h ASC=40h ASCQ=80h", report);
+            Assert.DoesNotContain("Self-Test Complete", report);
+        }
+
+        [Fact]
         public void SanitizeOverwriteSendsDialogParametersAndWritesThePattern()
         {
             _Start(() => _Write("drive.txt", "interface=SAS\nblocks=8\n"));
@@ -236,6 +249,19 @@ namespace GaldaBex.Tests
             Assert.Contains("---Sanitize Complete!---", report);
             Assert.Equal(new byte[] { 0x01, 0x00, 0x00, 0x04, 0xA5, 0xA5, 0xA5, 0xA5 }, File.ReadAllBytes(Path.Combine(_drive, "48810000.out")));
             Assert.Equal(Enumerable.Repeat((byte)0xA5, 8 * 512), File.ReadAllBytes(Path.Combine(_drive, "media.bin")));
+        }
+
+        [Fact]
+        public void SanitizeStopsAtAnErrorSense()
+        {
+            _Start(() =>
+            {
+                _Write("drive.txt", "interface=SAS\nblocks=8\n");
+                _Write("03.hex", "70 00 03 00 00 00 00 0a 00 00 00 00 31 03");
+            });
+            string report = _Click("Sanitize Complete", "Sanitize", "Perform a sanitize block erase");
+            Assert.Contains("Sense Key=03h ASC=31h ASCQ=03h", report);
+            Assert.DoesNotContain("Sanitize Complete", report);
         }
 
         [Fact]

@@ -224,6 +224,44 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void SmartWriteLogWithThePlaceholderLeftSelectedWritesNothing()
+        {
+            using (Session s = new Session())
+            {
+                string file = Path.Combine(s.Drive, "..", "log.bin");
+                File.WriteAllBytes(file, new byte[512]);
+                string message = null;
+                using (Timer boxes = new Timer { Interval = 50 })
+                {
+                    boxes.Tick += (o, e) =>
+                    {
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                        if (box != null)
+                        {
+                            message = DecoderTests.Field<string>(box, "msgbox_text");
+                            box.Close();
+                        }
+                    };
+                    boxes.Start();
+                    s.ClickWithDialog("SMART Write Log", dialog =>
+                    {
+                        Find<ComboBox>(dialog, "comboBoxSMARTLogDataSelect").Text = file;
+                        Find<ComboBox>(dialog, "comboBoxLogAddress").SelectedIndex = 0;
+                        Find<TextBox>(dialog, "textBoxBlocks").Text = "1";
+                        Find<Button>(dialog, "buttonOk").PerformClick();
+                        if (dialog.Visible)
+                        {
+                            Find<Button>(dialog, "buttonCancel").PerformClick();
+                        }
+                    }, "SATA", "SMART", "Write Log...");
+                }
+
+                Assert.Contains("SMART Log Address", message);
+                Assert.Empty(Directory.GetFiles(s.Drive, "b0d6*.out"));
+            }
+        }
+
+        [Fact]
         public void SmartButtonOnTileShowsTheAttributeTable()
         {
             using (Session s = new Session())
@@ -232,6 +270,33 @@ namespace GaldaBex.Tests
 
                 string report = s.WaitFor("---SMART Read Data Complete!---");
                 Assert.Matches(@"9\s+Power_On_Hours\s+3200\s+100\s+100\s+56040000000000", report);
+            }
+        }
+
+        [Fact]
+        public void SmartOnPegasusShowsLifeRemainingAsHundredMinusLifeUsed()
+        {
+            using (Session s = new Session(drive =>
+            {
+                byte[] identify = ReadHex(Path.Combine(drive, "ec.hex"));
+                byte[] model = System.Text.Encoding.ASCII.GetBytes("SDLF1DAM-400G-1H01".PadRight(40));
+                for (int i = 0; i < model.Length; i++)
+                {
+                    identify[54 + (i ^ 1)] = model[i];
+                }
+                WriteHex(Path.Combine(drive, "ec.hex"), identify);
+                byte[] smart = new byte[512];
+                // Attribute 245, 30 % of the drive's life used.
+                new byte[] { 0xF5, 0x32, 0x00, 0x64, 0x64, 30, 0, 0, 0 }.CopyTo(smart, 2);
+                WriteHex(Path.Combine(drive, "b0d0.hex"), smart);
+            }))
+            {
+                s.Form.DoSmartReadAttributes();
+
+                string report = s.WaitFor("---SMART Read Data Complete!---");
+                Assert.Matches(@"245\s+Percent Drive Life Remaining.*Percent Drive Life Remaining=70", report);
+                s.Tile.Expand();
+                Assert.Equal("30%", ((DeviceStatBox)s.Tile.Controls.Find("deviceStatBox1", true)[0]).StatisticText);
             }
         }
 

@@ -20,10 +20,10 @@ namespace GaldaBex.Tests
         private static readonly byte[] _TSN = { 0x00, 0x00, 0x10, 0x01 };
 
         /// <summary>
-        /// Selects the drive's tile, opens the TCG window from the Test menu, runs the case there
-        /// and returns the drive's report.
+        /// Selects the drive's tile, opens the TCG window from the Test menu, types texts into the
+        /// case's boxes in order, runs the case there and returns the drive's report.
         /// </summary>
-        private static string RunCase(FormMain form, TestDevice td, TcgTestCase testCase)
+        private static string RunCase(FormMain form, TestDevice td, TcgTestCase testCase, params string[] texts)
         {
             FormMain._FormDevices.RollUpList.Last(p => p.Title == td.SerialNumber).SelectIt();
             ToolStripMenuItem test = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Test");
@@ -34,6 +34,11 @@ namespace GaldaBex.Tests
                 ComboBox cases = Controls(tcg).OfType<ComboBox>().Single();
                 cases.SelectedItem = testCase.Name;
                 typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cases, new object[] { System.EventArgs.Empty });
+                TextBox[] boxes = Controls(tcg).OfType<TextBox>().ToArray();
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    boxes[i].Text = texts[i];
+                }
                 Controls(tcg).OfType<Button>().Single(b => b.Text == "Run").PerformClick();
                 TestApp.Pump(() => false, 300);
             }
@@ -120,6 +125,70 @@ namespace GaldaBex.Tests
                 Assert.False(td.TCGState.HasOpenSession);
                 // The last thing sent is the end of the session.
                 Assert.Equal(new EndSession(0x07FE, _HSN, _TSN).Pack(512), File.ReadAllBytes(Path.Combine(drive, "b50107fe.out")));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void Level0DiscoverySkipsAFeatureItDoesNotKnow()
+        {
+            string root = TestApp.CopySampleDrives("0-sas");
+            string discovery = Path.Combine(root, "0-sas", "a2010001.hex");
+            File.WriteAllText(discovery, File.ReadAllText(discovery)
+                .Replace("00 00 00 60 00 00 00 01", "00 00 00 70 00 00 00 01")
+                .Replace("# Locking feature", "00 03 10 0c 00 00 00 00 00 00 00 00 00 00 00 00\n# Locking feature"));
+            FormMain form = TestApp.Start(root);
+            try
+            {
+                TestDevice td = TestDevices.Devices.Single();
+                string report = RunCase(form, td, TcgTestCase.ENTERPRISE_SSC_DISCOVERY);
+
+                Assert.Contains("Media Encryption               = True", report);
+                Assert.Contains("---Level 0 Discovery Complete!---", report);
+                Assert.Equal(0x07FE, td.TCGState.ComID);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void LockUnlockOnBand1OfZeroLengthWritesNoMedia()
+        {
+            string root = TestApp.CopySampleDrives("0-sas");
+            string drive = Path.Combine(root, "0-sas");
+            File.Move(Path.Combine(drive, "a20107fe.hex"), Path.Combine(drive, "a20107fe.1.hex"));
+            string band1 = Answer(new StartListToken(), new StartListToken(),
+                new StartNameToken(), new ShortAtom(true, false, 10, Encoding.UTF8.GetBytes("RangeStart")), new TinyAtom(false, 0), new EndNameToken(),
+                new StartNameToken(), new ShortAtom(true, false, 11, Encoding.UTF8.GetBytes("RangeLength")), new TinyAtom(false, 0), new EndNameToken(),
+                new EndListToken(), new EndListToken(), new EndOfDataToken(), new MethodStatusList());
+            string[] answers =
+            {
+                Answer(new CallToken(), new ShortAtom(true, false, 8, SpecialPurposeUID.SMUID), new ShortAtom(true, false, 8, SessionManagerMethodUID.SYNC_SESSION),
+                    new StartListToken(), new ShortAtom(false, false, 3, _HSN), new ShortAtom(false, false, 4, _TSN), new EndListToken(), new EndOfDataToken(), new MethodStatusList()),
+                Answer(new StartListToken(), new TinyAtom(false, 1), new EndListToken(), new EndOfDataToken(), new MethodStatusList()),
+                band1,
+                Answer(new StartListToken(), new EndListToken(), new EndOfDataToken(), new MethodStatusList()),
+                band1,
+                Answer(new EndOfSessionToken()),
+            };
+            for (int i = 0; i < answers.Length; i++)
+            {
+                File.WriteAllText(Path.Combine(drive, "a20107fe." + (i + 2) + ".hex"), answers[i]);
+            }
+            FormMain form = TestApp.Start(root);
+            try
+            {
+                TestDevice td = TestDevices.Devices.Single();
+                RunCase(form, td, TcgTestCase.ENTERPRISE_SSC_DISCOVERY);
+                string report = RunCase(form, td, TcgTestCase.LOCK_UNLOCK, "BandMaster1Pin");
+
+                Assert.Contains("Band 1 RangeLength is zero", report);
+                Assert.DoesNotContain("[Sequential Write]", report);
             }
             finally
             {
