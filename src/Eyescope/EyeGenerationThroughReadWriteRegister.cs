@@ -135,7 +135,7 @@ namespace ObsaTec.Eyescope
         /// <summary>
         /// Runs the full capture: enable, find the centre, read the link rate, set the population
         /// count, capture both halves, and finally restore the registers. The return value is an
-        /// INTERLIB status code, not a phase, despite being held in nPhase.
+        /// INTERLIB status code.
         /// </summary>
         internal int CaptureEyeData(int port, int iterationNumber)
         {
@@ -143,7 +143,7 @@ namespace ObsaTec.Eyescope
             int nPhaseStep = 1;
             int nPhaseLeftEdge = 0;
             int nPhaseRightEdge = 0;
-            int nPhase = 1;
+            int nRetVal = 1;
             this.port = port;
             // A new grid is allocated on every call, so an array obtained earlier through
             // CapturedEyeData is never overwritten by a later capture.
@@ -171,11 +171,11 @@ namespace ObsaTec.Eyescope
                 // Tracing is turned off for the many register commands in a capture, and is set to
                 // 1 in the finally block.
                 api.setTraceMode(0);
-                nPhase = EnableEOMRegisterValues();
-                if (nPhase == INTERLIB_SUCCESS)
+                nRetVal = EnableEOMRegisterValues();
+                if (nRetVal == INTERLIB_SUCCESS)
                 {
-                    nPhase = FindEyeCenter(port, ref nPhaseStart);
-                    if (nPhase == INTERLIB_SUCCESS)
+                    nRetVal = FindEyeCenter(port, ref nPhaseStart);
+                    if (nRetVal == INTERLIB_SUCCESS)
                     {
                         pctCmplt = 33;
                         _td.MainEyeScopeControl.logOuput.rtfReportControl.AppendText(string.Format("{0}%...", pctCmplt));
@@ -219,8 +219,8 @@ namespace ObsaTec.Eyescope
                         nPhaseRightEdge = (nPhaseStart + (EOM.Total_Phase * nPhaseStep));
                         if (SetPopulationCount(port, 100000) == INTERLIB_SUCCESS)
                         {
-                            nPhase = CaptureUpperLowerHalfOfEye(port, nPhaseStep, nPhaseLeftEdge, nPhaseRightEdge, pctCmplt);
-                            if (nPhase == INTERLIB_SUCCESS)
+                            nRetVal = CaptureUpperLowerHalfOfEye(port, nPhaseStep, nPhaseLeftEdge, nPhaseRightEdge, pctCmplt);
+                            if (nRetVal == INTERLIB_SUCCESS)
                             {
                                 
                                 pctCmplt = 100;
@@ -239,7 +239,7 @@ namespace ObsaTec.Eyescope
                 DisableEOMRegisterValues();
                 api.setTraceMode(1);
             }
-            return nPhase;
+            return nRetVal;
         }
 
         /// <summary>
