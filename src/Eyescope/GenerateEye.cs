@@ -48,9 +48,9 @@ namespace ObsaTec.Eyescope
         private ObsaTec.CommandBuilder.DeviceCommandResults _results;
         
         /// <summary>
-        /// Instance for reading buffer.
+        /// SEND DIAGNOSTIC CDB that GenerateData sends.
         /// </summary>
-        private ObsaTec.SAS.Cdb6Byte rdBuf = new ObsaTec.SAS.Cdb6Byte();
+        private ObsaTec.SAS.Cdb6Byte sendDiagnosticCdb = new ObsaTec.SAS.Cdb6Byte();
 
         /// <summary>
         /// Interface to get the generated result from previous execution.Access is public for getting the results from Outside.
@@ -90,17 +90,17 @@ namespace ObsaTec.Eyescope
         {
             // Throws InvalidCastException if the test device is not a SasDevice.
             SasDevice tempDevice = (SasDevice)_td;
-            ObsaTec.SAS.Cdb6Byte tempLogBuf = new ObsaTec.SAS.Cdb6Byte();
-            tempLogBuf.OpCode = 0x1C;       // Log Sense Opcode
-            tempLogBuf.Byte1 = 0x01;       
-            tempLogBuf.Byte2 = 0xE0;
-            tempLogBuf.Byte3 = 0x27;
-            tempLogBuf.Byte4 = 0x10;
-            tempLogBuf.Control = 0x00;
+            ObsaTec.SAS.Cdb6Byte receiveDiagnosticCdb = new ObsaTec.SAS.Cdb6Byte();
+            receiveDiagnosticCdb.OpCode = OpCodes.RECEIVE_DIAGNOSTIC_RESULTS;
+            receiveDiagnosticCdb.Byte1 = 0x01;       
+            receiveDiagnosticCdb.Byte2 = 0xE0;
+            receiveDiagnosticCdb.Byte3 = 0x27;
+            receiveDiagnosticCdb.Byte4 = 0x10;
+            receiveDiagnosticCdb.Control = 0x00;
 
             try
             {
-                tempDevice.ExecuteCDB(tempLogBuf.GetBytes(), new byte[0], 10000);
+                tempDevice.ExecuteCDB(receiveDiagnosticCdb.GetBytes(), new byte[0], 10000);
                 ObsaTec.SAS.SenseData senseData = new ObsaTec.SAS.SenseData(tempDevice.StatusBuffer);
 
                 // On a sense error the status is recorded and DataInBuffer keeps whatever it held
@@ -138,29 +138,29 @@ namespace ObsaTec.Eyescope
             // Test Port
             int tempTestPort = _parameters.port;            
             
-            byte[] tempCdbValue = new byte[8];
-            tempCdbValue[0] = 0xE0;
+            byte[] sendDiagnosticParameters = new byte[8];
+            sendDiagnosticParameters[0] = 0xE0;
             // Bytes 2-3 carry the minimum return length, most significant byte first. Byte 1 stays
             // zero.
-            tempCdbValue[2] = (byte)((tempBytesReturnMinLength & 0xFF00) >> 8);
-            tempCdbValue[3] = (byte)((tempBytesReturnMinLength & 0xFF));
-            tempCdbValue[4] = (byte)((tempTestPort & 0xFF000000) >> 32);
+            sendDiagnosticParameters[2] = (byte)((tempBytesReturnMinLength & 0xFF00) >> 8);
+            sendDiagnosticParameters[3] = (byte)((tempBytesReturnMinLength & 0xFF));
+            sendDiagnosticParameters[4] = (byte)((tempTestPort & 0xFF000000) >> 32);
             // Bytes 5-7 carry the low three bytes of the port, most significant first.
-            tempCdbValue[5] = (byte)((tempTestPort & 0xFF0000) >> 16);
-            tempCdbValue[6] = (byte)((tempTestPort & 0xFF00) >> 8);
-            tempCdbValue[7] = (byte)((tempTestPort & 0xFF));           
+            sendDiagnosticParameters[5] = (byte)((tempTestPort & 0xFF0000) >> 16);
+            sendDiagnosticParameters[6] = (byte)((tempTestPort & 0xFF00) >> 8);
+            sendDiagnosticParameters[7] = (byte)((tempTestPort & 0xFF));           
 
-            // rdBuf is a field, so its bytes are rewritten on each call.
-            rdBuf.OpCode = 0x1D;               //Write Buffer Opcode
-            rdBuf.Byte1 = 0x01;
-            rdBuf.Byte2 = 0x00;
-            rdBuf.Byte3 = 0x00;
-            rdBuf.Byte4 = 0x00;
-            rdBuf.Control = 0x00;
+            // sendDiagnosticCdb is a field, so its bytes are rewritten on each call.
+            sendDiagnosticCdb.OpCode = OpCodes.SEND_DIAGNOSTIC;
+            sendDiagnosticCdb.Byte1 = 0x01;
+            sendDiagnosticCdb.Byte2 = 0x00;
+            sendDiagnosticCdb.Byte3 = 0x00;
+            sendDiagnosticCdb.Byte4 = 0x00;
+            sendDiagnosticCdb.Control = 0x00;
 
             try
             {
-                tempDevice.ExecuteCDB(rdBuf.GetBytes(), tempCdbValue, 0);
+                tempDevice.ExecuteCDB(sendDiagnosticCdb.GetBytes(), sendDiagnosticParameters, 0);
                 ObsaTec.SAS.SenseData senseData = new ObsaTec.SAS.SenseData(tempDevice.StatusBuffer);
 
                 if (senseData.HasError)
