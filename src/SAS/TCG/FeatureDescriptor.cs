@@ -89,7 +89,7 @@ namespace ObsaTec.SAS.TCG
             Length = data[_LENGTH_POS];
             // Take stops at the end of the array, so a Length larger than the bytes present yields
             // fewer bytes with no error. Length 12 on a 10-byte array gives 6 bytes.
-            FeatureDependentData = data.Skip(4).Take(Length).ToArray();
+            FeatureDependentData = data.Skip(_FEATURE_DEPENDENT_POS).Take(Length).ToArray();
         }
 
         /// <summary>
