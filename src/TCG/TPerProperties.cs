@@ -89,10 +89,9 @@ namespace ObsaTec.TCG
         private void _GetProperties(byte[] data)
         {
             Dictionary<string, string> TPerProperties = new Dictionary<string, string>();
-            // Raw token bytes are used here; 0xF8 and 0xF9 are the Call and EndOfData values
-            // marked in StartSession.
-            int startList   = data.ToList().IndexOf((byte)0xF8);                    // call
-            int endList     = data.ToList().LastIndexOf((byte)0xF9);                // endOfData
+            // The Call and EndOfData tokens convert implicitly to their bytes, 0xF8 and 0xF9.
+            int startList   = data.ToList().IndexOf(new CallToken());               // call
+            int endList     = data.ToList().LastIndexOf(new EndOfDataToken());      // endOfData
 
             // Each pass looks for the next StartName after propIdx. Names are found at any nesting
             // depth, so pairs from every list in the reply end up in one dictionary.
