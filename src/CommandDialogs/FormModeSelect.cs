@@ -128,7 +128,7 @@ namespace ObsaTec.CommandDialogs
             this.dataGridViewParameters.DataSource = null;
 
             string pg = (string)this.comboBoxPages.SelectedValue;
-            string zups = new String(pg.ToCharArray(), 0, 4);
+            string pageAndSubpage = new String(pg.ToCharArray(), 0, 4);
             string handler = pg.Substring(6);
 
             // Example: "0A01h-X" gives page code 0x0A, then subpage code 0x01.
