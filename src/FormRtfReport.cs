@@ -204,9 +204,9 @@ namespace ObsaTec
 
         public void updateProgress(string commandName, string value)
         {
-            string mEAddr = null;
+            string oldValue = null;
             // A name that is already present gets its value replaced, so each name appears once.
-            if (_runningDevices.TryGetValue(commandName, out mEAddr))
+            if (_runningDevices.TryGetValue(commandName, out oldValue))
             {
                 _runningDevices[commandName] = value;
             }
