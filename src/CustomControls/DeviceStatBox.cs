@@ -81,8 +81,8 @@ namespace ObsaTec.CustomControls
             ToolTipText = toolTipText;
             // Minimum goes before maximum; a minimum above the current maximum raises the bar's
             // maximum to match.
-            MinimumValue = (int)minValue;
-            MaximumValue = (int)maxValue;
+            MinimumValue = minValue;
+            MaximumValue = maxValue;
         }
 
         private void UpdateToolTip()

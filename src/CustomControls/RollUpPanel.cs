@@ -335,7 +335,7 @@ namespace ObsaTec.CustomControls {
 
 			// Calculate the maximum temperature statistic
 			deviceStatBox2.updateDeviceStatBox ("Max Temp", "S.M.A.R.T. Maximum Temperature", td.MaxTemp.ToString() + "C",
-										   "Maximum public device temperature ever recorded.", 0, (int)td.TempThreshold);
+										   "Maximum public device temperature ever recorded.", 0, td.TempThreshold);
 			val = 0;
             if (Int32.TryParse(td.MaxTemp.ToString(), out val))
             {
@@ -344,7 +344,7 @@ namespace ObsaTec.CustomControls {
 
 			// Calculate the current temperature statistic
 			deviceStatBox3.updateDeviceStatBox ("Cur Temp", "S.M.A.R.T. Current Temperature", td.CurrentTemp.ToString() + "C",
-										   "Current public device temperature.", 0, (int)td.TempThreshold);
+										   "Current public device temperature.", 0, td.TempThreshold);
 			val = 0;
             if (Int32.TryParse(td.CurrentTemp.ToString(), out val))
             {
@@ -353,7 +353,7 @@ namespace ObsaTec.CustomControls {
 
             // Calculate the retired blocks statistic
 			deviceStatBox4.updateDeviceStatBox ("RBC", "S.M.A.R.T. Retired Block Count", td.RBC.ToString(),
-										   "The total number of retired blocks.", 0, (int)td.RBCThreshold);
+										   "The total number of retired blocks.", 0, td.RBCThreshold);
 			val = 0;
             if (Int32.TryParse(td.RBC.ToString(), out val))
             {
@@ -365,7 +365,7 @@ namespace ObsaTec.CustomControls {
 			// WriteAmp is held in hundredths, so a raw 250 displays as "2.5". float.ToString uses
 			// the current culture, so some locales show "2,5".
 			deviceStatBox5.updateDeviceStatBox ("WA", "S.M.A.R.T. Write Amplification", writeAmp.ToString (),
-										   "The flash write amplification calculation.", 0, (int)td.WriteAmpThreshold);
+										   "The flash write amplification calculation.", 0, td.WriteAmpThreshold);
 			val = 0;
 			if (Int32.TryParse(td.WriteAmp.ToString(), out val)) {
 				deviceStatBox5.StatisticValue = val / 100;
@@ -421,7 +421,7 @@ namespace ObsaTec.CustomControls {
 
 			// Calculate the current temperature statistic
 			deviceStatBox2.updateDeviceStatBox ("Cur Temp", "S.M.A.R.T. Current Temperature", td.CurrentTemp.ToString () + "C",
-										   "Current public device temperature.", 0, (int)td.TempThreshold);
+										   "Current public device temperature.", 0, td.TempThreshold);
 			// In this path the current temperature is text only. The bar is disabled, and
 			// StatisticValue is not set here, so it keeps any earlier value.
 			deviceStatBox2.progressBarStat.Enabled = false;

@@ -322,7 +322,7 @@ namespace ObsaTec.CustomControls
             AppendText(err, FontStyle.Italic, Color.Red);
 
             // The dump covers only the first SenseDataLength bytes of RawData.
-            CustomClasses.HexBufferString hexBuffer = new CustomClasses.HexBufferString(data.RawData, (int)data.SenseDataLength);
+            CustomClasses.HexBufferString hexBuffer = new CustomClasses.HexBufferString(data.RawData, data.SenseDataLength);
             AppendText(Environment.NewLine + hexBuffer.ToString() + Environment.NewLine, FontStyle.Italic, Color.Red);
         }
 
@@ -366,7 +366,7 @@ namespace ObsaTec.CustomControls
                 else if (ex is ExceptionHandlers.DeviceException)
                 {
                     ExceptionHandlers.DeviceException deviceException = (ExceptionHandlers.DeviceException)ex;
-                    CustomClasses.HexBufferString hexBuffer = new CustomClasses.HexBufferString(deviceException.StatusBuffer, (int)deviceException.StatusBuffer.Length);
+                    CustomClasses.HexBufferString hexBuffer = new CustomClasses.HexBufferString(deviceException.StatusBuffer, deviceException.StatusBuffer.Length);
                     string err = string.Format("{0}IO Control Status = {1}{2}{3}", header, deviceException.GetIocStatusString(), Environment.NewLine, (int)deviceException.IocStatus >= 0 ? hexBuffer.ToString() : string.Empty);
 
                     this.SafeInvoke(d => { return d.SelectedText = err + Environment.NewLine; });

@@ -101,7 +101,7 @@ namespace ObsaTec.Eyescope
             {
                 // Failures are returned as a boxed -2 rather than an image, so callers must check
                 // the type before casting.
-                return (object)-2;
+                return -2;
             }
 
             var cols = lines[1].Split(',').Length; //no of items in single line separated with ','
@@ -109,7 +109,7 @@ namespace ObsaTec.Eyescope
             //Handling cases where scripts provide files without exactly 65 columns
             if (cols != _numColsCSVFile)
             {
-                return (object)-2;
+                return -2;
             }
 
             // The array is padded by two in each dimension. Row 0 is never filled and stays zero.
@@ -122,7 +122,7 @@ namespace ObsaTec.Eyescope
                 var row = lines[r].Split(',');
                 if (row.Length < (cols - 1))
                 {
-                    return (object)-2;
+                    return -2;
                 }
                 
                 for (var c = 0; c < (cols - 1); c++)
@@ -136,7 +136,7 @@ namespace ObsaTec.Eyescope
                     else
                     {
                         // A single non-integer field rejects the whole file.
-                        return (object)-2;
+                        return -2;
                     }
                 }
             }

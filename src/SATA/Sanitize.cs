@@ -157,7 +157,7 @@ namespace ObsaTec.SATA
 							{
 								System.Threading.Thread.Sleep( delay );
 
-								Sanitize c = new Sanitize( (TestDevice)device, Types.SanitizeAction.STATUS );
+								Sanitize c = new Sanitize( device, Types.SanitizeAction.STATUS );
 								c.Run();
 								var normalOutput = ( (SanitizeResults)c.ReturnData ).NormalOutput;
 								var pollStatus = ( (SanitizeResults)c.ReturnData ).Status;

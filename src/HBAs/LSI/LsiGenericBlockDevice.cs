@@ -129,8 +129,8 @@ namespace ObsaTec.HBAs.LSI
                 {
                     // Example: 5120 bytes with transferLen 4 gives 2048-byte chunks. That is two
                     // full writes at offsets +0 and +4, then 1024 bytes at +8 with a count of 2.
-                    int numWrites = ((int)fileBuffer.Length / (transferLen * 512));
-                    int remWrites = (int)(fileBuffer.Length % (transferLen * 512));
+                    int numWrites = (fileBuffer.Length / (transferLen * 512));
+                    int remWrites = (fileBuffer.Length % (transferLen * 512));
 
                     for (int i = 0; i < numWrites; i++)
                     {
@@ -166,8 +166,8 @@ namespace ObsaTec.HBAs.LSI
                 {
                     // Example: 10000 bytes with transferLen 4096 gives writes at offsets +0 and
                     // +4096, then 1808 bytes at +8192.
-                    int numWrites = ((int)fileBuffer.Length / transferLen);
-                    int remWrites = (int)(fileBuffer.Length % transferLen);
+                    int numWrites = (fileBuffer.Length / transferLen);
+                    int remWrites = (fileBuffer.Length % transferLen);
 
                     for (int i = 0; i < numWrites; i++)
                     {

@@ -338,7 +338,7 @@ namespace ObsaTec.OSV.Custom
                     else if (inquiry.Results.Status is Exception)
                     {
                         Exception ex = (Exception)inquiry.Results.Status;
-                        ExceptionReporter.Print(ex, (TestDevice)device, false);
+                        ExceptionReporter.Print(ex, device, false);
                     }
                     else
                     {

@@ -108,7 +108,7 @@ namespace ObsaTec.SAS.TCG
 				this._results.Device.ReportWindow.AppendLine("---Start Session Complete!---");
 				FormMain._FormDevices.UpdateDevice(this._results.Device);
 			}
-			catch (Exception ex) { ObsaTec.ExceptionHandlers.ExceptionReporter.Print(ex, (TestDevice)_sd, false); }
+			catch (Exception ex) { ObsaTec.ExceptionHandlers.ExceptionReporter.Print(ex, _sd, false); }
 		}
 	}
 
