@@ -6,13 +6,9 @@ namespace ObsaTec.CustomClasses
   {
     public static int CapacityGB(long maxLba, long sectorSize)
     {
-      int capGB = -1;
-
       // maxLba is the last address, so sectors = maxLba + 1. (1953525167 + 1) × 512 / 1E9 gives
       // 1000 decimal GB.
-      capGB = Convert.ToInt32(((maxLba + 1) * sectorSize) / 1E+9);
-
-      return capGB;
+      return Convert.ToInt32(((maxLba + 1) * sectorSize) / 1E+9);
     }
 
     public static double GetXferRate(ulong numOfTransferredSectors, int sectorSize, double duration)
