@@ -164,7 +164,7 @@ namespace ObsaTec.SAS {
                     // Missing leading bytes become zero, and extra leading input bytes are
                     // dropped. For example, input {0x01, 0x2C} in a 4-byte field gives 00 00 01
                     // 2C.
-                    byte[] inputBytes = ParseValue(param, value).ToString().ConvertStringIntToByteArray();
+                    byte[] inputBytes = ParseValue(param, value).ToByteArray();
                     int expectedByteSize = param.Range.GetBitSize() / 8;
                     int inputPtr = inputBytes.Length - 1;
                     for (int i = expectedByteSize - 1; i >= 0; i--) {
