@@ -173,28 +173,16 @@ namespace ObsaTec.CommandDialogs
             _parameters.MinXfer = labelledTextBoxMinXfer.Text.Trim();
 
             // Check the options
-            if (!CheckOptions())
+            if (!CheckOptions(out int commandCount))
             {
                 MessageBox.Show("You must enter a number for the skip count.", "Options", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
             _parameters.AccessType = comboBoxOperation.Text.Trim();
-            // The command count is parsed in the form CheckOptions accepted; its value is stored
-            // as given, with no lower bound applied.
-            string countText = labelledTextBoxCommandCount.Text;
-            if (countText.StartsWith("0x"))
-            {
-                _parameters.CommandCount = int.Parse(countText.Remove(0, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-            }
-            else if (countText.EndsWith("h"))
-            {
-                _parameters.CommandCount = int.Parse(countText.Remove(countText.Length - 1, 1), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-            }
-            else
-            {
-                _parameters.CommandCount = int.Parse(countText.Trim());
-            }
+            // The command count is the value CheckOptions parsed, in whichever form it accepted;
+            // it is stored as given, with no lower bound applied.
+            _parameters.CommandCount = commandCount;
 
             // Check for data pattern
             if (!CheckDataPattern())
@@ -367,14 +355,14 @@ namespace ObsaTec.CommandDialogs
         }
 
         /// <summary>
-        /// The command count takes the same decimal, "0x" or "h" forms.
+        /// The command count takes the same decimal, "0x" or "h" forms, and checkValue gives back
+        /// its value.
         /// </summary>
-        private bool CheckOptions()
+        private bool CheckOptions(out int checkValue)
         {
             bool result = true;
 
             // Check count
-            int checkValue;
             if (labelledTextBoxCommandCount.Text.StartsWith("0x"))
             {
                 if (!Int32.TryParse(labelledTextBoxCommandCount.Text.Remove(0, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out checkValue))
