@@ -45,7 +45,11 @@ namespace ObsaTec
                 {
                     form = new FormHsas(type);
                 }
-                form.Show(dockPanelMain);
+                // A console whose scan found no device has closed itself.
+                if (!form.IsDisposed)
+                {
+                    form.Show(dockPanelMain);
+                }
             }
             catch (NullReferenceException ex)
             {

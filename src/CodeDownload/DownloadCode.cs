@@ -332,17 +332,17 @@ namespace ObsaTec.CodeDownload
                                 if (cmdStatus.HasError)
                                 {
                                     // Sense key 02 with ASC 04 means the unit is not ready yet, so
-                                    // a dot is printed and the drive is polled again. Any error
-                                    // other than the three matched here is also polled again,
-                                    // without a dot.
+                                    // a dot is printed and the drive is polled again. A unit
+                                    // attention other than the one matched below is also polled
+                                    // again, without a dot.
                                     if (cmdStatus.SK == "02" && cmdStatus.ASC == "04")
                                     {
                                         _td.ReportWindow.AppendText("...");
                                     }
-                                    else if (cmdStatus.SK == "05")
+                                    else if (cmdStatus.SK != "06")
                                     {
-                                        // Sense key 05 (illegal request) ends the wait as a
-                                        // failure.
+                                        // Any other sense key, such as 05 (illegal request) or 04
+                                        // (hardware error), ends the wait as a failure.
                                         complete = true;
                                         _td.ReportWindow.AppendText("FAILED!" + Environment.NewLine, FontStyle.Bold, Color.Red);
                                         _results.Device = sasDevice;

@@ -69,9 +69,9 @@ namespace ObsaTec.CustomClasses
             new NANDTechnology('S', NANDSize._1Xnm, NANDType.eMLC, "SelleTor");
             new NANDTechnology('T', NANDSize._1Xnm, NANDType.TLC_x3, "SelleTor");
             new NANDTechnology('U', NANDSize._1Ynm, NANDType.SLC, "SelleTor");
-            new NANDTechnology('U', NANDSize._1Ynm, NANDType.MLC_x2, "SelleTor");
-            new NANDTechnology('U', NANDSize._1Ynm, NANDType.eMLC, "SelleTor");
-            new NANDTechnology('U', NANDSize._1Ynm, NANDType.TLC_x3, "SelleTor");
+            new NANDTechnology('V', NANDSize._1Ynm, NANDType.MLC_x2, "SelleTor");
+            new NANDTechnology('W', NANDSize._1Ynm, NANDType.eMLC, "SelleTor");
+            new NANDTechnology('X', NANDSize._1Ynm, NANDType.TLC_x3, "SelleTor");
             new NANDTechnology('1', NANDSize._1Znm, NANDType.MLC_x2, "SelleTor");
             new NANDTechnology('2', NANDSize._1Znm, NANDType.eMLC, "SelleTor");
             new NANDTechnology('3', NANDSize._1Znm, NANDType.TLC_x3, "SelleTor");

@@ -31,6 +31,7 @@ namespace ObsaTec.DiagnosticReport
             PowerOnHours = summary.PowerOnHours;
             SerialNumber = summary.SerialNumber;
             Temperature = summary.Temperature;
+            WWN = summary.WWN;
         }
 
         public override string GetSummaryReport()

@@ -30,6 +30,7 @@ namespace ObsaTec.DiagnosticReport
             PowerOnHours = summary.PowerOnHours;
             SerialNumber = summary.SerialNumber;
             Temperature = summary.Temperature;
+            WWN = summary.WWN;
         }
 
         public override string GetSummaryReport()
@@ -68,6 +69,7 @@ namespace ObsaTec.DiagnosticReport
             PowerOnHours = summary.PowerOnHours;
             SerialNumber = summary.SerialNumber;
             Temperature = summary.Temperature;
+            WWN = summary.WWN;
         }
 
         public override string GetSummaryReport()

@@ -46,7 +46,7 @@ namespace ObsaTec.Eyescope
             /// <summary>
             /// Holds -1 when no count is entered.
             /// </summary>
-            internal int iterationCount;
+            internal int iterationCount = -1;
             internal List<int> channel = new List<int>();
 
             public config() { }
@@ -265,8 +265,10 @@ namespace ObsaTec.Eyescope
 
         private void txtBoxIterationCount_TextChanged(object sender, EventArgs e)
         {
-            // An empty box maps to the -1 sentinel that IsIterationCountEmpty checks.
-            _savedConfiguration.iterationCount = (txtBoxIterationCount.Text == "" ? -1 : Convert.ToInt32(txtBoxIterationCount.Text));
+            // An empty box, or text that is no number (pasted), maps to the -1 sentinel that
+            // IsIterationCountEmpty checks.
+            int count;
+            _savedConfiguration.iterationCount = int.TryParse(txtBoxIterationCount.Text, out count) ? count : -1;
             if (IsIterationCountEmpty())
             {
                 errorProvider2.SetError(txtBoxIterationCount, "Please enter value of iteration count before running eye diagram");

@@ -18,8 +18,8 @@ namespace ObsaTec.OSV
     {
         private OSVDevice td;
         /// <summary>
-        /// Last event state handled, started from a value cast from 0xff; HandlOSVEvent compares
-        /// against it before recolouring.
+        /// Last sequence event state handled, started from a value cast from 0xff; HandlOSVEvent
+        /// compares against it before recolouring.
         /// </summary>
         private INTERLIB_OSV_EVENTS_STATE state = (INTERLIB_OSV_EVENTS_STATE)(0xff);
 
@@ -189,14 +189,15 @@ namespace ObsaTec.OSV
                 }
                 else if (osv_event.state == INTERLIB_OSV_EVENTS_STATE.INTERLIB_EVENT_STATE_IN_PROGRESS)
                 {
-                    // The previous state is stored from events of either object type, so the
-                    // in-progress colour is reapplied whenever the event before this one, sequence
-                    // or test case, was not IN_PROGRESS.
+                    // The previous state is that of the last sequence event, so the in-progress
+                    // colour is applied at the sequence's first IN_PROGRESS event.
                     if (this.state != INTERLIB_OSV_EVENTS_STATE.INTERLIB_EVENT_STATE_IN_PROGRESS)
                     {
                         this.OnTestSequenceFirstProgress();
                     }
                 }
+                // Recorded for every sequence event, including states no branch above handles.
+                this.state = osv_event.state;
             }
             else if (osv_event.objType == INTERLIB_OSV_EVENT_OBJECT_TYPES.INTERLIB_OSV_EVENT_OBJECT_TYPE_TESTCASE)
             {
@@ -228,9 +229,6 @@ namespace ObsaTec.OSV
                     toolTip1.SetToolTip(progressCurrentTask, string.Format("'{0}' completed {1}%", CurrentTask, progressCurrentTask.Value));
                 }
             }
-            // Recorded for every event, including test-case events and states no branch above
-            // handles.
-            this.state = osv_event.state;
         }
 
         private void OnTestSequenceSucess()

@@ -18,10 +18,10 @@ namespace ObsaTec.PythonHandlers
     {
         /// <summary>
         /// Appends the script file name, adding a backslash only when the configured folder lacks
-        /// one. This is read once, when the type is first used.
+        /// one. This is read at each use, so a path set in Tools->Options holds at the next run.
         /// </summary>
-        private static readonly string _HSAS_PY = Properties.Settings.Default.HsasPath.EndsWith("\\") ? Properties.Settings.Default.HsasPath + "hsas.py" : Properties.Settings.Default.HsasPath + "\\hsas.py";
-        private static readonly string _HSATA_PY = Properties.Settings.Default.HsataPath.EndsWith("\\") ? Properties.Settings.Default.HsataPath + "hsata.py" : Properties.Settings.Default.HsataPath + "\\hsata.py";
+        private static string _HSAS_PY { get { return Properties.Settings.Default.HsasPath.EndsWith("\\") ? Properties.Settings.Default.HsasPath + "hsas.py" : Properties.Settings.Default.HsasPath + "\\hsas.py"; } }
+        private static string _HSATA_PY { get { return Properties.Settings.Default.HsataPath.EndsWith("\\") ? Properties.Settings.Default.HsataPath + "hsata.py" : Properties.Settings.Default.HsataPath + "\\hsata.py"; } }
         private PythonCliTypes _type;
         private int _dropdownWidth;
         private string _selectedDevice;
@@ -58,6 +58,8 @@ namespace ObsaTec.PythonHandlers
             // Parallel.Invoke returns only after both scripts have finished, so this constructor
             // blocks for as long as both runs take.
             Parallel.Invoke(() => _GetHelp(), () => _Scan());
+            // A scan that found no device closes the form here, on the thread that created it.
+            if (_scanList.Count == 0) { this.Close(); }
         }
 
 
@@ -173,14 +175,13 @@ namespace ObsaTec.PythonHandlers
 
 
         /// <summary>
-        /// Blank scan output shows a message and closes the form. Exceptions are reported, not
-        /// rethrown, which leaves _scanList empty.
+        /// Blank scan output shows a message, and the constructor then closes the form. Exceptions
+        /// are reported, not rethrown. Both leave _scanList empty.
         /// </summary>
         private void _Scan()
         {
             try
             {
-                _consoleText = string.Empty;
                 PythonScript p = new PythonScript();
                 switch (_type)
                 {
@@ -195,12 +196,11 @@ namespace ObsaTec.PythonHandlers
                 }
                 p.Args = "scan";
                 p.Run();
-                // The help run beside this one also writes _consoleText: parse this run's own output.
-                string scan = _consoleText = p.GetResults();
+                // The console shows the help run beside this one: the scan keeps its output to itself.
+                string scan = p.GetResults();
                 if (String.IsNullOrWhiteSpace(scan))
                 {
                     MessageBox.Show(p.PyScript + " cannot find any devices!", "Python Executable", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                    this.Close();
                 }
                 else
                 {

@@ -69,8 +69,7 @@ namespace ObsaTec.TCG
 
             _datasubpacket = SubpacketCreator.Make<DataSubpacket>((byte[])buffer);
 
-            // The session is tsn followed by hsn. This is the only PIN class here that uses
-            // caller-supplied session numbers.
+            // The session is tsn followed by hsn.
             _packet.Session = Utils.CombineByteArrays(tsn, 4, hsn, 4, 8);
             _packet.SeqNumber = 0;
             _packet.AckType = AckType.NONE;
@@ -97,10 +96,10 @@ namespace ObsaTec.TCG
         private Packet _packet = new Packet();
 
         /// <summary>
-        /// Always targets the C_PIN_BM0_PIN row. No session numbers are taken; only comId and the
-        /// PIN vary.
+        /// Always targets the C_PIN_BM0_PIN row, in the session that hsn and tsn name, as
+        /// SetNewSID does.
         /// </summary>
-        public SetNewBandMaster0Pin(ushort comId, byte[] pin)
+        public SetNewBandMaster0Pin(ushort comId, byte[] hsn, byte[] tsn, byte[] pin)
         {
             // The token layout is the same as in SetNewSID, so a change to one PIN command's
             // layout should be made in all four.
@@ -131,9 +130,9 @@ namespace ObsaTec.TCG
 
             _datasubpacket = SubpacketCreator.Make<DataSubpacket>((byte[])buffer);
 
-            // Fixed session bytes, shared with the BandMaster1 and EraseMaster PIN classes. The
-            // Session setter splits them into TSN and HSN.
-            _packet.Session = "FF FF FD E0 00 01 2E 13".HexStringToByteArray(" ");
+            // The session is tsn followed by hsn, as in the BandMaster1 and EraseMaster PIN
+            // classes. The Session setter splits them into TSN and HSN.
+            _packet.Session = Utils.CombineByteArrays(tsn, 4, hsn, 4, 8);
             _packet.SeqNumber = 0;
             _packet.AckType = AckType.NONE;
             _packet.Acknowledgement = 0;
@@ -161,10 +160,10 @@ namespace ObsaTec.TCG
         private Packet _packet = new Packet();
 
         /// <summary>
-        /// Always targets the C_PIN_BM1_PIN row. No session numbers are taken; only comId and the
-        /// PIN vary.
+        /// Always targets the C_PIN_BM1_PIN row, in the session that hsn and tsn name, as
+        /// SetNewSID does.
         /// </summary>
-        public SetNewBandMaster1Pin(ushort comId, byte[] pin)
+        public SetNewBandMaster1Pin(ushort comId, byte[] hsn, byte[] tsn, byte[] pin)
         {
             DataBuffer buffer = new DataBuffer(new CallToken()) +
                                     new DataBuffer(new ShortAtom(true, false, 8, TableDefaultRowUID.C_PIN_BM1_PIN)) +
@@ -193,8 +192,8 @@ namespace ObsaTec.TCG
 
             _datasubpacket = SubpacketCreator.Make<DataSubpacket>((byte[])buffer);
 
-            // Same fixed session bytes as SetNewBandMaster0Pin and SetNewEraseMasterPin.
-            _packet.Session = "FF FF FD E0 00 01 2E 13".HexStringToByteArray(" ");
+            // The session is tsn followed by hsn, as in the other PIN classes.
+            _packet.Session = Utils.CombineByteArrays(tsn, 4, hsn, 4, 8);
             _packet.SeqNumber = 0;
             _packet.AckType = AckType.NONE;
             _packet.Acknowledgement = 0;
@@ -220,10 +219,10 @@ namespace ObsaTec.TCG
         private Packet _packet = new Packet();
 
         /// <summary>
-        /// Always targets the C_PIN_EM_PIN row. No session numbers are taken; only comId and the
-        /// PIN vary.
+        /// Always targets the C_PIN_EM_PIN row, in the session that hsn and tsn name, as
+        /// SetNewSID does.
         /// </summary>
-        public SetNewEraseMasterPin(ushort comId, byte[] pin)
+        public SetNewEraseMasterPin(ushort comId, byte[] hsn, byte[] tsn, byte[] pin)
         {
             DataBuffer buffer = new DataBuffer(new CallToken()) +
                                     new DataBuffer(new ShortAtom(true, false, 8, TableDefaultRowUID.C_PIN_EM_PIN)) +
@@ -252,9 +251,9 @@ namespace ObsaTec.TCG
 
             _datasubpacket = SubpacketCreator.Make<DataSubpacket>((byte[])buffer);
 
-            // Same fixed session bytes as the two BandMaster PIN classes, split into TSN and HSN
-            // by the Session setter.
-            _packet.Session = "FF FF FD E0 00 01 2E 13".HexStringToByteArray(" ");
+            // The session is tsn followed by hsn, as in the two BandMaster PIN classes, split into
+            // TSN and HSN by the Session setter.
+            _packet.Session = Utils.CombineByteArrays(tsn, 4, hsn, 4, 8);
             _packet.SeqNumber = 0;
             _packet.AckType = AckType.NONE;
             _packet.Acknowledgement = 0;

@@ -88,13 +88,13 @@ namespace ObsaTec.Types
         }
 
         /// <summary>
-        /// The left operand is extended in place by AddRange. The result is a separate copy of the
-        /// joined bytes.
+        /// The result is a new buffer of the joined bytes; neither operand changes.
         /// </summary>
         public static DataBuffer operator +(DataBuffer buffer1, DataBuffer buffer2)
         {
-            buffer1.AddRange(buffer2);
-            return new DataBuffer(buffer1.ToArray());
+            DataBuffer joined = new DataBuffer(buffer1.ToArray());
+            joined.AddRange(buffer2);
+            return joined;
         }
 
         public static DataBuffer Pack(params byte[] list)

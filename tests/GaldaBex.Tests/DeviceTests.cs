@@ -183,6 +183,29 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void FirmwareDownloadToSasDriveThatStaysInAHardwareErrorFails()
+        {
+            string folder;
+            FormMain form = _StartOn("0-sas", out folder);
+            try
+            {
+                // After the image, TEST UNIT READY answers HARDWARE ERROR 04h/44h/00h every time.
+                File.WriteAllText(Path.Combine(folder, "00.sense"), "70 00 04 00 00 00 00 0a 00 00 00 00 44 00");
+                string image = Path.Combine(folder, "image.bin");
+                File.WriteAllBytes(image, _Image(4096));
+
+                TestApp.Wait(form.DownloadFirmware(image, ScsiDownloadCodeMode.DOWNLOAD_SAVE_ACTIVATE, 4096));
+
+                Assert.Contains("Updating...FAILED!", _Report());
+                Assert.Contains("Sense Key=04h ASC=44h ASCQ=00h", _Report());
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void FirmwareDownloadToSataDriveSendsSectorChunksAndRemainder()
         {
             string folder;
@@ -455,7 +478,7 @@ namespace GaldaBex.Tests
         /// reads its own configuration, runs job on the main window once its drives show, closes
         /// it and returns what the job left under "result".
         /// </summary>
-        private static object _InNewStart(CrossAppDomainDelegate job)
+        internal static object _InNewStart(CrossAppDomainDelegate job)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             AppDomain domain = AppDomain.CreateDomain("GaldaBex", null, new AppDomainSetup { ApplicationBase = folder });
@@ -480,7 +503,7 @@ namespace GaldaBex.Tests
             DllVendors.ESS_DLL2 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OSVInterLib.dll");
         }
 
-        private static void _OnMainWindow(Action<FormMain> job)
+        internal static void _OnMainWindow(Action<FormMain> job)
         {
             System.Threading.SpinWait.SpinUntil(() => FormMain._MainForm != null && FormMain._MainForm.IsHandleCreated && FormMain._MainForm.StatusText.Contains("discovered"), 30000);
             FormMain._MainForm.Invoke(new Action(() =>

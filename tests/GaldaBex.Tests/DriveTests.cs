@@ -122,6 +122,13 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void PartNumberDecodesEachNandTypeOfThe1YnmLetters()
+        {
+            Assert.Equal(new[] { "SLC (_1Ynm)", "MLC_x2 (_1Ynm)", "eMLC (_1Ynm)", "TLC_x3 (_1Ynm)" },
+                "UVWX".Select(nand => new ObsaTec.CustomClasses.PartNumber("SDLF" + nand + "DAM-400G-1H01").NAND_Type));
+        }
+
+        [Fact]
         public void TilesAndNvmeSummaryShowLifeUsedAndTemperaturesFromSmart()
         {
             string root = TestApp.CopySampleDrives("2-nvme");

@@ -194,8 +194,10 @@ namespace GaldaBex.Tests
             }
         }
 
-        [Fact]
-        public void EyeDiagramWithNoPortTickedIsRefused()
+        [Theory]
+        [InlineData("checkBoxPort0", null)]
+        [InlineData("txtBoxIterationCount", "12x")]     // text pasted into the count box
+        public void EyeDiagramWithNoPortTickedOrNoCountIsRefused(string control, string text)
         {
             string root = TestApp.CopySampleDrives("2-nvme");
             string serial = NewSerial(Path.Combine(root, "2-nvme"));
@@ -204,7 +206,13 @@ namespace GaldaBex.Tests
             TestDevice td = TestDevices.Devices.Single(d => d.SerialNumber == serial);
             ToolStripMenuItem test = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Test");
             AnswerConfiguration(() => test.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Eye Diagram...").PerformClick(),
-                dialog => Descendants<CheckBox>(dialog).Single(c => c.Name == "checkBoxPort0").Checked = false);
+                dialog =>
+                {
+                    if (text == null)
+                        Descendants<CheckBox>(dialog).Single(c => c.Name == control).Checked = false;
+                    else
+                        Descendants<TextBox>(dialog).Single(c => c.Name == control).Text = text;
+                });
             MainEyeScopeForm eyeScope = Application.OpenForms.OfType<MainEyeScopeForm>().Single();
             try
             {

@@ -1,5 +1,8 @@
+using System;
 using System.Configuration;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ObsaTec;
 using ObsaTec.PythonHandlers;
@@ -21,6 +24,8 @@ namespace GaldaBex.Tests
                 ComboBox select = DecoderTests.Field<ComboBox>(hsas, "comboBoxSelect");
                 Assert.Equal(new[] { "Select device...", "ID:01 [SAS] [S1A2] [781422768] [OBS2041A0001] OBSATEC OBLBA1X1128M2X01" },
                     select.Items.Cast<object>().Select(i => i.ToString()));
+                // The console shows the help run, not the scan run beside it.
+                Assert.StartsWith("hsas: commands for SAS drives", DecoderTests.Field<TextBox>(hsas, "textBoxConsole").Text);
             }
             finally
             {
@@ -70,6 +75,84 @@ namespace GaldaBex.Tests
                 Setting("HsataPath", ".");
                 main.Close();
             }
+        }
+
+        [Fact]
+        public void ScanThatFindsNoDriveSaysSoAndOpensNoConsole()
+        {
+            Setting("HsasPath", ".");
+            FormMain main = TestApp.Start(TestApp.CopySampleDrives("1-sata"));
+            try
+            {
+                FormHsas hsas = null;
+                string box = AnswerMessageBox(() => hsas = Open(main, "HSAS"));
+
+                Assert.Null(hsas);
+                Assert.Contains("hsas.py cannot find any devices!", box);
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void PathSetAfterABlankOneIsUsedAtTheNextOpen()
+        {
+            string drives = TestApp.CopySampleDrives("0-sas");
+            Directory.CreateDirectory(Path.Combine(drives, "tool"));
+            File.WriteAllText(Path.Combine(drives, "tool", "hsas.py"), "import sys\nprint('ID:09 [SAS] [T1] [8] [PATHTEST] TOOL' if sys.argv[1:] == ['scan'] else 'tool help')\n");
+            Environment.SetEnvironmentVariable("GALDABEX_DRIVES", drives);
+
+            // A new start, so that these are the first consoles the program opens.
+            Assert.Contains("ID:09 [SAS] [T1] [8] [PATHTEST] TOOL", (string)DeviceTests._InNewStart(_OpenWithBlankPathThenWithTool));
+        }
+
+        private static void _OpenWithBlankPathThenWithTool()
+        {
+            DeviceTests._OnMainWindow(main =>
+            {
+                Setting("HsasPath", "");
+                Open(main, "HSAS");
+                Setting("HsasPath", Path.Combine(Environment.GetEnvironmentVariable("GALDABEX_DRIVES"), "tool"));
+                FormHsas hsas = null;
+                AnswerMessageBox(() => hsas = Open(main, "HSAS"));
+                Setting("HsasPath", ".");
+                AppDomain.CurrentDomain.SetData("result", hsas == null ? "" : string.Join("\n", DecoderTests.Field<ComboBox>(hsas, "comboBoxSelect").Items.Cast<object>()));
+            });
+        }
+
+        /// <summary>
+        /// Runs action and answers OK to the message box that it shows, from a thread of its own:
+        /// the console's scan shows it on a worker while the window's thread waits for the scan.
+        /// </summary>
+        private static string AnswerMessageBox(Action action)
+        {
+            string text = null;
+            bool done = false;
+            Thread answer = new Thread(() =>
+            {
+                while (!done)
+                {
+                    Form box = Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                    if (box != null)
+                    {
+                        text = OsvTests.BoxText(box);
+                        box.Invoke(new Action(() => box.DialogResult = DialogResult.OK));
+                    }
+                    Thread.Sleep(100);
+                }
+            }) { IsBackground = true };
+            answer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                done = true;
+            }
+            return text;
         }
 
         /// <summary>

@@ -209,6 +209,56 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void FdfManagerDeletesOnlyInManageModeAndGoesOnPastAnItemItCannotRemove()
+        {
+            string store = Path.Combine(PathUtils.FDFPath, "Test-" + Guid.NewGuid().ToString("N"));
+            string[] folders = { store + "-a", store + "-b" };
+            foreach (string folder in folders)
+            {
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "fw.dob"), "firmware image");
+            }
+            try
+            {
+                // The Delete key in the firmware picker deletes nothing.
+                using (FormFDFManager picker = new FormFDFManager { Mode = FDFManagerMode.FirmwareSelection })
+                {
+                    picker.Show();
+                    TestApp.Pump(() => false, 300);
+                    typeof(FormFDFManager).GetMethod("fdfTree1_KeyUp", _ANY).Invoke(picker, new object[] { null, new KeyEventArgs(Keys.Delete) });
+                    Assert.True(File.Exists(Path.Combine(folders[0], "fw.dob")));
+                }
+
+                // In the manager, a checked folder that is gone by then is reported, and the other is still removed.
+                List<string> events = new List<string>();
+                using (FormFDFManager manager = new FormFDFManager { Mode = FDFManagerMode.Manage, OnFDFMangerEvent = events.Add })
+                {
+                    manager.Show();
+                    TreeView tree = Field<TreeView>(manager, "fdfTree1");
+                    TestApp.Pump(() => { tree.ExpandAll(); return AllNodes(tree.Nodes).Count(n => n.Text.StartsWith(Path.GetFileName(store))) == 2; }, 10000);
+                    foreach (TreeNode node in AllNodes(tree.Nodes).Where(n => n.Text.StartsWith(Path.GetFileName(store))).ToList())
+                    {
+                        node.Checked = true;
+                    }
+                    Directory.Delete(folders[0], true);
+
+                    string boxes = CloseNextMessageBox(() => Field<Button>(manager, "btnRemoveSelected").PerformClick(), DialogResult.Yes);
+
+                    Assert.False(Directory.Exists(folders[1]));
+                    Assert.Contains(events, e => e.StartsWith("Unable to remove FDF item") && e.Contains(Path.GetFileName(folders[0]) + "'"));
+                    Assert.Contains("1 of the selected items could not be deleted", boxes);
+                }
+            }
+            finally
+            {
+                foreach (string folder in folders.Where(Directory.Exists))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+
+        [Fact]
         public void ExportDriveResultsAfterARunArchivesTheCurrentResults()
         {
             FormMain form = TestApp.Start(TestApp.CopySampleDrives("0-sas"));
@@ -324,21 +374,28 @@ namespace GaldaBex.Tests
             return string.Format("{0}|{1}|{2}|{3}|{4}", tc.TestCode, tc.testCaseName, tc.testMode, tc.executeFlag, tc.Description());
         }
 
+        internal static string BoxText(Form box)
+        {
+            return string.Join("|", box.GetType().GetFields(_ANY).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(v => v != null && v != box.Text));
+        }
+
         /// <summary>
-        /// Runs action, which shows a message box; returns the box's text and answers it.
+        /// Runs action, which shows message boxes; answers the first with answer and any later
+        /// one with OK, and returns their texts.
         /// </summary>
         private static string CloseNextMessageBox(Action action, DialogResult answer = DialogResult.OK)
         {
             string text = null;
+            HashSet<Form> answered = new HashSet<Form>();
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && !answered.Contains(f));
                 if (box != null)
                 {
-                    text = string.Join("|", box.GetType().GetFields(_ANY).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(v => v != null && v != box.Text));
-                    timer.Stop();
-                    box.DialogResult = answer;
+                    text = (text == null ? "" : text + "|") + BoxText(box);
+                    answered.Add(box);
+                    box.DialogResult = answered.Count == 1 ? answer : DialogResult.OK;
                 }
             };
             timer.Start();

@@ -326,6 +326,20 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void CaptiveSelfTestWhoseStatusCannotBeReadShowsTheAtaError()
+        {
+            using (Session s = new Session())
+            {
+                // The SMART Read Data after the self-test is refused.
+                File.Delete(Path.Combine(s.Drive, "b0d0.hex"));
+                s.Click("SATA", "SMART", "Execute Off-line Immediate", "Execute SMART Short self-test routine in captive mode");
+
+                string report = s.WaitFor("ABRT: command aborted");
+                Assert.DoesNotContain("Self-test routine completed without error.", report);
+            }
+        }
+
+        [Fact]
         public void SetFeaturesSendsTheChosenFeatureAndSubcommand()
         {
             using (Session s = new Session())

@@ -81,11 +81,12 @@ namespace ObsaTec.OSV.FDF
                 TestConfigRootNode = fdfTree1.AddRootNode(PathUtils.TestConfigsPath, testConfigsRootText);
         }
         /// <summary>
-        /// The Delete key runs the button handler directly, whether or not the button is enabled.
+        /// In management mode the Delete key runs the delete handler directly, whether or not the
+        /// button is enabled. The firmware picker deletes nothing.
         /// </summary>
         void fdfTree1_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Delete)
+            if (e.KeyCode == Keys.Delete && Mode == FDFManagerMode.Manage)
             {
                 btnRemoveSelected_Click(null, null);
             }
@@ -166,23 +167,33 @@ namespace ObsaTec.OSV.FDF
             {
                 // Folders are deleted with their contents. Each node is removed from the tree only
                 // after its file or folder is gone, so a delete that throws leaves that node in
-                // place.
+                // place, is reported, and the rest are still deleted.
+                int failures = 0;
                 foreach (TreeNode node in allNodes)
                 {
-                    if (node is FDFTreeFolderNode)
+                    try
                     {
-                        Directory.Delete(((FDFTreeFolderNode)node).FilePath, true);
-                        if (OnFDFMangerEvent != null)
-                            OnFDFMangerEvent(string.Format("Successfully removed FDF item '{0}'", ((FDFTreeFolderNode)node).FilePath));
-                    }
-                    else if (node is FDFTreeFileNode)
-                    {
-                        File.Delete(((FDFTreeFileNode)node).FilePath);
-                        if (OnFDFMangerEvent != null)
-                            OnFDFMangerEvent(string.Format("Successfully removed FDF item '{0}'", ((FDFTreeFileNode)node).FilePath));
-                    }
+                        if (node is FDFTreeFolderNode)
+                        {
+                            Directory.Delete(((FDFTreeFolderNode)node).FilePath, true);
+                            if (OnFDFMangerEvent != null)
+                                OnFDFMangerEvent(string.Format("Successfully removed FDF item '{0}'", ((FDFTreeFolderNode)node).FilePath));
+                        }
+                        else if (node is FDFTreeFileNode)
+                        {
+                            File.Delete(((FDFTreeFileNode)node).FilePath);
+                            if (OnFDFMangerEvent != null)
+                                OnFDFMangerEvent(string.Format("Successfully removed FDF item '{0}'", ((FDFTreeFileNode)node).FilePath));
+                        }
 
-                    node.Remove();
+                        node.Remove();
+                    }
+                    catch (Exception ex)
+                    {
+                        failures++;
+                        if (OnFDFMangerEvent != null)
+                            OnFDFMangerEvent(string.Format("Unable to remove FDF item '{0}': {1}", ((FDFTreeNode)node).FilePath, ex.Message));
+                    }
                 }
 
                 //new sequence list to be initialized
@@ -192,7 +203,10 @@ namespace ObsaTec.OSV.FDF
                     // sequence list.
                     TestConfigurationProvider.Instance.InitializeSequenceList();
                 }
-                MessageBox.Show("Deleted selected items successfully", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (failures == 0)
+                    MessageBox.Show("Deleted selected items successfully", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                else
+                    MessageBox.Show(string.Format("{0} of the selected items could not be deleted", failures), "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

@@ -198,9 +198,10 @@ namespace ObsaTec.SATA.SMART
                     if (err.HasError)
                         _results.Status = err;
                     else
+                    {
                         _results.SmartReadDataResults.ParseDataStructure(device.InBuffer);
-
-                    _results.Status = 0x00;
+                        _results.Status = 0x00;
+                    }
                 }
                 catch (Exception ex)
                 {
